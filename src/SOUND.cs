@@ -1,0 +1,35 @@
+/// <summary>
+/// Sound identifiers passed to GameManager. MAX_POINTS names a sound and is not a count of entries.
+/// </summary>
+public enum SOUND
+{
+    LIGHTS_GO,
+    LIGHTS_STOP,
+    ACCELERATE_GENERAL,
+    ACCELERATE_HEAVY,
+    ACCELERATE_SPORTS,
+    ACCELERATE_TRACTOR_TANK,
+    ACCELERATE_JET,
+    SKID_1,
+    SKID_2,
+    SKID_3,
+    CRASH_1,
+    CRASH_2,
+    CRASH_3,
+    CRASH_4,
+    BEEP_BEEP,
+    BEEEEEEEP,
+    SIREN_POLICE,
+    SIREN_AMBULANCE,
+    SIREN_FIRE,
+    ALARM_1,
+    ALARM_2,
+    ALARM_3,
+    ALARM_4,
+    ALARM_5,
+    EXPLOSION,
+    CANNON,
+    FIREWORKS,
+    MAX_POINTS,
+    TRAFFIC_JAM,
+}
