@@ -23,6 +23,7 @@ public class PopupManager : MonoBehaviour
 		Shop_Miss,
 		Shop_Tutorial,
 		MAX,
+		Invalid,
 	};
 	
 	//instancing

@@ -383,7 +383,7 @@ public sealed class ShopItemHandler : SingletonBase<ShopItemHandler>
     }
 
     /// <summary>
-    /// Sorts shopItems by price (prices are negative, so dearest first) and counts locked,
+    /// Sorts shopItems by price (cheapest first) and counts locked,
     /// nonzero-priced items whose price leaves a positive balance.
     /// </summary>
     public int AffordableItems()

@@ -5,7 +5,7 @@ public class ShopPrices : MonoBehaviour {
     {
         int value = 0;
 
-        // Prices are negative amounts; types not listed, such as Bike and Truck, fall through to
+        // Prices are stored negative and returned as the positive amount to pay; types not listed, such as Bike and Truck, fall through to
         // 0.
         switch (type)
         {//beginner item must end in multiple of $1,500.
@@ -116,7 +116,7 @@ public class ShopPrices : MonoBehaviour {
                 break;
         }
 
-        return value;
+        return -value;
     }
 
     public static int GetLevelPrice(ShopItemHandler.Levels type, bool discount)
@@ -143,6 +143,6 @@ public class ShopPrices : MonoBehaviour {
         if (discount == true)
             value /= 2;
 
-        return value;
+        return -value;
     }
 }

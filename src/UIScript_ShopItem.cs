@@ -53,7 +53,7 @@ public class UIScript_ShopItem : MonoBehaviour {
 		// VehicleType is checked first, so if both fields are set the card behaves as a vehicle.
 		if(VehicleType != ShopItemHandler.Vehicles.MAX){
 			type = Type.Vehicle;
-			price = ShopPrices.GetVehiclePrice(VehicleType);
+			price = ShopPrices.GetVehiclePrice(VehicleType, false);
 			itemName = ShopItemHandler.Instance.GetVehicle(VehicleType).presentableName;
 			unlocked = ShopItemHandler.Instance.IsVehicleUnlocked(VehicleType);
 		}else if(LevelType != ShopItemHandler.Levels.MAX){
@@ -62,7 +62,7 @@ public class UIScript_ShopItem : MonoBehaviour {
 			// Classic gets no price or name lookup, so its price stays 0 and its name stays the
 			// default text.
 			if(LevelType != ShopItemHandler.Levels.Classic){
-			  price = ShopPrices.GetLevelPrice(LevelType);
+			  price = ShopPrices.GetLevelPrice(LevelType, false);
 				itemName = ShopItemHandler.Instance.GetLevel(LevelType).presentableName;
 				unlocked = ShopItemHandler.Instance.IsLevelUnlocked(LevelType);
 			}else{
@@ -182,15 +182,15 @@ public class UIScript_ShopItem : MonoBehaviour {
 						switch(LevelType)
 						{
 						  case ShopItemHandler.Levels.Classic:
-						  PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Classic);
+						  PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Classic, false, false);
 						  break;
 						  
 						  case ShopItemHandler.Levels.Historic:
-						  PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Historic);
+						  PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Historic, false, false);
 						  break;
 						  
 						  case ShopItemHandler.Levels.Tourist:
-						  PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Tourist);
+						  PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Tourist, false, false);
 						  break;
 						}
 						
@@ -235,15 +235,15 @@ public class UIScript_ShopItem : MonoBehaviour {
 				switch(LevelType)
 						{
 						  case ShopItemHandler.Levels.Classic:
-						  PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Classic);
+						  PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Classic, false, false);
 						  break;
 						  
 						  case ShopItemHandler.Levels.Historic:
-						  PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Historic);
+						  PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Historic, false, false);
 						  break;
 						  
 						  case ShopItemHandler.Levels.Tourist:
-						  PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Tourist);
+						  PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Tourist, false, false);
 						  break;
 						}
 				

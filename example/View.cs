@@ -1,0 +1,157 @@
+// What the player sees beyond the panels, read for the example's reports: the open alert, the panels shown
+// outside a panel manager, the game's score and its message line, the menu's drop-down notice.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+public static class PluginView
+{
+	// The open alert as Etcetera's stand-in showed it ("title / message [buttons]"), or null.
+	public static string OpenAlert()
+	{
+		string[] buttons = EtceteraAndroidManager.OpenAlertButtons;
+		if (buttons == null)
+		{
+			return null;
+		}
+		for (int i = Host.Output.Count - 1; i >= 0; i--)
+		{
+			string line = Host.Output[i];
+			if (line.StartsWith("[Alert] ") && line.Contains(" / "))
+			{
+				return line.Substring("[Alert] ".Length);
+			}
+		}
+		return "[" + string.Join("] [", buttons) + "]";
+	}
+
+	public static string OpenAlertTitle()
+	{
+		return OpenAlert();
+	}
+
+	public static string TextOf(SpriteText text)
+	{
+		return text == null ? null : text.Text;
+	}
+
+	// Panels showing that no panel manager moves (landing pieces, loading screen, shop overlays).
+	public static List<string> ShownPanels()
+	{
+		List<string> shown = new List<string>();
+		foreach (GameObject go in Host.Objects)
+		{
+			if (go == null || go.GetComponent<UIPanelBase>() == null || !go.active)
+			{
+				continue;
+			}
+			Transform parent = go.transform.parent;
+			if (parent == null || parent.GetComponent<UIPanelManager>() != null || go.GetComponent<UIPanelManager>() != null)
+			{
+				// Root panels are popups (reported as the popup); a manager's own panels are reported as its panel.
+				continue;
+			}
+			shown.Add(go.name);
+		}
+		return shown;
+	}
+}
+
+public static class PanelView
+{
+	// "Name: text", or the text alone for a line named "Text" (a button's label).
+	public static string Label(SpriteText text)
+	{
+		string line = text.Text.Replace("\n", " / ");
+		string name = text.gameObject.name;
+		return name == "Text" ? line : name + ": " + line;
+	}
+
+	// The texts a panel shows, in order: of a scroll list only the item it rests on.
+	public static string Texts(GameObject panel)
+	{
+		List<string> texts = new List<string>();
+		Collect(panel, texts);
+		return texts.Count == 0 ? "" : " [" + string.Join("] [", texts.ToArray()) + "]";
+	}
+
+	static void Collect(GameObject go, List<string> texts)
+	{
+		if (!go.active)
+		{
+			return;
+		}
+		SpriteText text = go.GetComponent<SpriteText>();
+		if (text != null && !string.IsNullOrEmpty(text.Text))
+		{
+			texts.Add(Label(text));
+		}
+		UIScrollList list = go.GetComponent<UIScrollList>();
+		if (list != null)
+		{
+			if (list.SnappedItem != null)
+			{
+				texts.Add(list.SnappedItem.gameObject.name.Replace("(Clone)", "") + " (" + (list.SnappedItem.Index + 1) + " of " + list.Count + ")");
+				Collect(list.SnappedItem.gameObject, texts);
+			}
+			return;
+		}
+		foreach (Transform child in go.transform)
+		{
+			Collect(child.gameObject, texts);
+		}
+	}
+}
+
+public static class GameView
+{
+	// The round's score while a game scene runs (with the damage score once there is one), else null.
+	public static string Score()
+	{
+		GameManager game = (GameManager)Commands.Static(typeof(GameManager), "_instance");
+		if (game == null)
+		{
+			return null;
+		}
+		string score = game.Score.ToString("N0", CultureInfo.InvariantCulture);
+		if (game.DamageScore > 0)
+		{
+			score += ", damage " + game.DamageScore.ToString("N0", CultureInfo.InvariantCulture);
+		}
+		if (game.GameOver)
+		{
+			score += game.TrafficJam ? " (traffic jam)" : " (crash)";
+		}
+		return score;
+	}
+
+	// Text lines the game shows over the play: the game's message line, the menu's drop-down notice.
+	public static List<string> Messages()
+	{
+		List<string> messages = new List<string>();
+		TextManager text = (TextManager)Commands.Static(typeof(TextManager), "_instance");
+		if (text != null && text.Showing && !string.IsNullOrEmpty(text.CurrentText))
+		{
+			messages.Add(text.CurrentText);
+		}
+		foreach (GameObject go in Host.Objects)
+		{
+			if (go == null || !go.active || go.GetComponent<DropDownController>() == null)
+			{
+				continue;
+			}
+			UIController_Menu ui = (UIController_Menu)Commands.Static(typeof(UIController_Menu), "_instance");
+			float top = ui != null && ui.UICamera != null ? ui.UICamera.orthographicSize : Screen.height * 0.5f;
+			if (go.transform.position.y < top)
+			{
+				SpriteText line = go.GetComponentInChildren<SpriteText>();
+				if (line != null && !string.IsNullOrEmpty(line.Text))
+				{
+					messages.Add("drop-down: " + line.Text);
+				}
+			}
+		}
+		return messages;
+	}
+}
