@@ -95,7 +95,20 @@ public static class AppStart
 			ConstructorInfo ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, Type.EmptyTypes, null);
 			if (ctor != null)
 			{
+				Clear(instance);
 				ctor.Invoke(instance, null);
+			}
+		}
+	}
+
+	// Every instance field back to its default, as in a newly allocated object (the constructor then sets its own).
+	static void Clear(object instance)
+	{
+		for (Type t = instance.GetType(); t != null && t != typeof(object); t = t.BaseType)
+		{
+			foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				field.SetValue(instance, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
 			}
 		}
 	}

@@ -31,7 +31,9 @@ public static class Commands
 		Scenes.RegisterAll();
 		Host.Reset(prefsFile);
 		View before = new View();
+		int output = Host.Output.Count;
 		Host.LoadLevel("Menu_Traditional");
+		NoteScriptErrors(output);
 		Report(before, View.Take());
 		Host.Log(Help);
 	}
@@ -53,8 +55,15 @@ public static class Commands
 		string rest = line.Substring(words[0].Length).Trim();
 		LastError = null;
 		View before = View.Take();
+		int output = Host.Output.Count;
 		try
 		{
+			if ((verb == "press" || verb == "tap" || verb == "key") && EtceteraAndroidManager.OpenAlertButtons != null)
+			{
+				// A native alert is modal: the game behind it gets no input until it is answered.
+				Host.Log("an alert is open: answer it first (alert <button title>)");
+				return;
+			}
 			switch (verb)
 			{
 				case "press":
@@ -131,7 +140,20 @@ public static class Commands
 				}
 			}
 		}
+		NoteScriptErrors(output);
 		Report(before, View.Take());
+	}
+
+	// A script exception the engine caught during the frames (it logs "[Exception] ...") counts as the command's error.
+	static void NoteScriptErrors(int from)
+	{
+		for (int i = from; i < Host.Output.Count && LastError == null; i++)
+		{
+			if (Host.Output[i].StartsWith("[Exception]"))
+			{
+				LastError = new Exception(Host.Output[i]);
+			}
+		}
 	}
 
 	static string[] Tail(string[] words, int from)
@@ -224,7 +246,7 @@ public static class Commands
 		info.Invoke(target, values);
 		Host.Frame();
 		// What the pressed control itself now shows (a shop card's price, lock and selection).
-		if (go != null && Shown(go))
+		if (go != null && Shown(go) && !InPopup(go))
 		{
 			string after = PanelView.Texts(go);
 			if (after != before)
@@ -232,6 +254,19 @@ public static class Commands
 				Host.Log(go.name.Replace("(Clone)", "") + ":" + (after.Length > 0 ? after : " -"));
 			}
 		}
+	}
+
+	// Part of a popup (reported as the popup).
+	static bool InPopup(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			if (t.GetComponent<PopupController>() != null)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	// The method on the object's scripts, else on its parents' (a button under the panel whose script it calls),
@@ -355,7 +390,7 @@ public static class Commands
 
 	public static void Alert(string buttonTitle)
 	{
-		if (PluginView.OpenAlertTitle() == null)
+		if (EtceteraAndroidManager.OpenAlertButtons == null)
 		{
 			Host.Log("no alert is open");
 			return;
@@ -381,11 +416,19 @@ public static class Commands
 			Host.Log("showing: " + string.Join(", ", v.Shown.ToArray()));
 		}
 		Host.Log(v.Popup == null ? "popup: none" : "popup " + v.Popup);
+		if (v.Popup != null)
+		{
+			Host.Log("popup buttons: " + View.PopupButtons());
+		}
 		Host.Log(v.Alert == null ? "alert: none" : "alert: " + v.Alert);
 		Host.Log("credits: " + v.Credits);
 		if (v.Score != null)
 		{
 			Host.Log("score: " + v.Score);
+		}
+		if (v.Lights != null)
+		{
+			Host.Log("lights: " + v.Lights);
 		}
 		Host.Log("tap bombs: " + v.Bombs);
 		for (int i = 0; i < 3; i++)
@@ -437,6 +480,10 @@ public static class Commands
 		{
 			Host.Log("score: " + after.Score);
 		}
+		if (after.Lights != before.Lights && after.Lights != null)
+		{
+			Host.Log("lights: " + after.Lights);
+		}
 		if (after.Bombs != before.Bombs)
 		{
 			Host.Log("tap bombs: " + after.Bombs);
@@ -474,6 +521,7 @@ public static class Commands
 		public string Alert;
 		public string Credits = "";
 		public string Score;
+		public string Lights;
 		public string Bombs = "";
 		public string[] Missions = new string[] { "", "", "" };
 		public List<string> Messages = new List<string>();
@@ -500,6 +548,7 @@ public static class Commands
 			v.Alert = PluginView.OpenAlert();
 			v.Credits = CurrencyManager.GetCurrency().ToString("N0", CultureInfo.InvariantCulture);
 			v.Score = GameView.Score();
+			v.Lights = GameView.Lights();
 			PowerupManager powerups = (PowerupManager)Static(typeof(PowerupManager), "_instance");
 			if (powerups != null)
 			{
@@ -534,6 +583,35 @@ public static class Commands
 			return text;
 		}
 
+		// The popup's buttons showing, each with the PopupController method it invokes.
+		public static string PopupButtons()
+		{
+			PopupManager manager = (PopupManager)Static(typeof(PopupManager), "_instance");
+			GameObject popup = manager == null ? null : (GameObject)Build.Get(manager, "currentPopup");
+			if (popup == null)
+			{
+				return "-";
+			}
+			List<string> buttons = new List<string>();
+			string[,] methods = new string[,]
+			{
+				{ "LeftButton", "LeftButtonLogic" }, { "RightButton", "RightButtonLogic" }, { "ExitButton", "ExitButtonLogic" },
+				{ "OffersLeftButton", "LeftButtonLogic" }, { "OffersRightButton", "RightButtonLogic" },
+				{ "FacebookButton", "Facebook" }, { "TwitterButton", "Twitter" }
+			};
+			foreach (Transform t in Build.InChildren<Transform>(popup))
+			{
+				for (int i = 0; i < methods.GetLength(0); i++)
+				{
+					if (t.gameObject.name == methods[i, 0] && Shown(t.gameObject))
+					{
+						buttons.Add(methods[i, 0] + " " + methods[i, 1]);
+					}
+				}
+			}
+			return buttons.Count == 0 ? "-" : string.Join(", ", buttons.ToArray());
+		}
+
 		// The open popup: its type and the texts it shows.
 		static string PopupText()
 		{
@@ -553,8 +631,7 @@ public static class Commands
 			text.Append(":");
 			foreach (SpriteText st in Build.InChildren<SpriteText>(popup))
 			{
-				string s = PluginView.TextOf(st);
-				if (!string.IsNullOrEmpty(s) && Shown(st.gameObject))
+				if (!string.IsNullOrEmpty(st.Text) && Shown(st.gameObject))
 				{
 					text.Append(" [" + PanelView.Label(st) + "]");
 				}

@@ -138,7 +138,7 @@ public static class MenuScenes
 		Build.Add<EnableHelper>(soundOff, "type", EnableHelper.Type.SoundOff);
 		Helper(Build.Obj("MoreGames_iPhone", optionsPanel.gameObject), EnableHelper.Type.Options_MoreGames_iPhone);
 		Helper(Build.Obj("MoreGames_Android", optionsPanel.gameObject), EnableHelper.Type.Options_MoreGames_Android);
-		Helper(Build.Obj("Tapjoy", optionsPanel.gameObject), EnableHelper.Type.Android_Disable);
+		Helper(Build.Obj("GameCenter", optionsPanel.gameObject), EnableHelper.Type.Android_Disable);
 
 		// Shop: the scrolling list of cards, its tabs and arrows, the unlock-all overlay and the balance.
 		GameObject tabHighlight = Build.Obj("TabHighlight", shopPanel.gameObject);
@@ -333,22 +333,23 @@ public static class MenuScenes
 		List<GameObject> cards = new List<GameObject>();
 		cards.Add(BombCard("Bomb_500", "500 TAP BOMBS", EnableHelper.Type.Bomb_Offer_500));
 		cards.Add(BombCard("Bomb_2500", "2,500 TAP BOMBS", EnableHelper.Type.Bomb_Offer_2500));
-		cards.Add(BombCard("Bomb_Unlimited", "UNLIMITED TAP BOMBS", (EnableHelper.Type)(-1)));
+		cards.Add(BombCard("Bomb_Unlimited", "UNLIMITED TAP BOMBS", null));
 		return cards;
 	}
 
-	static GameObject BombCard(string name, string title, EnableHelper.Type offer)
+	// offer: the badge that marks the discounted pack while a bomb offer is due (none for unlimited).
+	static GameObject BombCard(string name, string title, EnableHelper.Type? offer)
 	{
 		return Host.Asset(delegate
 		{
 			GameObject card = Build.Obj(name, null);
 			Build.Add<UIScript_IAP>(card);
 			Text(card, "Title", title);
-			if ((int)offer >= 0)
+			if (offer.HasValue)
 			{
 				GameObject badge = Build.Obj("OfferBadge", card);
 				Build.Add<PackedSprite>(badge);
-				Build.Add<EnableHelper>(badge, "type", offer);
+				Build.Add<EnableHelper>(badge, "type", offer.Value);
 			}
 			return card;
 		});

@@ -26,16 +26,6 @@ public static class PluginView
 		return "[" + string.Join("] [", buttons) + "]";
 	}
 
-	public static string OpenAlertTitle()
-	{
-		return OpenAlert();
-	}
-
-	public static string TextOf(SpriteText text)
-	{
-		return text == null ? null : text.Text;
-	}
-
 	// Panels showing that no panel manager moves (landing pieces, loading screen, shop overlays).
 	public static List<string> ShownPanels()
 	{
@@ -124,6 +114,17 @@ public static class GameView
 			score += game.TrafficJam ? " (traffic jam)" : " (crash)";
 		}
 		return score;
+	}
+
+	// Which player lane has the green light, while a game scene runs.
+	public static string Lights()
+	{
+		GameManager game = (GameManager)Commands.Static(typeof(GameManager), "_instance");
+		if (game == null)
+		{
+			return null;
+		}
+		return game.FirstDirectionGreen ? "lane 0 green, lane 1 red" : "lane 0 red, lane 1 green";
 	}
 
 	// Text lines the game shows over the play: the game's message line, the menu's drop-down notice.

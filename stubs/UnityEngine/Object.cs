@@ -96,7 +96,7 @@ namespace UnityEngine
 		public override bool Equals(object other)
 		{
 			Object obj = other as Object;
-			if (other != null && obj == null)
+			if (other != null && (object)obj == null)
 			{
 				return false;
 			}
