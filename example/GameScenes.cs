@@ -48,7 +48,6 @@ public static class GameScenes
 	//
 	static void BuildGame(string level)
 	{
-		AppStart.Check();
 
 		// The UI prefab first: its touch layer is up before any script of the scene asks for input.
 		GameObject uiLoad = Build.Obj("UILoad_Game", null);

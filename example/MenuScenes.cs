@@ -28,7 +28,6 @@ public static class MenuScenes
 	//
 	static void BuildMenu(string level)
 	{
-		AppStart.Check();
 
 		// First object of the first scene: a second copy loaded with a later scene removes itself.
 		GameObject app = Build.Obj("AppController", null);

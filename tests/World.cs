@@ -62,4 +62,11 @@ public static class World
 		Assert.Null(Commands.LastError);
 		Assert.DoesNotContain(Host.Output, l => l.StartsWith("[Exception]"));
 	}
+
+	// The panel the scene's panel manager shows, or "-".
+	public static string Panel()
+	{
+		UIPanelBase panel = Host.Find("PanelManager").GetComponent<UIPanelManager>().CurrentPanel;
+		return panel == null ? "-" : panel.name;
+	}
 }
