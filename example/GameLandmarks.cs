@@ -1,5 +1,6 @@
-// Each game level's landmarks, built around the junction's four corners (clear of the lanes), with the parts
-// their scripts move and the cameras that show them (named after CameraController.CameraId):
+// Each game level's landmarks, built in the junction's four corners by the roadside (8 from the roads' middle
+// lines, where a vehicle thrown off the road reaches them), with the parts their scripts move and the cameras
+// that show them (named after CameraController.CameraId):
 //   Traditional: Buckingham Palace, Piccadilly Circus's four ad boards, the Mayfair car dealer's glass,
 //                a phone box and a post box;
 //   Classic:     the Queen Victoria pub, scaffolding, a petrol station's two pumps, an archway;
@@ -15,11 +16,6 @@ using UnityEngine;
 
 public static class GameLandmarks
 {
-	static readonly Vector3 NorthWest = new Vector3(-30f, 0f, 30f);
-	static readonly Vector3 NorthEast = new Vector3(30f, 0f, 30f);
-	static readonly Vector3 SouthEast = new Vector3(30f, 0f, -30f);
-	static readonly Vector3 SouthWest = new Vector3(-30f, 0f, -30f);
-
 	public static void Build(string level, List<Camera> cameras)
 	{
 		GameObject set = global::Build.Obj("Set_" + level, null);
@@ -27,28 +23,28 @@ public static class GameLandmarks
 		switch (level)
 		{
 			case "Traditional":
-				BuckinghamPalace(set, NorthWest, cameras);
-				Piccadilly(set, NorthEast, cameras);
-				MayfairGlass(set, SouthEast);
+				BuckinghamPalace(set, new Vector3(-18f, 0f, 13f), cameras);
+				Piccadilly(set, new Vector3(-12f, 0f, -16f), cameras);
+				MayfairGlass(set, new Vector3(16f, 0f, -13f));
 				Mission(set, "PhoneBox", MissionCollider.Type.Phonebox, new Vector3(-12f, 0f, -6f), new Vector3(1f, 2.5f, 1f));
 				Mission(set, "PostBox", MissionCollider.Type.Postbox, new Vector3(12f, 0f, 6f), new Vector3(0.6f, 1.2f, 0.6f));
 				break;
 			case "Classic":
-				QueenVic(set, NorthWest);
-				Scaffolding(set, NorthEast, cameras);
-				PetrolStation(set, SouthEast, cameras);
-				Archway(set, SouthWest);
+				QueenVic(set, new Vector3(-14f, 0f, 13f));
+				Scaffolding(set, new Vector3(14f, 0f, 18f), cameras);
+				PetrolStation(set, new Vector3(15f, 0f, -14f), cameras);
+				Archway(set, new Vector3(-14f, 0f, -12f));
 				break;
 			case "Historic":
-				BigBen(set, NorthWest, cameras);
-				NelsonsColumn(set, NorthEast, cameras);
-				TowerOfLondon(set, SouthEast, cameras);
+				BigBen(set, new Vector3(-12f, 0f, 12f), cameras);
+				NelsonsColumn(set, new Vector3(12f, 0f, 12f), cameras);
+				TowerOfLondon(set, new Vector3(16f, 0f, -16f), cameras);
 				Mission(set, "PoliceBox", MissionCollider.Type.Policebox, new Vector3(-12f, 0f, -6f), new Vector3(1.2f, 2.8f, 1.2f));
 				break;
 			case "Tourist":
-				Battersea(set, NorthWest, cameras);
-				LondonEye(set, NorthEast, cameras);
-				Underground(set, SouthEast, cameras);
+				Battersea(set, new Vector3(-20f, 0f, 16f), cameras);
+				LondonEye(set, new Vector3(15f, 0f, 12f), cameras);
+				Underground(set, new Vector3(13f, 0f, -11f), cameras);
 				Mission(set, "Signs", MissionCollider.Type.Signs, new Vector3(-12f, 0f, -6f), new Vector3(0.3f, 3f, 2f));
 				break;
 		}
@@ -142,17 +138,17 @@ public static class GameLandmarks
 			"Tag_To_Invoke", "Vehicle");
 	}
 
-	// Two cars along lane 0's kerbs, swapped for the Sports model when it is selected in the shop, and two for
-	// the Luxury model.
+	// Two cars on the east kerb of lane 1's approach, swapped for the Sports model when it is selected in the
+	// shop, and two on the west kerb for the Luxury model.
 	static void ParkedCars(GameObject parent)
 	{
 		GameObject go = global::Build.Obj("ParkedCars", parent);
 		List<GameObject> one = new List<GameObject>();
 		List<GameObject> two = new List<GameObject>();
-		one.Add(GameVehicles.ParkedInScene("ParkedCar_1", VehicleController.Type.Hatchback, new Vector3(1.8f, 1.5f, 4f), new Vector3(20f, 0f, 6f), 270f).gameObject);
-		one.Add(GameVehicles.ParkedInScene("ParkedCar_2", VehicleController.Type.Estate, new Vector3(1.8f, 1.6f, 4.6f), new Vector3(34f, 0f, 6f), 270f).gameObject);
-		two.Add(GameVehicles.ParkedInScene("ParkedCar_3", VehicleController.Type.Hatchback, new Vector3(1.8f, 1.5f, 4f), new Vector3(-20f, 0f, -6f), 90f).gameObject);
-		two.Add(GameVehicles.ParkedInScene("ParkedCar_4", VehicleController.Type.Estate, new Vector3(1.8f, 1.6f, 4.6f), new Vector3(-34f, 0f, -6f), 90f).gameObject);
+		one.Add(GameVehicles.ParkedInScene("ParkedCar_1", VehicleController.Type.Hatchback, new Vector3(1.8f, 1.5f, 4f), new Vector3(6f, 0f, -30f), 180f).gameObject);
+		one.Add(GameVehicles.ParkedInScene("ParkedCar_2", VehicleController.Type.Estate, new Vector3(1.8f, 1.6f, 4.6f), new Vector3(6f, 0f, -44f), 180f).gameObject);
+		two.Add(GameVehicles.ParkedInScene("ParkedCar_3", VehicleController.Type.Hatchback, new Vector3(1.8f, 1.5f, 4f), new Vector3(-6f, 0f, -30f), 0f).gameObject);
+		two.Add(GameVehicles.ParkedInScene("ParkedCar_4", VehicleController.Type.Estate, new Vector3(1.8f, 1.6f, 4.6f), new Vector3(-6f, 0f, -44f), 0f).gameObject);
 		foreach (GameObject car in one)
 		{
 			car.transform.parent = go.transform;
@@ -186,11 +182,13 @@ public static class GameLandmarks
 
 	static void Piccadilly(GameObject set, Vector3 at, List<Camera> cameras)
 	{
-		GameObject building = Block(set, "PiccadillyCircus", at, new Vector3(14f, 18f, 8f));
-		GameObject top = Ad(building, "Ad_Top", at + new Vector3(0f, 15f, -4.5f), false);
-		GameObject left = Ad(building, "Ad_Left", at + new Vector3(-4.5f, 9f, -4.5f), true);
-		GameObject right = Ad(building, "Ad_Right", at + new Vector3(4.5f, 9f, -4.5f), false);
-		GameObject bottom = Ad(building, "Ad_Bottom", at + new Vector3(0f, 4f, -4.5f), false);
+		// The boards cover the face towards lane 1's approach (+x): a wide one at the foot and one at the top, two
+		// side by side between them.
+		GameObject building = Block(set, "PiccadillyCircus", at, new Vector3(8f, 18f, 14f));
+		GameObject top = Ad(building, "Ad_Top", at + new Vector3(4.5f, 13f, 0f), 12f, false);
+		GameObject left = Ad(building, "Ad_Left", at + new Vector3(4.5f, 8f, 3.5f), 5f, true);
+		GameObject right = Ad(building, "Ad_Right", at + new Vector3(4.5f, 8f, -3.5f), 5f, false);
+		GameObject bottom = Ad(building, "Ad_Bottom", at + new Vector3(4.5f, 3f, 0f), 12f, false);
 		Building_Piccadilly script = global::Build.Add<Building_Piccadilly>(building,
 			"topAd", top,
 			"leftAd", left,
@@ -211,10 +209,10 @@ public static class GameLandmarks
 	}
 
 	// A lit, scrolling ad board on the building's face; the left one hangs free (kinematic until hit).
-	static GameObject Ad(GameObject building, string name, Vector3 position, bool hanging)
+	static GameObject Ad(GameObject building, string name, Vector3 position, float width, bool hanging)
 	{
 		GameObject ad = GameScenes.Art(name, building, position);
-		global::Build.Box(ad, new Vector3(4f, 3f, 1f), false);
+		global::Build.Box(ad, new Vector3(1f, 4f, width), false);
 		global::Build.Add<UVScroller>(ad, "horizontalDirection", UVScroller.HorizontalDirection.Left, "xSpeed", 0.2f, "stopTime", 2f);
 		global::Build.Add<Flicker>(ad, "speed", 10f);
 		if (hanging)
@@ -439,7 +437,8 @@ public static class GameLandmarks
 		GameObject entrance = Block(set, "Underground", at, new Vector3(10f, 4f, 6f));
 		global::Build.Add<AudioSource>(entrance).clip = global::Build.Clip("UndergroundCrash");
 		GameObject target = global::Build.Obj("TunnelEnd", entrance);
-		target.transform.position = at + new Vector3(0f, -30f, 10f);
+		// The tunnel just below the entrance: a car caught there is pulled down to it.
+		target.transform.position = at + new Vector3(0f, -12f, 0f);
 		global::Build.Add<Building_Underground>(entrance,
 			"particles", new ParticleSystem[] {
 				GameScenes.Particles("Dust_1", entrance, at + new Vector3(-2f, 1f, -3f), false),

@@ -107,8 +107,8 @@ public static class GameScenes
 			"truckSpawnTime", 1f);
 	}
 
-	// The level's traffic (base spawn list) and every shop vehicle, the lanes, a clip per sound, the light and
-	// the game-over texts.
+	// The level's traffic (base spawn list) and every shop vehicle, the lanes, a clip per sound and the
+	// game-over texts.
 	static GameManager BuildManager(string level, LaneController lane0, LaneController lane1)
 	{
 		List<VehicleController> traffic = new List<VehicleController>();
@@ -164,7 +164,6 @@ public static class GameScenes
 			"icecreamVan", GameVehicles.Get("IceCreamVan"),
 			"playerLanes", new LaneController[] { lane0, lane1 },
 			"soundClips", clips,
-			"trafficLightSprite", GameUI.TrafficLights,
 			"txt_gameOverScore", GameUI.StampScore,
 			"txt_gameOverDamage", GameUI.StampDamage,
 			"txt_gameOverCash", GameUI.StampCash);
@@ -172,7 +171,7 @@ public static class GameScenes
 
 	//
 	// Cameras: the default view over the junction, one per corner zone (A-D), the slow-motion orbit, and the
-	// level's landmark views, at the indices of CameraController.CameraId; the aim cube sits in zone A.
+	// level's landmark views, at the indices of CameraController.CameraId; the aim cube starts in zone A.
 	//
 	static void BuildCameras(List<Camera> landmarkCameras)
 	{
@@ -193,20 +192,22 @@ public static class GameScenes
 		}
 		list[(int)CameraController.CameraId.CamDefault].gameObject.tag = "MainCamera";
 
-		// The aim point the cameras turn to after the round: a small kinematic box just under the road at the
-		// junction's centre (nothing drives through it), inside camera zone A.
+		// The aim point the cameras turn to after the round, which CameraManager moves to the crashed vehicles: a
+		// small kinematic box, first just under the junction's centre. Its collider sits 100 above it, among the
+		// camera zones (a Unity scene keeps the two on a layer of their own), so it meets nothing else.
 		GameObject cube = Build.Obj("CollisionCube", null);
 		cube.layer = 2;
 		cube.transform.position = new Vector3(0f, -1f, 0f);
 		Build.Add<Renderer>(cube);
-		Build.Box(cube, new Vector3(1f, 1f, 1f), false);
+		Build.Box(cube, new Vector3(1f, 1f, 1f), false).center = new Vector3(0f, ZoneHeight, 0f);
 		Rigidbody cubeBody = Build.Add<Rigidbody>(cube);
 		cubeBody.isKinematic = true;
 		Build.Add<CollisionCube>(cube);
-		Zone("A", new Vector3(0f, -1f, 0f));
-		Zone("B", new Vector3(20f, -1f, -20f));
-		Zone("C", new Vector3(20f, -1f, 20f));
-		Zone("D", new Vector3(-20f, -1f, 20f));
+		// One zone per quarter, seen by the camera in its corner; A (south-west) also holds the junction.
+		Zone("A", -1f, -1f);
+		Zone("B", 1f, -1f);
+		Zone("C", 1f, 1f);
+		Zone("D", -1f, 1f);
 
 		Build.Add<CameraController>(rig,
 			"cameraList", new List<Camera>(list),
@@ -224,14 +225,17 @@ public static class GameScenes
 		return camera;
 	}
 
-	// A camera zone under the road, tagged with its letter (CollisionCube reads the tag of the zone it is in).
-	static void Zone(string letter, Vector3 position)
+	const float ZoneHeight = 100f;
+
+	// A camera zone, tagged with its letter (CollisionCube reads the tag of the zone it is in): the quarter on the
+	// side (x, z) of the junction, its edges 0.6 past the roads' middle lines, at the height of the cube's collider.
+	static void Zone(string letter, float x, float z)
 	{
 		GameObject zone = Build.Obj("CameraZone_" + letter, null);
 		zone.tag = letter;
 		zone.layer = 2;
-		zone.transform.position = position;
-		Build.Box(zone, new Vector3(2f, 1f, 2f), true);
+		zone.transform.position = new Vector3(0.6f + x * 100f, ZoneHeight + 8f, 0.6f + z * 100f);
+		Build.Box(zone, new Vector3(200f, 30f, 200f), true);
 	}
 
 	//

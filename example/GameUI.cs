@@ -2,8 +2,8 @@
 //  - in the scene: the HUD (UIController_Game with the score, the pause button, the crash "continue"
 //    overlay, the traffic-light button, the lane scores, the mission banner, the white flash), the message
 //    line (TextManager), the tip overlay, and GameNav with its UIPanelManager and panels (pause; game over
-//    with Controller_GameOver, its stamps and MissionHandlers; loading). GameManager refers to the light
-//    and to the game-over texts, so they are scene objects. The game-over panel's scripts are created
+//    with Controller_GameOver, its stamps and MissionHandlers; loading). GameManager refers to the
+//    game-over texts, so they are scene objects. The game-over panel's scripts are created
 //    before the panel manager: it hides its panels when it starts, and Controller_GameOver and the record
 //    badges must have started by then, so that showing the panel later plays the stamps (a clone's
 //    components would start parent first, which is why this part is not in the prefab);
@@ -15,7 +15,7 @@
 //   HUD: PauseButton Pause, ContinueButton BringInGameOver (on the CrashContinue overlay);
 //   Pause panel: ResumeButton Resume, RetryButton Retry, MenuButton Menu, SoundButton Sound;
 //   GameOver panel: RetryButton Retry, MenuButton Menu, ShopButton MenuVehicleShop, CreditsButton
-//   MenuCreditsShop, BombsButton MenuBombShop.
+//   MenuCreditsShop, BombsButton MenuBombShop; and ShareButton ShareTwitter (a UIScript_Menu: the mission tweet).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -23,7 +23,6 @@ using UnityEngine;
 public static class GameUI
 {
 	// Parts GameManager refers to, set by Build.
-	public static PackedSprite TrafficLights;
 	public static SpriteText StampScore;
 	public static SpriteText StampDamage;
 	public static SpriteText StampCash;
@@ -59,10 +58,10 @@ public static class GameUI
 		GameObject pause = Place(global::Build.Obj("PauseButton", hud), 440f, 290f);
 		global::Build.Add<PackedSprite>(pause);
 
-		// The light's look (anim 0 GO, 1 STOP for lane 0's direction); taps anywhere switch it.
+		// The traffic-light button; taps anywhere switch the lights.
 		GameObject lights = Place(global::Build.Obj("TrafficLights", hud), -420f, -250f);
 		UIStateToggleBtn lightsButton = global::Build.Add<UIStateToggleBtn>(lights);
-		TrafficLights = global::Build.Add<PackedSprite>(lights);
+		global::Build.Add<PackedSprite>(lights);
 
 		// "Continue" after a crash or jam: an overlay hidden by its EnableHelper at start, shown by GameManager.
 		GameObject continueOverlay = Place(global::Build.Obj("CrashContinue", hud), 0f, -220f);
@@ -237,6 +236,8 @@ public static class GameUI
 		Button(go, "MenuButton", "MENU", -100f, -260f);
 		Button(go, "ShopButton", "UPGRADES", 100f, -260f);
 		Button(go, "CreditsButton", "GET CREDITS", 300f, -260f);
+		// Share on Twitter: UIScript_Menu.ShareTwitter opens the Twitter popup with the mission tweet.
+		global::Build.Add<UIScript_Menu>(Button(go, "ShareButton", "SHARE", -300f, -180f));
 
 		// The tap bomb offer, shown when ShopItemHandler's bomb offer is due.
 		GameObject bombOffer = Place(global::Build.Obj("BombOffer", go), 300f, -180f);

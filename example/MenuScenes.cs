@@ -133,8 +133,10 @@ public static class MenuScenes
 		// Options: the sound icons and the "more games" buttons.
 		GameObject soundOn = Build.Obj("SoundOn", optionsPanel.gameObject);
 		Build.Add<EnableHelper>(soundOn, "type", EnableHelper.Type.SoundOn);
+		Text(soundOn, "Text", "SOUND ON");
 		GameObject soundOff = Build.Obj("SoundOff", optionsPanel.gameObject);
 		Build.Add<EnableHelper>(soundOff, "type", EnableHelper.Type.SoundOff);
+		Text(soundOff, "Text", "SOUND OFF");
 		Helper(Build.Obj("MoreGames_iPhone", optionsPanel.gameObject), EnableHelper.Type.Options_MoreGames_iPhone);
 		Helper(Build.Obj("MoreGames_Android", optionsPanel.gameObject), EnableHelper.Type.Options_MoreGames_Android);
 		Helper(Build.Obj("GameCenter", optionsPanel.gameObject), EnableHelper.Type.Android_Disable);
@@ -431,9 +433,11 @@ public static class MenuScenes
 		GameObject popup = Build.Obj("Popup", root);
 		PackedSprite fading = Sprite(popup, "FadingBackground");
 		PackedSprite mainBackground = Sprite(popup, "MainBackground");
-		SpriteText title = Text(popup, "Title", "");
 
+		// The standard layout holds the title and the two text buttons: the offers hide it, and CreatePopup
+		// showing it again brings back a button an earlier type hid.
 		GameObject standard = Build.Obj("Standard", popup);
+		SpriteText title = Text(standard, "Title", "");
 		GameObject imageFrame = Build.Obj("MainImageFrame", standard);
 		PackedSprite mainImage = Sprite(imageFrame, "MainImage");
 		SpriteText mainImageText = Text(imageFrame, "MainImageText", "");
@@ -475,10 +479,10 @@ public static class MenuScenes
 		SpriteText moneyFour = Text(currency, "CreditsPriceFour", "");
 		SpriteText moneyFive = Text(currency, "CreditsPriceFive", "");
 
-		GameObject leftButton = Build.Obj("LeftButton", popup);
+		GameObject leftButton = Build.Obj("LeftButton", standard);
 		SpriteText leftText = Text(leftButton, "Text", "");
 		SpriteText leftHelvetica = Text(leftButton, "Helvetica", "");
-		GameObject rightButton = Build.Obj("RightButton", popup);
+		GameObject rightButton = Build.Obj("RightButton", standard);
 		SpriteText rightText = Text(rightButton, "Text", "");
 		SpriteText rightHelvetica = Text(rightButton, "Helvetica", "");
 		GameObject exitButton = Build.Obj("ExitButton", popup);

@@ -138,6 +138,15 @@ public static class GameView
 		}
 		foreach (GameObject go in Host.Objects)
 		{
+			// The mission-complete banner while it is dropped in (or on its way).
+			MissionPopup banner = go == null || !go.active ? null : go.GetComponent<MissionPopup>();
+			if (banner != null && banner.CurrentMission >= 0)
+			{
+				messages.Add("mission banner:" + PanelView.Texts(go));
+			}
+		}
+		foreach (GameObject go in Host.Objects)
+		{
 			if (go == null || !go.active || go.GetComponent<DropDownController>() == null)
 			{
 				continue;

@@ -118,6 +118,7 @@ public class ADManager : MonoBehaviour
         if (!PurchaseManager.Instance.PurchaseMade && !hasInitialized)
         {
             hasInitialized = true;
+			CreateBanner();
 			StartCoroutine(WaitForInterstitial(0));
         }
 	}

@@ -70,7 +70,7 @@ public class Building_Battersea : MonoBehaviour {
 		if(buildUp)
 		{
 			//Camera shake for the building warning
-			if(CameraManager.Instance.currentCameraId == 13)
+			if(CameraManager.Instance.currentCameraId == (int)CameraController.CameraId.CamBattersea)
 			{
 				// Shake grows linearly over the build-up. Example: 1.25s into 2.5s gives
 				// 1.25/2.5*3 = 1.5.

@@ -11,8 +11,6 @@ using DallaVo;
 //   playerLanes                    the player's lanes (LaneController[], their playerControlled set); lanes parallel
 //                                  to playerLanes[0] share its light, the crossing ones get the other light.
 //   soundClips                     an AudioClip per SOUND, indexed by (int)SOUND; a missing clip stays silent.
-//   trafficLightSprite             the traffic-light button's look (PackedSprite): anim 0 = GO, 1 = STOP, for the
-//                                  direction of playerLanes[0]. May be left empty.
 //   txt_gameOverScore, txt_gameOverDamage, txt_gameOverCash
 //                                  the game-over panel's stamp texts (SpriteText). May be left empty.
 // Tuning with defaults: stoppingDistance, maxWaitTime, taxiHornDelay, continueDelay.
@@ -58,8 +56,6 @@ public class GameManager : MonoBehaviour
 	
 	public AudioClip[] soundClips = new AudioClip[Enum.GetValues(typeof(SOUND)).Length];
 	
-	public PackedSprite trafficLightSprite;
-	
 	public SpriteText txt_gameOverScore;
 	public SpriteText txt_gameOverDamage;
 	public SpriteText txt_gameOverCash;
@@ -84,7 +80,7 @@ public class GameManager : MonoBehaviour
 	public float taxiHornDelay = 5f;
 	
 	/// <summary>
-	/// Seconds between the round's end and the crash "continue" button (and the first-time tutorial).
+	/// Seconds between the round's end and the crash "continue" button (and the first crash or jam tutorial).
 	/// </summary>
 	public float continueDelay = 2f;
 	
@@ -202,9 +198,6 @@ public class GameManager : MonoBehaviour
 		MissionSystem.ResetActiveMissions();
 		
 		ShowScore();
-		ShowLights();
-		// The crash "continue" only comes once the round has ended.
-		UIController_Game.Instance.EnableAssets(UIController_Game.DisplayType.DelayedCrash, false);
 		
 		// The very first game opens the tutorial, which holds the lanes until it is closed.
 		if(PlayerPrefs.GetInt("FirstTime") == 0)
@@ -228,6 +221,10 @@ public class GameManager : MonoBehaviour
 			roundEnded = true;
 			RoundEnded();
 		}
+		
+		// After the round's end the cameras aim at the aim cube, which follows the crashed vehicles.
+		if(gameOver)
+			CameraManager.Instance.UpdateAverageCollisionLocation();
 	}
 	
 	#region Lights
@@ -269,19 +266,12 @@ public class GameManager : MonoBehaviour
 		if(!gameOver)
 		{
 			firstDirectionGreen = !firstDirectionGreen;
-			ShowLights();
 			PlaySound(firstDirectionGreen ? SOUND.LIGHTS_GO : SOUND.LIGHTS_STOP);
 		}
 		else
 		{
 			PowerupManager.Instance.PlayerExplosion();
 		}
-	}
-	
-	private void ShowLights()
-	{
-		if(trafficLightSprite != null)
-			trafficLightSprite.PlayAnim(firstDirectionGreen ? 0 : 1);
 	}
 	
 	public void AddEmergencyVehicleInTriggerZone()
@@ -304,9 +294,6 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public void AwardPoints(int points, int laneIndex, bool skipped)
 	{
-		if(gameOver)
-			return;
-		
 		score += points;
 		ShowScore();
 		
@@ -325,7 +312,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public void AwardDamage(float damage)
 	{
-		if(gameOverScreen || damage <= 0)
+		if(gameOverScreen)
 			return;
 		
 		damageScore += damage;
@@ -353,9 +340,6 @@ public class GameManager : MonoBehaviour
 	{
 		yield return new WaitForSeconds(waitTime);
 		
-		if(gameOverScreen)
-			yield break;
-		
 		if(trafficJam)
 		{
 			if(AppController.Instance.FirstJam)
@@ -375,17 +359,6 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public void GameOverLogic()
 	{
-		if(gameOverScreen)
-			return;
-		
-		// The "continue" can come before the round's end was seen in Update.
-		if(!roundEnded)
-		{
-			roundEnded = true;
-			GameNav.Instance.DismissTip();
-			UIController_Game.Instance.EnableAssets(UIController_Game.DisplayType.Crash, false);
-		}
-		
 		int damage = (int)damageScore;
 		
 		CurrencyManager.AddCurrency(iCashEarned);

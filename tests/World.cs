@@ -28,31 +28,65 @@ public static class World
 		}
 	}
 
-	// Call first in a test: outside a fresh load it runs the same test there and returns true (the caller
-	// returns); inside, it starts the app (menu scene, empty prefs) and returns false, and the test goes on.
-	public static bool Isolate(object test, [CallerMemberName] string method = null)
+	// Call first in a test (a [Theory] passes its arguments): outside a fresh load it runs the same test there and
+	// returns true (the caller returns); inside, it starts the app (menu scene, prefs from this test's file, empty at
+	// the first start) and returns false, and the test goes on. After Restart the test runs again from its top in
+	// another fresh load, with Starts one higher.
+	public static bool Isolate(object test, object[] args = null, [CallerMemberName] string method = null)
 	{
 		if (AssemblyLoadContext.GetLoadContext(typeof(World).Assembly) == AssemblyLoadContext.Default)
 		{
-			Context context = new Context();
+			string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 			try
 			{
-				Type type = context.LoadFromAssemblyPath(typeof(World).Assembly.Location).GetType(test.GetType().FullName);
-				type.GetMethod(method).Invoke(Activator.CreateInstance(type), null);
-			}
-			catch (TargetInvocationException e)
-			{
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				for (int start = 1; start < 10; start++)
+				{
+					Context context = new Context();
+					try
+					{
+						Assembly tests = context.LoadFromAssemblyPath(typeof(World).Assembly.Location);
+						tests.GetType("World").GetField("prefsFile", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, prefs);
+						tests.GetType("World").GetField("Starts").SetValue(null, start);
+						Type type = tests.GetType(test.GetType().FullName);
+						type.GetMethod(method).Invoke(Activator.CreateInstance(type), args);
+						return true;
+					}
+					catch (TargetInvocationException e)
+					{
+						if (e.InnerException.GetType().Name != "RestartException")
+						{
+							System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+						}
+					}
+					finally
+					{
+						context.Unload();
+					}
+				}
+				throw new InvalidOperationException(method + " restarted the app 9 times");
 			}
 			finally
 			{
-				context.Unload();
+				File.Delete(prefs);
 			}
-			return true;
 		}
 		Host.Print = line => { };
-		Commands.Start(null);
+		Commands.Start(prefsFile);
 		return false;
+	}
+
+	// The app's starts in this test so far: 1, then 2 after a Restart, ...
+	public static int Starts;
+	static string prefsFile = null;
+
+	class RestartException : Exception { }
+
+	// Quits as the example's "quit" does (the prefs saved to the file) and starts the app again in a fresh load:
+	// the test runs again from its top, with Starts one higher.
+	public static void Restart()
+	{
+		Do("quit");
+		throw new RestartException();
 	}
 
 	// Runs a command as typed in the example and fails on any script exception it raised.

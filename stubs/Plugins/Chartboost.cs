@@ -1,6 +1,7 @@
 // Stand-in for the game's thin wrapper over the Chartboost plugin: interstitials and the "more apps" page.
 // An interstitial is always at hand until the ad campaign is removed after a purchase (or the player has
-// paid before: pref "PurchaseMade"); then none is shown.
+// paid before: pref "PurchaseMade"); then none is shown. The wrapper keeps the removal over a restart: the
+// game calls RemoveAdCampaign only at the purchase, and MenuNav asks for an interstitial unchecked.
 using UnityEngine;
 
 public class CBManager

@@ -1,6 +1,6 @@
 // Stand-in for the MoPub Android plugin: a banner ad and interstitial ads. Nothing is shown; each call is
-// reported, and the ad network answers on the next frame: a created banner and a requested interstitial
-// both load.
+// reported, and the ad network answers: a requested interstitial loads on the next frame, a created banner
+// three seconds later (it is fetched with its ad).
 using UnityEngine;
 using System;
 
@@ -14,7 +14,7 @@ public static class MoPubAndroid
 	public static void createBanner(string adUnitId, bool bannerOnBottom)
 	{
 		Host.Log("[MoPub] createBanner " + adUnitId);
-		PluginMessages.Send(MoPubAndroidManager.AdLoaded);
+		PluginMessages.Send(MoPubAndroidManager.AdLoaded, 3f);
 	}
 
 	public static void destroyBanner()

@@ -3,6 +3,7 @@
 // side keeps (the open alert, the Chartboost campaign) lives on this object, so it ends with the world.
 using UnityEngine;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 internal sealed class PluginMessages : MonoBehaviour
@@ -50,6 +51,20 @@ internal sealed class PluginMessages : MonoBehaviour
 	internal static void Send(Action message)
 	{
 		Current.pending.Add(message);
+	}
+
+	/// <summary>
+	/// Queues an answer that takes that many seconds to arrive.
+	/// </summary>
+	internal static void Send(Action message, float seconds)
+	{
+		Current.StartCoroutine(Later(message, seconds));
+	}
+
+	static IEnumerator Later(Action message, float seconds)
+	{
+		yield return new WaitForSeconds(seconds);
+		message();
 	}
 
 	void Update()

@@ -1,0 +1,340 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using DallaVo;
+using UnityEngine;
+using Xunit;
+
+public class MissionTests
+{
+	const BindingFlags AnyStatic = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+	// Runs "wait 1" until the condition holds (at most the given seconds); true if it held.
+	static bool WaitFor(Func<bool> done, int seconds, int tapEvery = 0)
+	{
+		for (int i = 1; i <= seconds && !done(); i++)
+		{
+			World.Do("wait 1");
+			if (tapEvery > 0 && i % tapEvery == 0 && !done())
+			{
+				World.Do("tap");
+			}
+		}
+		return done();
+	}
+
+	// From the landing into the first game, its tutorial closed.
+	static void Play()
+	{
+		World.Do("press UIScript_Menu StartMenu");
+		World.Do("wait 3");
+		World.Do("press UIScript_Menu PlayGame");
+		World.Do("wait 1");
+		World.Do("press ExitButton ExitButtonLogic");
+	}
+
+	// Waits for the round's end, closes its tutorial and presses the crash "continue".
+	static void ToGameOver()
+	{
+		RoundEnd();
+		World.Do("press ContinueButton BringInGameOver");
+		Assert.True(GameManager.Instance.GameOverScreen);
+	}
+
+	// Waits for the crash "continue" and closes the tutorial over it.
+	static void RoundEnd()
+	{
+		Assert.True(WaitFor(() => Shown("ContinueButton"), 90));
+		World.Do("press ExitButton ExitButtonLogic");
+		World.Do("wait 1");
+	}
+
+	// Closes the hi-score popup the continue brings and waits for the game-over panel.
+	static void GameOverPanel()
+	{
+		Assert.True(WaitFor(() => Shown("ExitButton"), 5));
+		World.Do("press ExitButton ExitButtonLogic");
+		Assert.True(WaitFor(() => Shown("RetryButton"), 5));
+		World.Do("wait 5");
+	}
+
+	static bool Shown(string name)
+	{
+		GameObject go = Commands.FindObject(name);
+		return go != null && Commands.Shown(go);
+	}
+
+	static string Mission(int slot)
+	{
+		return MissionSystem.GetMissionName(slot) + " " + MissionSystem.GetMissionProgress(slot) + "/" + MissionSystem.GetMissionParam1(slot);
+	}
+
+	static void SetSlots(int a, int b, int c)
+	{
+		typeof(MissionSystem).GetField("activeMissionIndex1", AnyStatic).SetValue(null, a);
+		typeof(MissionSystem).GetField("activeMissionIndex2", AnyStatic).SetValue(null, b);
+		typeof(MissionSystem).GetField("activeMissionIndex3", AnyStatic).SetValue(null, c);
+	}
+
+	static string Here([CallerFilePath] string path = "")
+	{
+		return path;
+	}
+
+	static bool Banner(string name)
+	{
+		return GameView.Messages().Exists(m => m.StartsWith("mission banner:") && m.Contains("[MissionName: " + name + "]"));
+	}
+
+	[Fact]
+	public void G8_PlayProgressBannerThenRetryPaysAndAdvances()
+	{
+		if (World.Isolate(this)) return;
+		Play();
+		Assert.True(WaitFor(() => MissionSystem.GetMissionComplete(0), 90, 3));
+		Assert.Equal("Rush Hour 15/15", Mission(0));
+		Assert.True(Banner("Rush Hour"));
+		ToGameOver();
+		GameOverPanel();
+		int credits = CurrencyManager.GetCurrency();
+		World.Do("press RetryButton Retry");
+		Assert.Equal(credits + 250, CurrencyManager.GetCurrency());
+		Assert.Equal("Lights Out 0/2", Mission(0));
+		Assert.Equal(3, PlayerPrefs.GetInt("ActiveMissionIndex1"));
+		Assert.Equal("Fender Bender", MissionSystem.GetMissionName(1));
+	}
+
+	[Fact]
+	public void G8_GlobalProgressSurvivesRestartPerGameProgressDoesNot()
+	{
+		if (World.Isolate(this)) return;
+		if (World.Starts == 1)
+		{
+			Play();
+			RoundEnd();
+			World.Do("tap");
+			Assert.Equal("Tap Happy 1/3", Mission(2));
+			World.Do("wait 2");
+			World.Do("press ContinueButton BringInGameOver");
+			GameOverPanel();
+			World.Do("press MenuButton Menu");
+			World.Do("wait 3");
+			Assert.InRange(MissionSystem.GetMissionProgress(0), 1f, 14f);
+			Assert.Equal("Tap Happy 1/3", Mission(2));
+			World.Restart();
+		}
+		// A fresh start: the Rush Hour count can only come from the saved prefs.
+		Assert.InRange(MissionSystem.GetMissionProgress(0), 1f, 14f);
+		Assert.Equal(PlayerPrefs.GetFloat("ActiveMissionProgress1"), MissionSystem.GetMissionProgress(0));
+		Assert.Equal("Tap Happy 0/3", Mission(2));
+	}
+
+	[Fact]
+	public void MissionKinds_CompleteAsMissionsCodeSays()
+	{
+		if (World.Isolate(this)) return;
+		Mission single = new Mission("", "", "G", "SINGLE", 3, 0, 0, 0);
+		single.IncrementProgression(2);
+		Assert.False(single.Complete);
+		single.IncrementProgression(1);
+		Assert.True(single.Complete);
+		single.Reset();
+		Assert.Equal(0f, single.GenericProgress);
+
+		Mission global = new Mission("", "", "G", "GLOBAL", 3, 0, 0, 0);
+		global.IncrementProgression(3);
+		global.Reset();
+		Assert.True(global.Complete);
+		Assert.Equal(3f, global.GenericProgress);
+
+		// TIMED: more than Param1 occurrences, each no older than Param2 seconds; kept over Reset.
+		Mission timed = new Mission("", "", "G", "TIMED", 1, 30, 0, 0);
+		timed.ReportTimedOccurance();
+		timed.UpdateTimer(29f);
+		timed.UpdateTimer(1f);
+		timed.ReportTimedOccurance();
+		Assert.True(timed.Complete);
+		Assert.Equal(0f, timed.GenericProgress);
+		timed = new Mission("", "", "G", "TIMED", 1, 30, 0, 0);
+		timed.ReportTimedOccurance();
+		timed.UpdateTimer(31f);
+		timed.UpdateTimer(0.1f);
+		timed.ReportTimedOccurance();
+		Assert.False(timed.Complete);
+		timed.Reset();
+		timed.ReportTimedOccurance();
+		Assert.True(timed.Complete);
+
+		// CONSECUTIVE: each report replaces the last count; the counts must add up to Param1.
+		Mission consecutive = new Mission("", "", "G", "CONSECUTIVE", 5, 3, 0, 0);
+		consecutive.ReportConsecutive(3);
+		consecutive.ReportConsecutive(4);
+		Assert.False(consecutive.Complete);
+		consecutive.ReportConsecutive(5);
+		Assert.True(consecutive.Complete);
+		consecutive.Reset();
+		Assert.False(consecutive.Complete);
+
+		// SETVAL: complete only while the value equals Param1.
+		Mission setval = new Mission("", "", "G", "SETVAL", 7, 0, 0, 0);
+		setval.SetVal(8);
+		Assert.False(setval.Complete);
+		setval.SetVal(7);
+		Assert.True(setval.Complete);
+		setval.SetVal(6);
+		Assert.False(setval.Complete);
+
+		// INVALID: a SINGLE count that fails once invalidated in the attempt; a complete one stays complete.
+		Mission invalid = new Mission("", "", "G", "INVALID", 2, 0, 0, 0);
+		invalid.IncrementProgression(1);
+		invalid.Invalidate();
+		invalid.IncrementProgression(1);
+		Assert.False(invalid.Complete);
+		invalid.Reset();
+		invalid.IncrementProgression(2);
+		invalid.Invalidate();
+		Assert.True(invalid.Complete);
+	}
+
+	[Fact]
+	public void Timed_FuelTankersCountOnlyInsideTheWindowInPlay()
+	{
+		if (World.Isolate(this)) return;
+		SetSlots(49, 1, 2);
+		Play();
+		Assert.Equal("Blow up 2 fuel tankers within 30 seconds", MissionSystem.GetMissionDescription(0));
+		MissionController.Instance.Exploded_FuelTanker();
+		World.Do("wait 32");
+		MissionController.Instance.Exploded_FuelTanker();
+		Assert.False(MissionSystem.GetMissionComplete(0));
+		World.Do("wait 20");
+		MissionController.Instance.Exploded_FuelTanker();
+		Assert.True(MissionSystem.GetMissionComplete(0));
+		World.Do("wait 1");
+		Assert.True(Banner("Chain Reaction"));
+	}
+
+	[Fact]
+	public void GameOverScreen_GatesReportsButNotSetValOrInvalidate()
+	{
+		if (World.Isolate(this)) return;
+		MissionData.Data[1] = new Mission("S", "{0}", "T_SETVAL", "SETVAL", 4, 0, 0, 0);
+		MissionData.Data[2] = new Mission("C", "{0}", "T_CONSEC", "CONSECUTIVE", 2, 1, 0, 0);
+		Mission invalid = MissionData.Data[0] = new Mission("I", "{0}", "T_INVALID", "INVALID", 1, 0, 0, 0);
+		Play();
+		ToGameOver();
+		MissionSystem.IncrementProgression("T_INVALID", 1);
+		MissionSystem.ReportConsecutive("T_CONSEC", 2);
+		Assert.False(MissionSystem.GetMissionComplete(0));
+		Assert.False(MissionSystem.GetMissionComplete(2));
+		MissionSystem.SetVal("T_SETVAL", 4);
+		Assert.True(MissionSystem.GetMissionComplete(1));
+		MissionSystem.InvalidateMission("T_INVALID");
+		invalid.IncrementProgression(1);
+		Assert.False(invalid.Complete);
+		GameOverPanel();
+		World.Do("press RetryButton Retry");
+		World.Do("wait 1");
+		// The next round counts again; the SETVAL mission was paid and replaced by mission 3.
+		Assert.Equal("Lights Out", MissionSystem.GetMissionName(1));
+		MissionSystem.IncrementProgression("T_INVALID", 1);
+		MissionSystem.ReportConsecutive("T_CONSEC", 2);
+		Assert.True(invalid.Complete);
+		Assert.True(MissionSystem.GetMissionComplete(2));
+	}
+
+	[Fact]
+	public void MultiHit_EveryFourthBuildingCountsForTheScenesMissionOnly()
+	{
+		if (World.Isolate(this)) return;
+		string[] gids = { "MULTI_CLASSIC", "MULTI_HISTORIC", "MULTI_TOURIST" };
+		SetSlots(Array.FindIndex(MissionData.Data, d => d.GID == gids[0]), Array.FindIndex(MissionData.Data, d => d.GID == gids[1]),
+			Array.FindIndex(MissionData.Data, d => d.GID == gids[2]));
+		string[] scenes = { "Game_Traditional", "Game_Classic", "Game_Historic", "Game_Tourist" };
+		for (int s = 0; s < scenes.Length; s++)
+		{
+			Host.LoadLevel(scenes[s]);
+			World.Do("wait 1");
+			MissionController.Instance.BuildingsHit += 3;
+			World.Do("wait 1");
+			MissionController.Instance.BuildingsHit += 1;
+			World.Do("wait 1");
+			Assert.Equal(0, MissionController.Instance.BuildingsHit);
+			MissionController.Instance.BuildingsHit += 4;
+			World.Do("wait 1");
+			for (int i = 0; i < 3; i++)
+			{
+				Assert.Equal(i < s ? 2f : 0f, MissionSystem.GetMissionProgress(i));
+			}
+		}
+	}
+
+	[Fact]
+	public void CompletedCountAndAdvanceMission_FollowTheOrderAndStopAtTheEnd()
+	{
+		if (World.Isolate(this)) return;
+		Mission[] data = MissionData.Data;
+		int last = data.Length - 1;
+		Assert.Equal(0, MissionSystem.CompletedCount);
+		// Two complete: each pays and takes the next mission in order.
+		data[0].IncrementProgression(15);
+		data[2].IncrementProgression(3);
+		Assert.Equal(1, MissionSystem.CompletedCount);
+		MissionController.Instance.AdvanceCompletedMissions();
+		Assert.Equal(500, CurrencyManager.GetCurrency());
+		Assert.Equal(new[] { 3, 1, 4 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
+		Assert.Equal(2, MissionSystem.CompletedCount);
+		// The fifth completion is reported once the replacement is in.
+		SetSlots(4, 5, 6);
+		data[4].IncrementProgression(data[4].Param1);
+		MissionSystem.AdvanceMission(0);
+		Assert.Equal(data[7].Name, MissionSystem.GetMissionName(0));
+		Assert.Contains(Host.Output, l => l.Contains("logEvent Missions 5 Complete"));
+		// At the end of the list the slot keeps its mission.
+		SetSlots(last - 2, last - 1, last);
+		data[last].IncrementProgression(data[last].Param1);
+		Assert.Equal(last - 1, MissionSystem.CompletedCount);
+		MissionSystem.AdvanceMission(2);
+		Assert.Equal(last, PlayerPrefs.GetInt("ActiveMissionIndex3"));
+		// An empty slot counts from the list's length.
+		SetSlots(-1, last - 1, last);
+		Assert.Equal(data.Length - 2, MissionSystem.CompletedCount);
+		Assert.Equal("", MissionSystem.GetMissionName(0));
+	}
+
+	[Fact]
+	public void MissionData_HasAMissionOfTheReportedKindForEveryGidTheScriptsReport()
+	{
+		if (World.Isolate(this)) return;
+		Dictionary<string, string> kinds = new Dictionary<string, string>
+		{
+			{ "IncrementProgression", "SINGLE GLOBAL" }, { "ReportTimedOccurance", "TIMED" },
+			{ "ReportConsecutive", "CONSECUTIVE" }, { "SetVal", "SETVAL" }, { "InvalidateMission", "INVALID" }
+		};
+		HashSet<string> reported = new HashSet<string>();
+		Regex call = new Regex("MissionSystem\\.(\\w+)\\(\\s*(?:\"(\\w+)\"|MissionSystem\\.(\\w+))");
+		foreach (string file in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(Here()), "..", "src"), "*.cs"))
+		{
+			foreach (Match m in call.Matches(File.ReadAllText(file)))
+			{
+				if (!kinds.ContainsKey(m.Groups[1].Value))
+				{
+					continue;
+				}
+				string gid = m.Groups[2].Success ? m.Groups[2].Value : (string)typeof(MissionSystem).GetField(m.Groups[3].Value).GetValue(null);
+				reported.Add(gid + " " + m.Groups[1].Value);
+				Mission[] missions = Array.FindAll(MissionData.Data, d => d.GID == gid);
+				Assert.True(missions.Length > 0, gid + " has no mission");
+				Assert.All(missions, d => Assert.Contains(d.Type, kinds[m.Groups[1].Value]));
+			}
+		}
+		// And every mission can be completed: its GID is reported the way its kind needs.
+		foreach (Mission d in MissionData.Data)
+		{
+			Assert.Contains(reported, r => r.StartsWith(d.GID + " ") && kinds[r.Substring(d.GID.Length + 1)].Contains(d.Type));
+		}
+	}
+}
