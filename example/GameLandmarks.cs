@@ -44,7 +44,7 @@ public static class GameLandmarks
 			case "Tourist":
 				Battersea(set, new Vector3(-20f, 0f, 16f), cameras);
 				LondonEye(set, new Vector3(15f, 0f, 12f), cameras);
-				Underground(set, new Vector3(13f, 0f, -11f), cameras);
+				Underground(set, new Vector3(12f, 0f, -26f), cameras);
 				Mission(set, "Signs", MissionCollider.Type.Signs, new Vector3(-12f, 0f, -6f), new Vector3(0.3f, 3f, 2f));
 				break;
 		}
@@ -145,10 +145,10 @@ public static class GameLandmarks
 		GameObject go = global::Build.Obj("ParkedCars", parent);
 		List<GameObject> one = new List<GameObject>();
 		List<GameObject> two = new List<GameObject>();
-		one.Add(GameVehicles.ParkedInScene("ParkedCar_1", VehicleController.Type.Hatchback, new Vector3(1.8f, 1.5f, 4f), new Vector3(6f, 0f, -30f), 180f).gameObject);
-		one.Add(GameVehicles.ParkedInScene("ParkedCar_2", VehicleController.Type.Estate, new Vector3(1.8f, 1.6f, 4.6f), new Vector3(6f, 0f, -44f), 180f).gameObject);
-		two.Add(GameVehicles.ParkedInScene("ParkedCar_3", VehicleController.Type.Hatchback, new Vector3(1.8f, 1.5f, 4f), new Vector3(-6f, 0f, -30f), 0f).gameObject);
-		two.Add(GameVehicles.ParkedInScene("ParkedCar_4", VehicleController.Type.Estate, new Vector3(1.8f, 1.6f, 4.6f), new Vector3(-6f, 0f, -44f), 0f).gameObject);
+		one.Add(GameVehicles.ParkedInScene("ParkedCar_1", VehicleController.Type.Hatchback, new Vector3(1.8f, 1.5f, 4f), new Vector3(6f, 0f, -40f), 180f).gameObject);
+		one.Add(GameVehicles.ParkedInScene("ParkedCar_2", VehicleController.Type.Estate, new Vector3(1.8f, 1.6f, 4.6f), new Vector3(6f, 0f, -54f), 180f).gameObject);
+		two.Add(GameVehicles.ParkedInScene("ParkedCar_3", VehicleController.Type.Hatchback, new Vector3(1.8f, 1.5f, 4f), new Vector3(-6f, 0f, -40f), 0f).gameObject);
+		two.Add(GameVehicles.ParkedInScene("ParkedCar_4", VehicleController.Type.Estate, new Vector3(1.8f, 1.6f, 4.6f), new Vector3(-6f, 0f, -54f), 0f).gameObject);
 		foreach (GameObject car in one)
 		{
 			car.transform.parent = go.transform;
@@ -434,11 +434,12 @@ public static class GameLandmarks
 
 	static void Underground(GameObject set, Vector3 at, List<Camera> cameras)
 	{
-		GameObject entrance = Block(set, "Underground", at, new Vector3(10f, 4f, 6f));
+		GameObject entrance = Block(set, "Underground", at, new Vector3(8f, 8f, 12f));
 		global::Build.Add<AudioSource>(entrance).clip = global::Build.Clip("UndergroundCrash");
 		GameObject target = global::Build.Obj("TunnelEnd", entrance);
-		// The tunnel just below the entrance: a car caught there is pulled down to it.
-		target.transform.position = at + new Vector3(0f, -12f, 0f);
+		// The tunnel's end inside the entrance, within reach of a car caught at its face: the stand-in physics
+		// keeps the thrown car's speed, which the pull towards a farther end could not overcome.
+		target.transform.position = at + new Vector3(0f, 4f, 0f);
 		global::Build.Add<Building_Underground>(entrance,
 			"particles", new ParticleSystem[] {
 				GameScenes.Particles("Dust_1", entrance, at + new Vector3(-2f, 1f, -3f), false),

@@ -34,6 +34,7 @@ public static class GameScenes
 			string l = level;
 			Host.RegisterScene("Game_" + l, delegate { BuildGame(l); });
 		}
+		Host.RegisterScene("Loading", BuildLoading);
 	}
 
 	static Texture Texture(string name)
@@ -41,6 +42,14 @@ public static class GameScenes
 		Texture texture = new Texture();
 		texture.name = name;
 		return texture;
+	}
+
+	// The loading scene a build may open with (the example opens Menu_Traditional): LoadLevelWithTrunc loads a
+	// menu scene picked at random, its bar truncated to the load's progress.
+	static void BuildLoading()
+	{
+		GameObject bar = Build.Obj("LoadBar", null);
+		Build.Add<LoadLevelWithTrunc>(bar, "sprite", Build.Add<PackedSprite>(bar));
 	}
 
 	//

@@ -36,7 +36,7 @@ public static class GameUI
 		cameraObject.transform.localPosition = new Vector3(0f, 0f, -500f);
 		Camera uiCamera = global::Build.Add<Camera>(cameraObject);
 		uiCamera.orthographic = true;
-		uiCamera.orthographicSize = 320f;
+		// Sized by ResizeCamera for the screen (320 on a phone).
 		global::Build.Add<ResizeCamera>(cameraObject, "Landscape", true);
 
 		Hud(root, uiCamera);

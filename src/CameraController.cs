@@ -274,7 +274,7 @@ public class CameraController : MonoBehaviour {
                 force = true;
             }
 
-            if (ableToChange || CameraManager.Instance.IsMatrixMode()) {
+            if (ableToChange || force || CameraManager.Instance.IsMatrixMode()) {
                 SelectCamera(force);
             }
 
