@@ -226,4 +226,33 @@ public static class Build
 		}
 		return value;
 	}
+
+	// Small UI parts: a panel, a text, a sprite and a sound with a blank clip under a parent.
+	public static UIPanel Panel(GameObject parent, string name)
+	{
+		GameObject go = Build.Obj(name, parent);
+		return Build.Add<UIPanel>(go);
+	}
+
+	public static SpriteText Text(GameObject parent, string name, string text)
+	{
+		GameObject go = Build.Obj(name, parent);
+		SpriteText st = Build.Add<SpriteText>(go);
+		st.Text = text;
+		return st;
+	}
+
+	public static PackedSprite Sprite(GameObject parent, string name)
+	{
+		GameObject go = Build.Obj(name, parent);
+		return Build.Add<PackedSprite>(go);
+	}
+
+	public static AudioSource Audio(GameObject parent, string name)
+	{
+		GameObject go = Build.Obj(name, parent);
+		AudioSource source = Build.Add<AudioSource>(go);
+		source.clip = Build.Clip(name);
+		return source;
+	}
 }

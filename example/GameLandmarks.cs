@@ -198,8 +198,8 @@ public static class GameLandmarks
 			"leftSparks", Objects(ParticleGroup(left, "Spark", 2, left.transform.position)),
 			"rightSparks", Objects(ParticleGroup(right, "Spark", 2, right.transform.position)),
 			"bottomSparks", Objects(ParticleGroup(bottom, "Spark", 2, bottom.transform.position)),
-			"AS_sparks", new AudioSource[] { GameScenes.Audio(building, "Spark_1"), GameScenes.Audio(building, "Spark_2") },
-			"AS_swing", GameScenes.Audio(building, "SignSwing"),
+			"AS_sparks", new AudioSource[] { global::Build.Audio(building, "Spark_1"), global::Build.Audio(building, "Spark_2") },
+			"AS_swing", global::Build.Audio(building, "SignSwing"),
 			"sparkSoundDelay", 5f);
 		Invoke(top, script, "Vehicle", "LogicTop", true);
 		Invoke(left, script, "Vehicle", "LogicLeft", true);
@@ -229,8 +229,8 @@ public static class GameLandmarks
 		Rigidbody sign = Piece(dealer, "DealerSign", at + new Vector3(0f, 9f, -5.5f), new Vector3(6f, 1.5f, 0.3f), 40f, true);
 		global::Build.Add<Building_MayfairGlass>(dealer,
 			"signRigid", sign,
-			"AS_smash", GameScenes.Audio(dealer, "GlassSmash"),
-			"AS_sign", GameScenes.Audio(dealer, "SignFall"));
+			"AS_smash", global::Build.Audio(dealer, "GlassSmash"),
+			"AS_sign", global::Build.Audio(dealer, "SignFall"));
 	}
 
 	//
@@ -259,7 +259,7 @@ public static class GameLandmarks
 		}
 		global::Build.Add<Building_Scaffolding>(frame,
 			"rigidbodies", poles,
-			"asPoleHit", new AudioSource[] { GameScenes.Audio(frame, "PoleHit_1"), GameScenes.Audio(frame, "PoleHit_2") });
+			"asPoleHit", new AudioSource[] { global::Build.Audio(frame, "PoleHit_1"), global::Build.Audio(frame, "PoleHit_2") });
 		Block(set, "Building_Behind_Scaffolding", at, new Vector3(12f, 16f, 10f));
 		LandmarkCamera(cameras, CameraController.CameraId.CamScaffolding, at);
 	}
@@ -336,7 +336,7 @@ public static class GameLandmarks
 		GameObject nelson = GameScenes.Art("Nelson", column, at + new Vector3(0f, 36f, 0f));
 
 		Building_NelsonsColumn script = global::Build.Add<Building_NelsonsColumn>(plinth,
-			"AS_landCrack", GameScenes.Audio(plinth, "LandCrack"),
+			"AS_landCrack", global::Build.Audio(plinth, "LandCrack"),
 			"fallingColumn", columnBody,
 			"dustSystems", new ParticleSystem[] {
 				GameScenes.Particles("Dust_1", plinth, at + new Vector3(0f, 0f, -20f), false),
@@ -393,9 +393,9 @@ public static class GameLandmarks
 			"chimneys", chimneys,
 			"particleZones", zones,
 			"buildUpTime", 2.5f,
-			"AS_pressure", GameScenes.Audio(station, "Pressure"),
-			"AS_chimney", GameScenes.Audio(station, "ChimneyBlow"),
-			"AS_land", GameScenes.Audio(station, "ChimneyLand"));
+			"AS_pressure", global::Build.Audio(station, "Pressure"),
+			"AS_chimney", global::Build.Audio(station, "ChimneyBlow"),
+			"AS_land", global::Build.Audio(station, "ChimneyLand"));
 		Invoke(station, script, "Vehicle", "Logic", true);
 		LandmarkCamera(cameras, CameraController.CameraId.CamBattersea, at);
 	}
@@ -421,8 +421,8 @@ public static class GameLandmarks
 		List<GameObject> sparks = Objects(ParticleGroup(eye, "Spark", 4, at + new Vector3(-3f, 5f, 0f)));
 		ParticleSystem trail = GameScenes.Particles("TrailSpark", eye, at, true);
 		Building_LondonEye script = global::Build.Add<Building_LondonEye>(eye,
-			"AS_podSnap", GameScenes.Audio(eye, "PodSnap"),
-			"AS_roll", GameScenes.Audio(eye, "WheelRoll"),
+			"AS_podSnap", global::Build.Audio(eye, "PodSnap"),
+			"AS_roll", global::Build.Audio(eye, "WheelRoll"),
 			"wheel", wheel,
 			"trailSpark", trail.gameObject,
 			"sparks", sparks,

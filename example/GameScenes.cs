@@ -247,38 +247,6 @@ public static class GameScenes
 		Build.Box(zone, new Vector3(200f, 30f, 200f), true);
 	}
 
-	//
-	// Small parts shared by the game's builders
-	//
-
-	public static UIPanel Panel(GameObject parent, string name)
-	{
-		GameObject go = Build.Obj(name, parent);
-		return Build.Add<UIPanel>(go);
-	}
-
-	public static SpriteText Text(GameObject parent, string name, string text)
-	{
-		GameObject go = Build.Obj(name, parent);
-		SpriteText st = Build.Add<SpriteText>(go);
-		st.Text = text;
-		return st;
-	}
-
-	public static PackedSprite Sprite(GameObject parent, string name)
-	{
-		GameObject go = Build.Obj(name, parent);
-		return Build.Add<PackedSprite>(go);
-	}
-
-	public static AudioSource Audio(GameObject parent, string name)
-	{
-		GameObject go = Build.Obj(name, parent);
-		AudioSource source = Build.Add<AudioSource>(go);
-		source.clip = Build.Clip(name);
-		return source;
-	}
-
 	// An object with a blank renderer at a world position.
 	public static GameObject Art(string name, GameObject parent, Vector3 position)
 	{

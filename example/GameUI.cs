@@ -53,7 +53,7 @@ public static class GameUI
 
 		GameObject scoreBackground = Place(global::Build.Obj("ScoreBackground", hud), 0f, 290f);
 		global::Build.Add<PackedSprite>(scoreBackground);
-		SpriteText score = GameScenes.Text(scoreBackground, "Score", "0");
+		SpriteText score = global::Build.Text(scoreBackground, "Score", "0");
 
 		GameObject pause = Place(global::Build.Obj("PauseButton", hud), 440f, 290f);
 		global::Build.Add<PackedSprite>(pause);
@@ -69,16 +69,16 @@ public static class GameUI
 		global::Build.Add<EnableHelper>(continueOverlay, "type", EnableHelper.Type.Game_Continue);
 		GameObject continueButton = global::Build.Obj("ContinueButton", continueOverlay);
 		global::Build.Add<PackedSprite>(continueButton);
-		GameScenes.Text(continueButton, "ContinueText", "CONTINUE");
+		global::Build.Text(continueButton, "ContinueText", "CONTINUE");
 
 		GameObject banner = global::Build.Obj("MissionPopup", hud);
 		global::Build.Add<PackedSprite>(banner);
 		global::Build.Add<MissionPopup>(banner,
-			"txt_title", GameScenes.Text(banner, "MissionTitle", ""),
-			"txt_name", GameScenes.Text(banner, "MissionName", ""),
-			"txt_description", GameScenes.Text(banner, "MissionDescription", ""),
-			"ps_icon", GameScenes.Sprite(banner, "MissionIcon"),
-			"AS_complete", GameScenes.Audio(banner, "MissionComplete"));
+			"txt_title", global::Build.Text(banner, "MissionTitle", ""),
+			"txt_name", global::Build.Text(banner, "MissionName", ""),
+			"txt_description", global::Build.Text(banner, "MissionDescription", ""),
+			"ps_icon", global::Build.Sprite(banner, "MissionIcon"),
+			"AS_complete", global::Build.Audio(banner, "MissionComplete"));
 
 		List<LaneScore> laneScores = new List<LaneScore>();
 		laneScores.Add(LaneScoreAt(hud, 0, -300f, 0f));
@@ -89,7 +89,7 @@ public static class GameUI
 		whiteFlash.color = new Color(1f, 1f, 1f, 0f);
 
 		GameObject message = Place(global::Build.Obj("Message", hud), 0f, 120f);
-		global::Build.Add<TextManager>(message, "txt_message", GameScenes.Text(message, "MessageText", ""));
+		global::Build.Add<TextManager>(message, "txt_message", global::Build.Text(message, "MessageText", ""));
 
 		// Sounds on/off icons live on the pause panel (made there and handed back here).
 		GameObject soundOn;
@@ -109,14 +109,14 @@ public static class GameUI
 			"laneScores", laneScores,
 			"txt_mainScore", score,
 			"ps_whiteFlash", whiteFlash,
-			"AS_forward", GameScenes.Audio(hud, "Forward"),
-			"AS_backward", GameScenes.Audio(hud, "Backward"));
+			"AS_forward", global::Build.Audio(hud, "Forward"),
+			"AS_backward", global::Build.Audio(hud, "Backward"));
 	}
 
 	static LaneScore LaneScoreAt(GameObject hud, int lane, float x, float y)
 	{
 		GameObject go = Place(global::Build.Obj("LaneScore_" + lane, hud), x, y);
-		return global::Build.Add<LaneScore>(go, "laneIndex", lane, "txt_points", GameScenes.Text(go, "Points", ""));
+		return global::Build.Add<LaneScore>(go, "laneIndex", lane, "txt_points", global::Build.Text(go, "Points", ""));
 	}
 
 	static GameObject Place(GameObject go, float x, float y)
@@ -154,22 +154,22 @@ public static class GameUI
 		pause.transform.localPosition = Vector3.zero;
 		UIPanel pausePanel = global::Build.Add<UIPanel>(pause);
 		global::Build.Add<UIScript_Game>(pause);
-		GameScenes.Text(pause, "PauseTitle", "PAUSED");
+		global::Build.Text(pause, "PauseTitle", "PAUSED");
 		Button(pause, "ResumeButton", "RESUME", 0f, 80f);
 		Button(pause, "RetryButton", "RETRY", 0f, 0f);
 		Button(pause, "MenuButton", "MAIN MENU", 0f, -80f);
 
 		UIPanel gameoverPanel = GameOverPanel(nav);
 
-		UIPanel loadingPanel = GameScenes.Panel(nav, "Loading");
-		GameScenes.Text(loadingPanel.gameObject, "LoadingText", "LOADING...");
+		UIPanel loadingPanel = global::Build.Panel(nav, "Loading");
+		global::Build.Text(loadingPanel.gameObject, "LoadingText", "LOADING...");
 		GameObject bar = global::Build.Obj("LoadingBar", loadingPanel.gameObject);
 		global::Build.Add<PackedSprite>(bar);
 		global::Build.Add<AnimatedLoadingBar>(bar);
 
 		// The tip is an overlay GameNav brings in and out itself, outside the panel manager: hidden until then.
-		UIPanel tipPanel = GameScenes.Panel(root, "Tip");
-		GameScenes.Text(tipPanel.gameObject, "TipText", "TAP ANYWHERE TO CHANGE THE LIGHTS");
+		UIPanel tipPanel = global::Build.Panel(root, "Tip");
+		global::Build.Text(tipPanel.gameObject, "TipText", "TAP ANYWHERE TO CHANGE THE LIGHTS");
 		tipPanel.gameObject.SetActive(false);
 
 		// Last: the panel manager hides the panels above when it starts.
@@ -186,31 +186,31 @@ public static class GameUI
 
 	static UIPanel GameOverPanel(GameObject nav)
 	{
-		UIPanel panel = GameScenes.Panel(nav, "GameOver");
+		UIPanel panel = global::Build.Panel(nav, "GameOver");
 		GameObject go = panel.gameObject;
 		global::Build.Add<UIScript_Game>(go);
 
-		gameOverTitle = GameScenes.Sprite(go, "GameOverTitle");
-		GameScenes.Text(go, "GameOverText", "GAME OVER");
+		gameOverTitle = global::Build.Sprite(go, "GameOverTitle");
+		global::Build.Text(go, "GameOverText", "GAME OVER");
 
 		// The three stamps (score, damage, cash), each with its label; the shake is the stamps' own.
 		GameObject stamps = global::Build.Obj("Stamps", go);
 		CameraShakeUI shake = global::Build.Add<CameraShakeUI>(stamps);
-		GameScenes.Text(stamps, "ScoreLabel", "SCORE");
-		StampScore = GameScenes.Text(stamps, "ScoreStamp", "");
-		GameScenes.Text(stamps, "DamageLabel", "DAMAGE");
-		StampDamage = GameScenes.Text(stamps, "DamageStamp", "");
-		GameScenes.Text(stamps, "CashLabel", "CASH");
-		StampCash = GameScenes.Text(stamps, "CashStamp", "");
+		global::Build.Text(stamps, "ScoreLabel", "SCORE");
+		StampScore = global::Build.Text(stamps, "ScoreStamp", "");
+		global::Build.Text(stamps, "DamageLabel", "DAMAGE");
+		StampDamage = global::Build.Text(stamps, "DamageStamp", "");
+		global::Build.Text(stamps, "CashLabel", "CASH");
+		StampCash = global::Build.Text(stamps, "CashStamp", "");
 		Place(StampScore.gameObject, -200f, 120f);
 		Place(StampDamage.gameObject, 0f, 120f);
 		Place(StampCash.gameObject, 200f, 120f);
 
 		GameObject recordScore = global::Build.Obj("RecordScore", stamps);
-		GameScenes.Text(recordScore, "RecordScoreText", "NEW RECORD!");
+		global::Build.Text(recordScore, "RecordScoreText", "NEW RECORD!");
 		global::Build.Add<EnableHelper>(recordScore, "type", EnableHelper.Type.GameOver_Record_Score);
 		GameObject recordDamage = global::Build.Obj("RecordDamage", stamps);
-		GameScenes.Text(recordDamage, "RecordDamageText", "NEW RECORD!");
+		global::Build.Text(recordDamage, "RecordDamageText", "NEW RECORD!");
 		global::Build.Add<EnableHelper>(recordDamage, "type", EnableHelper.Type.GameOver_Record_Damage);
 
 		// The three mission slots, updated once the stamps have landed.
@@ -220,16 +220,16 @@ public static class GameUI
 		{
 			GameObject slot = Place(global::Build.Obj("Mission_" + (i + 1), missions), 0f, -20f - i * 60f);
 			GameObject complete = global::Build.Obj("Complete", slot);
-			GameScenes.Text(complete, "CompleteText", "COMPLETE!");
+			global::Build.Text(complete, "CompleteText", "COMPLETE!");
 			handlers[i] = global::Build.Add<MissionHandler>(slot,
 				"missionIndex", i,
-				"txt_name", GameScenes.Text(slot, "Name", ""),
-				"txt_description", GameScenes.Text(slot, "Description", ""),
-				"txt_progress", GameScenes.Text(slot, "Progress", ""),
-				"txt_credits", GameScenes.Text(slot, "Credits", ""),
-				"ps_icon", GameScenes.Sprite(slot, "Icon"),
+				"txt_name", global::Build.Text(slot, "Name", ""),
+				"txt_description", global::Build.Text(slot, "Description", ""),
+				"txt_progress", global::Build.Text(slot, "Progress", ""),
+				"txt_credits", global::Build.Text(slot, "Credits", ""),
+				"ps_icon", global::Build.Sprite(slot, "Icon"),
 				"go_complete", complete,
-				"AS_complete", GameScenes.Audio(slot, "MissionDone"));
+				"AS_complete", global::Build.Audio(slot, "MissionDone"));
 		}
 
 		Button(go, "RetryButton", "RETRY", -300f, -260f);
@@ -245,9 +245,9 @@ public static class GameUI
 		Button(bombOffer, "BombsButton", "GET TAP BOMBS", 0f, 0f);
 
 		// The balance, brought in after the cash stamp.
-		UIPanel credits = GameScenes.Panel(go, "CreditsPanel");
-		GameScenes.Text(credits.gameObject, "CreditsTitle", "CREDITS");
-		SpriteText balance = GameScenes.Text(credits.gameObject, "Balance", "");
+		UIPanel credits = global::Build.Panel(go, "CreditsPanel");
+		global::Build.Text(credits.gameObject, "CreditsTitle", "CREDITS");
+		SpriteText balance = global::Build.Text(credits.gameObject, "Balance", "");
 		global::Build.Add<EnableHelper>(balance.gameObject, "type", EnableHelper.Type.MONEY);
 		credits.gameObject.SetActive(false);
 
@@ -258,8 +258,8 @@ public static class GameUI
 			"particles_stamp", GameEffects.StampBurst,
 			"particles_final", GameEffects.CreditsBurst,
 			"missions", handlers,
-			"AS_crash", GameScenes.Audio(go, "StampCrash"),
-			"AS_kerching", GameScenes.Audio(go, "Kerching"),
+			"AS_crash", global::Build.Audio(go, "StampCrash"),
+			"AS_kerching", global::Build.Audio(go, "Kerching"),
 			"shake", shake,
 			"panel_credits", credits);
 		return panel;
@@ -269,7 +269,7 @@ public static class GameUI
 	{
 		GameObject go = Place(global::Build.Obj(name, parent), x, y);
 		global::Build.Add<PackedSprite>(go);
-		GameScenes.Text(go, name.Replace("Button", "Text"), label);
+		global::Build.Text(go, name.Replace("Button", "Text"), label);
 		return go;
 	}
 

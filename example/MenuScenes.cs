@@ -73,7 +73,7 @@ public static class MenuScenes
 		root.tag = "Landing";
 		GameObject splash = Build.Obj("Splash", root);
 		Build.Add<PackedSprite>(splash);
-		Text(root, "LoadingText", "LOADING...");
+		Build.Text(root, "LoadingText", "LOADING...");
 		return root;
 	}
 
@@ -93,13 +93,13 @@ public static class MenuScenes
 
 		// Menu sounds.
 		GameObject sounds = Build.Obj("Sounds", root);
-		AudioSource forward = Audio(sounds, "Forward");
-		AudioSource backward = Audio(sounds, "Backward");
-		AudioSource intro = Audio(sounds, "Intro");
-		AudioSource mainTheme = Audio(sounds, "MainTheme");
-		AudioSource acceleration = Audio(sounds, "Acceleration");
-		AudioSource purchaseSuccess = Audio(sounds, "PurchaseSuccess");
-		AudioSource purchaseFail = Audio(sounds, "PurchaseFail");
+		AudioSource forward = Build.Audio(sounds, "Forward");
+		AudioSource backward = Build.Audio(sounds, "Backward");
+		AudioSource intro = Build.Audio(sounds, "Intro");
+		AudioSource mainTheme = Build.Audio(sounds, "MainTheme");
+		AudioSource acceleration = Build.Audio(sounds, "Acceleration");
+		AudioSource purchaseSuccess = Build.Audio(sounds, "PurchaseSuccess");
+		AudioSource purchaseFail = Build.Audio(sounds, "PurchaseFail");
 		mainTheme.loop = true;
 
 		// Background faded away after START.
@@ -110,33 +110,33 @@ public static class MenuScenes
 		GameObject panels = Build.Obj("PanelManager", root);
 		UIPanelManager pm = Build.Add<UIPanelManager>(panels);
 
-		UIPanel landingPanel = Panel(panels, "Landing");
-		Text(landingPanel.gameObject, "TapToStart", "TAP TO START");
+		UIPanel landingPanel = Build.Panel(panels, "Landing");
+		Build.Text(landingPanel.gameObject, "TapToStart", "TAP TO START");
 
-		UIPanel menuPanel = Panel(panels, "Menu");
+		UIPanel menuPanel = Build.Panel(panels, "Menu");
 		GameObject moreGamesSmall = Build.Obj("MoreGamesSmall", menuPanel.gameObject);
 		Build.Add<EZScreenPlacement>(moreGamesSmall);
 		Build.Add<SpriteText>(moreGamesSmall);
 		Build.Add<EnableHelper>(moreGamesSmall, "type", EnableHelper.Type.More_Games_Text);
 		GameObject shopBadge = Build.Obj("ShopBadge", menuPanel.gameObject);
-		Helper(Text(shopBadge, "AffordableCount", ""), EnableHelper.Type.Affordable_Shop_Items);
-		Helper(Text(menuPanel.gameObject, "ADReminder", ""), EnableHelper.Type.ADReminder);
+		Helper(Build.Text(shopBadge, "AffordableCount", ""), EnableHelper.Type.Affordable_Shop_Items);
+		Helper(Build.Text(menuPanel.gameObject, "ADReminder", ""), EnableHelper.Type.ADReminder);
 		Helper(Build.Obj("Facebook", menuPanel.gameObject), EnableHelper.Type.Menu_Facebook);
 		Helper(Build.Obj("Twitter", menuPanel.gameObject), EnableHelper.Type.Menu_Twitter);
 		Helper(Build.Obj("PocketChange", menuPanel.gameObject), EnableHelper.Type.Android_Amazon_Disable);
 
-		UIPanel shopPanel = Panel(panels, "Shop");
-		UIPanel moneyPanel = Panel(panels, "Money");
-		UIPanel missionsPanel = Panel(panels, "Missions");
-		UIPanel optionsPanel = Panel(panels, "Options");
+		UIPanel shopPanel = Build.Panel(panels, "Shop");
+		UIPanel moneyPanel = Build.Panel(panels, "Money");
+		UIPanel missionsPanel = Build.Panel(panels, "Missions");
+		UIPanel optionsPanel = Build.Panel(panels, "Options");
 
 		// Options: the sound icons and the "more games" buttons.
 		GameObject soundOn = Build.Obj("SoundOn", optionsPanel.gameObject);
 		Build.Add<EnableHelper>(soundOn, "type", EnableHelper.Type.SoundOn);
-		Text(soundOn, "Text", "SOUND ON");
+		Build.Text(soundOn, "Text", "SOUND ON");
 		GameObject soundOff = Build.Obj("SoundOff", optionsPanel.gameObject);
 		Build.Add<EnableHelper>(soundOff, "type", EnableHelper.Type.SoundOff);
-		Text(soundOff, "Text", "SOUND OFF");
+		Build.Text(soundOff, "Text", "SOUND OFF");
 		Helper(Build.Obj("MoreGames_iPhone", optionsPanel.gameObject), EnableHelper.Type.Options_MoreGames_iPhone);
 		Helper(Build.Obj("MoreGames_Android", optionsPanel.gameObject), EnableHelper.Type.Options_MoreGames_Android);
 		Helper(Build.Obj("GameCenter", optionsPanel.gameObject), EnableHelper.Type.Android_Disable);
@@ -144,30 +144,30 @@ public static class MenuScenes
 		// Shop: the scrolling list of cards, its tabs and arrows, the unlock-all overlay and the balance.
 		GameObject tabHighlight = Build.Obj("TabHighlight", shopPanel.gameObject);
 		PackedSprite tabHighlightSprite = Build.Add<PackedSprite>(tabHighlight);
-		PackedSprite vehiclesTab = Sprite(shopPanel.gameObject, "Tab_Vehicles");
-		PackedSprite scenesTab = Sprite(shopPanel.gameObject, "Tab_Scenes");
-		PackedSprite bombsTab = Sprite(shopPanel.gameObject, "Tab_Bombs");
+		PackedSprite vehiclesTab = Build.Sprite(shopPanel.gameObject, "Tab_Vehicles");
+		PackedSprite scenesTab = Build.Sprite(shopPanel.gameObject, "Tab_Scenes");
+		PackedSprite bombsTab = Build.Sprite(shopPanel.gameObject, "Tab_Bombs");
 		GameObject left = Build.Obj("ArrowLeft", shopPanel.gameObject);
 		UIActionBtn leftButton = Build.Add<UIActionBtn>(left);
 		GameObject right = Build.Obj("ArrowRight", shopPanel.gameObject);
 		UIActionBtn rightButton = Build.Add<UIActionBtn>(right);
-		SpriteText shopCurrency = Text(shopPanel.gameObject, "ShopCurrency", "");
+		SpriteText shopCurrency = Build.Text(shopPanel.gameObject, "ShopCurrency", "");
 		Helper(shopCurrency, EnableHelper.Type.MONEY);
 		GameObject unlockAllButton = Build.Obj("UnlockAllButton", shopPanel.gameObject);
 		Build.Add<EnableHelper>(unlockAllButton, "type", EnableHelper.Type.Shop_UnlockAll);
 		GameObject bombAlert = Build.Obj("BombAlert", shopPanel.gameObject);
-		Helper(Text(bombAlert, "BombCount", ""), EnableHelper.Type.Bomb_Alert);
-		SpriteText allLevelText = Text(shopPanel.gameObject, "AllLevelText", "UNLOCK ALL SCENES");
+		Helper(Build.Text(bombAlert, "BombCount", ""), EnableHelper.Type.Bomb_Alert);
+		SpriteText allLevelText = Build.Text(shopPanel.gameObject, "AllLevelText", "UNLOCK ALL SCENES");
 
-		UIPanel unlockPanel = Panel(shopPanel.gameObject, "Unlock");
+		UIPanel unlockPanel = Build.Panel(shopPanel.gameObject, "Unlock");
 		GameObject unlockPrices = Build.Obj("UnlockPrices", unlockPanel.gameObject);
 		Build.Add<UnlockController>(unlockPrices,
-			"txt_unlockAllPrice", Text(unlockPrices, "UnlockAllPrice", ""),
-			"txt_unlockAllPriceWithTap", Text(unlockPrices, "UnlockAllPriceWithTap", ""));
-		Text(unlockPanel.gameObject, "UnlockAllText", "UNLOCK EVERYTHING");
+			"txt_unlockAllPrice", Build.Text(unlockPrices, "UnlockAllPrice", ""),
+			"txt_unlockAllPriceWithTap", Build.Text(unlockPrices, "UnlockAllPriceWithTap", ""));
+		Build.Text(unlockPanel.gameObject, "UnlockAllText", "UNLOCK EVERYTHING");
 
-		UIPanel currencyPanel = Panel(shopPanel.gameObject, "Currency");
-		Helper(Text(currencyPanel.gameObject, "CurrencyText", ""), EnableHelper.Type.MONEY);
+		UIPanel currencyPanel = Build.Panel(shopPanel.gameObject, "Currency");
+		Helper(Build.Text(currencyPanel.gameObject, "CurrencyText", ""), EnableHelper.Type.MONEY);
 		currencyPanel.gameObject.SetActive(false);
 
 		GameObject bombPrices = Build.Obj("BombPrices", shopPanel.gameObject);
@@ -183,22 +183,22 @@ public static class MenuScenes
 			"PS_bombsTab", bombsTab,
 			"left", leftButton,
 			"right", rightButton,
-			"txt_bombOne", Text(bombPrices, "BombPriceOne", ""),
-			"txt_bombTwo", Text(bombPrices, "BombPriceTwo", ""),
-			"txt_bombThree", Text(bombPrices, "BombPriceThree", ""),
+			"txt_bombOne", Build.Text(bombPrices, "BombPriceOne", ""),
+			"txt_bombTwo", Build.Text(bombPrices, "BombPriceTwo", ""),
+			"txt_bombThree", Build.Text(bombPrices, "BombPriceThree", ""),
 			"panel_currency", currencyPanel);
 
 		// Money: the credits packs (UIScript_IAP.CreditsOne..Five) and the balance.
-		SpriteText creditsCurrency = Text(moneyPanel.gameObject, "CreditsCurrency", "");
+		SpriteText creditsCurrency = Build.Text(moneyPanel.gameObject, "CreditsCurrency", "");
 		Helper(creditsCurrency, EnableHelper.Type.MONEY);
 		GameObject moneyController = Build.Obj("MoneyController", moneyPanel.gameObject);
 		Build.Add<MoneyController>(moneyController,
 			"currencyTxt", creditsCurrency,
-			"itemTextOne", Text(moneyPanel.gameObject, "CreditsPriceOne", ""),
-			"itemTextTwo", Text(moneyPanel.gameObject, "CreditsPriceTwo", ""),
-			"itemTextThree", Text(moneyPanel.gameObject, "CreditsPriceThree", ""),
-			"itemTextFour", Text(moneyPanel.gameObject, "CreditsPriceFour", ""),
-			"itemTextFive", Text(moneyPanel.gameObject, "CreditsPriceFive", ""));
+			"itemTextOne", Build.Text(moneyPanel.gameObject, "CreditsPriceOne", ""),
+			"itemTextTwo", Build.Text(moneyPanel.gameObject, "CreditsPriceTwo", ""),
+			"itemTextThree", Build.Text(moneyPanel.gameObject, "CreditsPriceThree", ""),
+			"itemTextFour", Build.Text(moneyPanel.gameObject, "CreditsPriceFour", ""),
+			"itemTextFive", Build.Text(moneyPanel.gameObject, "CreditsPriceFive", ""));
 
 		// Missions: one handler for each active mission slot.
 		for (int i = 0; i < 3; i++)
@@ -216,14 +216,14 @@ public static class MenuScenes
 
 		// The landing pieces outside the panel manager, and the loading screen.
 		GameObject landingParts = Build.Obj("LandingParts", root);
-		UIPanel tyreTop = Panel(landingParts, "Landing_TyreTop");
-		UIPanel tyreBottom = Panel(landingParts, "Landing_TyreBottom");
-		UIPanel leftLogo = Panel(landingParts, "Landing_LeftLogo");
-		UIPanel rightLogo = Panel(landingParts, "Landing_RightLogo");
-		UIPanel startPanel = Panel(landingParts, "Landing_Start");
-		Text(leftLogo.gameObject, "LogoLeft", "TRAFFIC PANIC");
-		Text(rightLogo.gameObject, "LogoRight", "LONDON");
-		Text(startPanel.gameObject, "StartText", "START");
+		UIPanel tyreTop = Build.Panel(landingParts, "Landing_TyreTop");
+		UIPanel tyreBottom = Build.Panel(landingParts, "Landing_TyreBottom");
+		UIPanel leftLogo = Build.Panel(landingParts, "Landing_LeftLogo");
+		UIPanel rightLogo = Build.Panel(landingParts, "Landing_RightLogo");
+		UIPanel startPanel = Build.Panel(landingParts, "Landing_Start");
+		Build.Text(leftLogo.gameObject, "LogoLeft", "TRAFFIC PANIC");
+		Build.Text(rightLogo.gameObject, "LogoRight", "LONDON");
+		Build.Text(startPanel.gameObject, "StartText", "START");
 		// Brought in by MenuNav (the logos and START at once, the tyres 1.5 s later), so saved hidden.
 		tyreTop.gameObject.SetActive(false);
 		tyreBottom.gameObject.SetActive(false);
@@ -231,20 +231,20 @@ public static class MenuScenes
 		rightLogo.gameObject.SetActive(false);
 		startPanel.gameObject.SetActive(false);
 		List<PackedSprite> loadSprites = new List<PackedSprite>();
-		loadSprites.Add(Sprite(startPanel.gameObject, "LoadSprite_Bar"));
-		loadSprites.Add(Sprite(startPanel.gameObject, "LoadSprite_Text"));
+		loadSprites.Add(Build.Sprite(startPanel.gameObject, "LoadSprite_Bar"));
+		loadSprites.Add(Build.Sprite(startPanel.gameObject, "LoadSprite_Text"));
 
-		UIPanel loadingPanel = Panel(root, "Loading");
+		UIPanel loadingPanel = Build.Panel(root, "Loading");
 		GameObject loadingBar = Build.Obj("LoadingBar", loadingPanel.gameObject);
 		Build.Add<PackedSprite>(loadingBar);
 		Build.Add<AnimatedLoadingBar>(loadingBar);
-		Text(loadingPanel.gameObject, "LoadingText", "LOADING...");
+		Build.Text(loadingPanel.gameObject, "LoadingText", "LOADING...");
 		loadingPanel.gameObject.SetActive(false);
 
 		// The drop-down notice that slides in over the shop.
 		GameObject dropDown = Build.Obj("DropDown", root);
 		dropDown.transform.localPosition = new Vector3(0, 400, 0);
-		Build.Add<DropDownController>(dropDown, "txt_Message", Text(dropDown, "Message", ""));
+		Build.Add<DropDownController>(dropDown, "txt_Message", Build.Text(dropDown, "Message", ""));
 
 		// The controllers.
 		GameObject controller = Build.Obj("MenuController", root);
@@ -322,7 +322,7 @@ public static class MenuScenes
 		{
 			GameObject card = Build.Obj("Shop_UnlockAllLevels", null);
 			Build.Add<UIScript_IAP>(card);
-			Text(card, "Title", "UNLOCK ALL SCENES");
+			Build.Text(card, "Title", "UNLOCK ALL SCENES");
 			return card;
 		}));
 		return cards;
@@ -345,7 +345,7 @@ public static class MenuScenes
 		{
 			GameObject card = Build.Obj(name, null);
 			Build.Add<UIScript_IAP>(card);
-			Text(card, "Title", title);
+			Build.Text(card, "Title", title);
 			if (offer.HasValue)
 			{
 				GameObject badge = Build.Obj("OfferBadge", card);
@@ -363,17 +363,17 @@ public static class MenuScenes
 		{
 			GameObject card = Build.Obj(name, null);
 			UIScript_ShopItem item = Build.Add<UIScript_ShopItem>(card);
-			Sprite(card, "Polaroid");
+			Build.Sprite(card, "Polaroid");
 
 			GameObject locked = Build.Obj("Locked", card);
-			SpriteText price = Text(locked, "Price", "");
-			SpriteText iap = Text(locked, "IAP", "");
-			SpriteText social = Text(locked, "Social", SocialLabel(vehicle));
+			SpriteText price = Build.Text(locked, "Price", "");
+			SpriteText iap = Build.Text(locked, "IAP", "");
+			SpriteText social = Build.Text(locked, "Social", SocialLabel(vehicle));
 
 			GameObject unlocked = Build.Obj("Unlocked", card);
 			GameObject selection = Build.Obj("Selection", unlocked);
 			PackedSprite selectionSprite = Build.Add<PackedSprite>(selection);
-			SpriteText selectionText = Text(unlocked, "SelectionText", "AVAILABLE");
+			SpriteText selectionText = Build.Text(unlocked, "SelectionText", "AVAILABLE");
 
 			Build.SetAll(item,
 				"lockedParent", locked,
@@ -400,13 +400,13 @@ public static class MenuScenes
 		GameObject complete = Build.Obj("Complete", slot);
 		Build.Add<MissionHandler>(slot,
 			"missionIndex", index,
-			"txt_name", Text(slot, "Name", ""),
-			"txt_description", Text(slot, "Description", ""),
-			"txt_progress", Text(slot, "Progress", ""),
-			"txt_credits", Text(slot, "Credits", ""),
-			"ps_icon", Sprite(slot, "Icon"),
+			"txt_name", Build.Text(slot, "Name", ""),
+			"txt_description", Build.Text(slot, "Description", ""),
+			"txt_progress", Build.Text(slot, "Progress", ""),
+			"txt_credits", Build.Text(slot, "Credits", ""),
+			"ps_icon", Build.Sprite(slot, "Icon"),
 			"go_complete", complete,
-			"AS_complete", Audio(slot, "CompleteSound"));
+			"AS_complete", Build.Audio(slot, "CompleteSound"));
 	}
 
 	static string SocialLabel(ShopItemHandler.Vehicles vehicle)
@@ -431,64 +431,64 @@ public static class MenuScenes
 		Build.Add<UIPanel>(root);
 
 		GameObject popup = Build.Obj("Popup", root);
-		PackedSprite fading = Sprite(popup, "FadingBackground");
-		PackedSprite mainBackground = Sprite(popup, "MainBackground");
+		PackedSprite fading = Build.Sprite(popup, "FadingBackground");
+		PackedSprite mainBackground = Build.Sprite(popup, "MainBackground");
 
 		// The standard layout holds the title and the two text buttons: the offers hide it, and CreatePopup
 		// showing it again brings back a button an earlier type hid.
 		GameObject standard = Build.Obj("Standard", popup);
-		SpriteText title = Text(standard, "Title", "");
+		SpriteText title = Build.Text(standard, "Title", "");
 		GameObject imageFrame = Build.Obj("MainImageFrame", standard);
-		PackedSprite mainImage = Sprite(imageFrame, "MainImage");
-		SpriteText mainImageText = Text(imageFrame, "MainImageText", "");
-		SpriteText fullDescription = Text(standard, "FullDescription", "");
-		SpriteText quaterDescription = Text(standard, "QuaterDescription", "");
-		SpriteText halfDescription = Text(standard, "HalfDescription", "");
-		PackedSprite icon = Sprite(standard, "Icon");
+		PackedSprite mainImage = Build.Sprite(imageFrame, "MainImage");
+		SpriteText mainImageText = Build.Text(imageFrame, "MainImageText", "");
+		SpriteText fullDescription = Build.Text(standard, "FullDescription", "");
+		SpriteText quaterDescription = Build.Text(standard, "QuaterDescription", "");
+		SpriteText halfDescription = Build.Text(standard, "HalfDescription", "");
+		PackedSprite icon = Build.Sprite(standard, "Icon");
 
 		GameObject hiscore = Build.Obj("Hiscore", popup);
-		SpriteText hiDescription = Text(hiscore, "HiDescription", "");
-		SpriteText hiScore = Text(hiscore, "HiScore", "");
+		SpriteText hiDescription = Build.Text(hiscore, "HiDescription", "");
+		SpriteText hiScore = Build.Text(hiscore, "HiScore", "");
 		Build.Obj("FacebookButton", hiscore);
 		Build.Obj("TwitterButton", hiscore);
 
 		GameObject offers = Build.Obj("Offers", popup);
-		PackedSprite shopImageOne = Sprite(offers, "ShopImageOne");
-		PackedSprite shopImageTwo = Sprite(offers, "ShopImageTwo");
-		PackedSprite shopImageThree = Sprite(offers, "ShopImageThree");
+		PackedSprite shopImageOne = Build.Sprite(offers, "ShopImageOne");
+		PackedSprite shopImageTwo = Build.Sprite(offers, "ShopImageTwo");
+		PackedSprite shopImageThree = Build.Sprite(offers, "ShopImageThree");
 		GameObject missionTextParent = Build.Obj("MissionText", offers);
-		SpriteText missionText = Text(missionTextParent, "Text", "");
+		SpriteText missionText = Build.Text(missionTextParent, "Text", "");
 		GameObject hiscoreTextParent = Build.Obj("HiscoreText", offers);
-		SpriteText hiscoreText = Text(hiscoreTextParent, "Text", "");
+		SpriteText hiscoreText = Build.Text(hiscoreTextParent, "Text", "");
 		GameObject randomTextParent = Build.Obj("RandomText", offers);
-		SpriteText randomText = Text(randomTextParent, "Text", "");
-		SpriteText wasText = Text(offers, "Was", "");
-		SpriteText nowText = Text(offers, "Now", "");
-		PackedSprite wasStrike = Sprite(offers, "WasStrike");
+		SpriteText randomText = Build.Text(randomTextParent, "Text", "");
+		SpriteText wasText = Build.Text(offers, "Was", "");
+		SpriteText nowText = Build.Text(offers, "Now", "");
+		PackedSprite wasStrike = Build.Sprite(offers, "WasStrike");
 		GameObject offersLeft = Build.Obj("OffersLeftButton", offers);
-		SpriteText offersLeftText = Text(offersLeft, "Text", "");
+		SpriteText offersLeftText = Build.Text(offersLeft, "Text", "");
 		GameObject offersRight = Build.Obj("OffersRightButton", offers);
-		SpriteText offersRightText = Text(offersRight, "Text", "");
+		SpriteText offersRightText = Build.Text(offersRight, "Text", "");
 
 		// "Not enough credits": the credit packs, bought through UIScript_IAP.CreditsOne..Five.
 		GameObject currency = Build.Obj("Currency", popup);
 		Build.Add<UIScript_IAP>(currency);
-		SpriteText moneyOne = Text(currency, "CreditsPriceOne", "");
-		SpriteText moneyTwo = Text(currency, "CreditsPriceTwo", "");
-		SpriteText moneyThree = Text(currency, "CreditsPriceThree", "");
-		SpriteText moneyFour = Text(currency, "CreditsPriceFour", "");
-		SpriteText moneyFive = Text(currency, "CreditsPriceFive", "");
+		SpriteText moneyOne = Build.Text(currency, "CreditsPriceOne", "");
+		SpriteText moneyTwo = Build.Text(currency, "CreditsPriceTwo", "");
+		SpriteText moneyThree = Build.Text(currency, "CreditsPriceThree", "");
+		SpriteText moneyFour = Build.Text(currency, "CreditsPriceFour", "");
+		SpriteText moneyFive = Build.Text(currency, "CreditsPriceFive", "");
 
 		GameObject leftButton = Build.Obj("LeftButton", standard);
-		SpriteText leftText = Text(leftButton, "Text", "");
-		SpriteText leftHelvetica = Text(leftButton, "Helvetica", "");
+		SpriteText leftText = Build.Text(leftButton, "Text", "");
+		SpriteText leftHelvetica = Build.Text(leftButton, "Helvetica", "");
 		GameObject rightButton = Build.Obj("RightButton", standard);
-		SpriteText rightText = Text(rightButton, "Text", "");
-		SpriteText rightHelvetica = Text(rightButton, "Helvetica", "");
+		SpriteText rightText = Build.Text(rightButton, "Text", "");
+		SpriteText rightHelvetica = Build.Text(rightButton, "Helvetica", "");
 		GameObject exitButton = Build.Obj("ExitButton", popup);
 
-		AudioSource forward = Audio(popup, "Forward");
-		AudioSource backward = Audio(popup, "Backward");
+		AudioSource forward = Build.Audio(popup, "Forward");
+		AudioSource backward = Build.Audio(popup, "Backward");
 
 		Build.Add<PopupController>(popup,
 			"standardParent", standard,
@@ -535,38 +535,6 @@ public static class MenuScenes
 			"offers_rightButtonText", offersRightText,
 			"ps_offersWasStrike", wasStrike);
 		return root;
-	}
-
-	//
-	// Small parts
-	//
-
-	public static UIPanel Panel(GameObject parent, string name)
-	{
-		GameObject go = Build.Obj(name, parent);
-		return Build.Add<UIPanel>(go);
-	}
-
-	public static SpriteText Text(GameObject parent, string name, string text)
-	{
-		GameObject go = Build.Obj(name, parent);
-		SpriteText st = Build.Add<SpriteText>(go);
-		st.Text = text;
-		return st;
-	}
-
-	public static PackedSprite Sprite(GameObject parent, string name)
-	{
-		GameObject go = Build.Obj(name, parent);
-		return Build.Add<PackedSprite>(go);
-	}
-
-	public static AudioSource Audio(GameObject parent, string name)
-	{
-		GameObject go = Build.Obj(name, parent);
-		AudioSource source = Build.Add<AudioSource>(go);
-		source.clip = Build.Clip(name);
-		return source;
 	}
 
 	static void Helper(Component target, EnableHelper.Type type)
