@@ -8,8 +8,7 @@
 //   Tourist:     Battersea Power Station, the London Eye, an Underground entrance, road signs.
 // Every level also has the junction's two traffic lights and four parked cars (ParkedCarUpgrades).
 // A landmark whose script has no collision message of its own is hit through CollisionInvoke, as EZ GUI-era
-// scenes wired it. The stand-in physics has no resting contacts: pieces meant to lie still until something
-// throws them are non-kinematic without gravity.
+// scenes wired it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -76,10 +75,6 @@ public static class GameLandmarks
 		global::Build.Box(go, size, false);
 		Rigidbody body = global::Build.Add<Rigidbody>(go, "mass", mass);
 		body.isKinematic = kinematic;
-		if (!kinematic)
-		{
-			body.useGravity = false;
-		}
 		return body;
 	}
 

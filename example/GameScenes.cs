@@ -188,10 +188,10 @@ public static class GameScenes
 
 		Camera[] list = new Camera[(int)CameraController.CameraId.CamH + 1];
 		list[(int)CameraController.CameraId.CamDefault] = GameCamera(rig, "Camera_Default", new Vector3(0f, 60f, -80f), Vector3.zero);
-		list[(int)CameraController.CameraId.CamA] = GameCamera(rig, "Camera_A", new Vector3(-45f, 30f, -45f), Vector3.zero);
-		list[(int)CameraController.CameraId.CamB] = GameCamera(rig, "Camera_B", new Vector3(45f, 30f, -45f), Vector3.zero);
-		list[(int)CameraController.CameraId.CamC] = GameCamera(rig, "Camera_C", new Vector3(45f, 30f, 45f), Vector3.zero);
-		list[(int)CameraController.CameraId.CamD] = GameCamera(rig, "Camera_D", new Vector3(-45f, 30f, 45f), Vector3.zero);
+		list[(int)CameraController.CameraId.CamA] = GameCamera(rig, "Camera_A", new Vector3(-45f, 60f, -45f), Vector3.zero);
+		list[(int)CameraController.CameraId.CamB] = GameCamera(rig, "Camera_B", new Vector3(45f, 60f, -45f), Vector3.zero);
+		list[(int)CameraController.CameraId.CamC] = GameCamera(rig, "Camera_C", new Vector3(45f, 60f, 45f), Vector3.zero);
+		list[(int)CameraController.CameraId.CamD] = GameCamera(rig, "Camera_D", new Vector3(-45f, 60f, 45f), Vector3.zero);
 		list[(int)CameraController.CameraId.CamMatrix] = GameCamera(rig, "Camera_Matrix", new Vector3(0f, 7f, -20f), Vector3.zero);
 		foreach (Camera camera in landmarkCameras)
 		{

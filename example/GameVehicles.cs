@@ -79,11 +79,7 @@ public static class GameVehicles
 		Build.Add<Renderer>(go);
 		BoxCollider box = Build.Box(go, size, false);
 		box.center = new Vector3(0f, size.y * 0.5f, 0f);
-		// The stand-in physics has no ground contacts: with gravity every vehicle would sink through the road
-		// once the lanes let go of it at the round's end. Without it the stopped traffic stays on the road for the
-		// tap bombs, and what is thrown flies on.
-		Rigidbody body = Build.Add<Rigidbody>(go, "mass", mass);
-		body.useGravity = false;
+		Build.Add<Rigidbody>(go, "mass", mass);
 		AudioSource alarm = Build.Add<AudioSource>(go);
 		alarm.clip = Build.Clip(name + "_Alarm");
 

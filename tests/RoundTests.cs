@@ -398,6 +398,8 @@ public class RoundTests
 		int best = Game.Score;
 		Assert.Equal(best, PlayerPrefs.GetInt("BestScore"));
 		Do("press ExitButton ExitButtonLogic", "press RetryButton Retry", "wait 1");
+		// A damage record no plain crash reaches: traffic running into the wreck adds a varying damage.
+		PlayerPrefs.SetInt("BestDamage", 1000);
 		Crash();
 		Assert.True(Game.Score < best);
 		AfterCrash();

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Physics, a plain fixed step (bodies move by velocity, overlapping boxes get trigger and collision messages) and ray and sphere queries against collider boxes.
+// Stand-in for the Unity engine: Physics, a plain fixed step (bodies move by velocity, overlapping boxes get trigger and collision messages,
+// then a plain contact response: pushed apart, no bounce, friction on what they rest on) and ray and sphere queries against collider boxes.
 using System;
 using System.Collections.Generic;
 
@@ -10,6 +11,9 @@ namespace UnityEngine
 		public const int AllLayers = -1;
 
 		static readonly Vector3 Gravity = new Vector3(0f, -9.81f, 0f);
+		// Contacts: boxes are pushed apart to this overlap, so touching pairs stay touching; Coulomb friction.
+		const float Slop = 0.005f;
+		const float Friction = 0.6f;
 
 		// Collider pairs that overlapped after the last step.
 		static Dictionary<long, Pair> s_Touching = new Dictionary<long, Pair>();
@@ -83,7 +87,7 @@ namespace UnityEngine
 			s_Touching = new Dictionary<long, Pair>();
 		}
 
-		// One fixed step: move the bodies, then send the messages of the overlaps that began or ended.
+		// One fixed step: move the bodies, send the messages of the overlaps that began or ended, then respond to the contacts.
 		internal static void Step(float dt)
 		{
 			foreach (Component component in Engine.components.ToArray())
@@ -160,6 +164,79 @@ namespace UnityEngine
 			{
 				SendBoth(pair, "OnTriggerExit");
 			}
+			foreach (Pair pair in touching.Values)
+			{
+				Respond(pair, dt);
+			}
+		}
+
+		// A solid contact: the dynamic body (both, by inverse mass; a kinematic or static one does not move) is pushed out
+		// along the axis of least penetration and loses its velocity into the contact (inelastic, momentum kept along the
+		// normal); a body resting on the other slows by friction, not past the other's speed.
+		static void Respond(Pair pair, float dt)
+		{
+			Rigidbody ra = pair.a.rigidbody;
+			Rigidbody rb = pair.b.rigidbody;
+			float wa = InverseMass(ra);
+			float wb = InverseMass(rb);
+			if (pair.a.collider.isTrigger || pair.b.collider.isTrigger || !Live(pair.a.collider) || !Live(pair.b.collider) || wa + wb == 0f)
+			{
+				return;
+			}
+			Vector3 minA, maxA, minB, maxB;
+			pair.a.collider.GetWorldBounds(out minA, out maxA);
+			pair.b.collider.GetWorldBounds(out minB, out maxB);
+			Vector3 normal = Vector3.zero;
+			float depth = float.PositiveInfinity;
+			for (int axis = 0; axis < 3; axis++)
+			{
+				float d = Math.Min(On(maxA, axis), On(maxB, axis)) - Math.Max(On(minA, axis), On(minB, axis));
+				if (d < depth)
+				{
+					depth = d;
+					float sign = On(minA, axis) + On(maxA, axis) >= On(minB, axis) + On(maxB, axis) ? 1f : -1f;
+					normal = new Vector3(axis == 0 ? sign : 0f, axis == 1 ? sign : 0f, axis == 2 ? sign : 0f);
+				}
+			}
+			if (depth < 0f)
+			{
+				return;
+			}
+			// The normal points from b to a.
+			float push = Math.Max(depth - Slop, 0f) / (wa + wb);
+			Vector3 va = ra != null ? ra.velocity : Vector3.zero;
+			Vector3 vb = rb != null ? rb.velocity : Vector3.zero;
+			float approach = Vector3.Dot(va - vb, normal);
+			float impulse = approach < 0f ? -approach / (wa + wb) : 0f;
+			if (wa > 0f)
+			{
+				ra.transform.position += normal * (push * wa);
+				ra.velocity = normal.y > 0.5f ? Rub(va + normal * (impulse * wa), vb, dt) : va + normal * (impulse * wa);
+			}
+			if (wb > 0f)
+			{
+				rb.transform.position -= normal * (push * wb);
+				rb.velocity = normal.y < -0.5f ? Rub(vb - normal * (impulse * wb), va, dt) : vb - normal * (impulse * wb);
+			}
+		}
+
+		static float On(Vector3 v, int axis)
+		{
+			return axis == 0 ? v.x : axis == 1 ? v.y : v.z;
+		}
+
+		static float InverseMass(Rigidbody body)
+		{
+			return body == null || body.isKinematic ? 0f : body.mass > 0f ? 1f / body.mass : 1f;
+		}
+
+		// The velocity of a body on top of one moving at under: its sliding over it slowed by Friction * g * dt.
+		static Vector3 Rub(Vector3 velocity, Vector3 under, float dt)
+		{
+			Vector3 slide = new Vector3(velocity.x - under.x, 0f, velocity.z - under.z);
+			float speed = slide.magnitude;
+			float slowed = Math.Max(speed - Friction * -Gravity.y * dt, 0f);
+			return speed > 0f ? velocity - slide * (1f - slowed / speed) : velocity;
 		}
 
 		// As Unity: two triggers never meet; a trigger needs a Rigidbody on either side, a collision a non-kinematic one.
