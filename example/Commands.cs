@@ -13,6 +13,22 @@ public static class Commands
 {
 	const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
+	// The handlers the scenes' buttons call, by script; nothing else can be pressed.
+	static readonly Dictionary<string, string[]> ButtonHandlers = new Dictionary<string, string[]>
+	{
+		{ "UIScript_Menu", new string[] { "BringInMenuFromOptions", "BringInMenuFromMissions", "BringInMenuBackwards",
+			"BringInMissions", "BringInOptions", "BringInCredits", "BringInShopFromCredits", "BringInShopFromMenu",
+			"BringInVehicle", "BringInCity", "BringInBomb", "BringInUnlock", "DismissUnlock", "DismissDropDown", "PlayGame",
+			"StartMenu", "OpenLeaderboards", "OpenPC", "Sound", "Feedback", "Review", "ShareEmail", "ShareFacebook",
+			"ShareTwitter", "Tapjoy", "RestoreTransactions", "MoreGamesMenu", "MoreGamesOptions" } },
+		{ "UIScript_Game", new string[] { "Pause", "Resume", "GameOver", "Retry", "Sound", "Menu", "BringInGameOver",
+			"MenuVehicleShop", "MenuCreditsShop", "MenuBombShop" } },
+		{ "UIScript_IAP", new string[] { "UnlockAll", "UnlockAllWithTap", "UnlockLevels", "TapsplosionOne", "TapsplosionTwo",
+			"TapsplosionThree", "CreditsOne", "CreditsTwo", "CreditsThree", "CreditsFour", "CreditsFive" } },
+		{ "UIScript_ShopItem", new string[] { "Click_Main", "Click_Credits", "Click_IAP" } },
+		{ "PopupController", new string[] { "LeftButtonLogic", "RightButtonLogic", "ExitButtonLogic", "Facebook", "Twitter" } }
+	};
+
 	// Set by "quit"; the program stops reading.
 	public static bool Quit { get; private set; }
 
@@ -20,11 +36,11 @@ public static class Commands
 	public static Exception LastError { get; private set; }
 
 	public const string Help =
-		"commands: press <object> <method> [args] | tap [x y] | key escape | alert <button title> | pause | resume | wait <seconds> | state | quit";
+		"commands: press <object> <method> | tap [x y] | key escape | alert <button title> | pause | resume | wait <seconds> | state | quit";
 
 	// A fresh app start: scenes registered, engine and game reset, prefs read from prefsFile (null: memory only),
-	// Menu_Traditional loaded; prints the landing screen.
-	public static void Start(string prefsFile)
+	// the first scene loaded (a build's is Loading, which loads a menu scene); prints it and the landing screen.
+	public static void Start(string prefsFile, string firstScene)
 	{
 		Quit = false;
 		LastError = null;
@@ -32,9 +48,15 @@ public static class Commands
 		Host.Reset(prefsFile);
 		View before = new View();
 		int output = Host.Output.Count;
-		Host.LoadLevel("Menu_Traditional");
+		Host.LoadLevel(firstScene);
+		View first = View.Take();
+		Report(before, first);
+		for (int i = 0; i < 100 && Application.loadedLevelName == "Loading"; i++)
+		{
+			Host.Frame();
+		}
 		NoteScriptErrors(output);
-		Report(before, View.Take());
+		Report(first, View.Take());
 		Host.Log(Help);
 	}
 
@@ -67,12 +89,12 @@ public static class Commands
 			switch (verb)
 			{
 				case "press":
-					if (words.Length < 3)
+					if (words.Length != 3)
 					{
-						Host.Log("usage: press <object> <method> [args]");
+						Host.Log("usage: press <object> <method>");
 						return;
 					}
-					Press(words[1], words[2], Tail(words, 3));
+					Press(words[1], words[2]);
 					break;
 				case "tap":
 					if (words.Length >= 3)
@@ -156,16 +178,6 @@ public static class Commands
 		}
 	}
 
-	static string[] Tail(string[] words, int from)
-	{
-		List<string> tail = new List<string>();
-		for (int i = from; i < words.Length; i++)
-		{
-			tail.Add(words[i]);
-		}
-		return tail.ToArray();
-	}
-
 	static float Number(string word)
 	{
 		return float.Parse(word, NumberStyles.Float, CultureInfo.InvariantCulture);
@@ -214,7 +226,7 @@ public static class Commands
 		return true;
 	}
 
-	public static void Press(string objectName, string method, params string[] args)
+	public static void Press(string objectName, string method)
 	{
 		GameObject go = FindObject(objectName);
 		if (go == null)
@@ -228,22 +240,15 @@ public static class Commands
 			return;
 		}
 		MonoBehaviour target;
-		MethodInfo info = FindMethod(go, method, args.Length, out target);
+		MethodInfo info = FindMethod(go, method, out target);
 		if (info == null)
 		{
-			Host.Log(objectName + " has no script with " + method + "()");
+			Host.Log("refused: no button of " + objectName + " calls " + method);
 			return;
 		}
 		string before = PanelView.Texts(go);
-		ParameterInfo[] parameters = info.GetParameters();
-		object[] values = new object[args.Length];
-		for (int i = 0; i < args.Length; i++)
-		{
-			Type p = parameters[i].ParameterType;
-			values[i] = p.IsEnum ? Enum.Parse(p, args[i], true) : System.Convert.ChangeType(args[i], p, CultureInfo.InvariantCulture);
-		}
-		// As EZ GUI's button: the method by name, public or not, on the script that has it; then a frame.
-		info.Invoke(target, values);
+		// As EZ GUI's button: its handler by name, public or not, with no arguments; then a frame.
+		info.Invoke(target, null);
 		Host.Frame();
 		// What the pressed control itself now shows (a shop card's price, lock and selection).
 		if (go != null && Shown(go) && !InPopup(go))
@@ -271,11 +276,11 @@ public static class Commands
 
 	// The method on the object's scripts, else on its parents' (a button under the panel whose script it calls),
 	// else on its children's.
-	static MethodInfo FindMethod(GameObject go, string method, int argCount, out MonoBehaviour target)
+	static MethodInfo FindMethod(GameObject go, string method, out MonoBehaviour target)
 	{
 		for (Transform t = go.transform; t != null; t = t.parent)
 		{
-			MethodInfo info = MethodOn(t.gameObject, method, argCount, out target);
+			MethodInfo info = MethodOn(t.gameObject, method, out target);
 			if (info != null)
 			{
 				return info;
@@ -283,7 +288,7 @@ public static class Commands
 		}
 		foreach (Transform t in Build.InChildren<Transform>(go))
 		{
-			MethodInfo info = MethodOn(t.gameObject, method, argCount, out target);
+			MethodInfo info = MethodOn(t.gameObject, method, out target);
 			if (info != null)
 			{
 				return info;
@@ -293,11 +298,11 @@ public static class Commands
 		return null;
 	}
 
-	static MethodInfo MethodOn(GameObject go, string method, int argCount, out MonoBehaviour target)
+	static MethodInfo MethodOn(GameObject go, string method, out MonoBehaviour target)
 	{
 		foreach (MonoBehaviour mb in Build.Scripts(go))
 		{
-			MethodInfo info = Method(mb, method, argCount);
+			MethodInfo info = Method(mb, method);
 			if (info != null)
 			{
 				target = mb;
@@ -308,23 +313,14 @@ public static class Commands
 		return null;
 	}
 
-	static MethodInfo Method(MonoBehaviour mb, string method, int argCount)
+	static MethodInfo Method(MonoBehaviour mb, string method)
 	{
-		if (mb == null)
+		string[] handlers;
+		if (mb == null || !ButtonHandlers.TryGetValue(mb.GetType().Name, out handlers) || Array.IndexOf(handlers, method) < 0)
 		{
 			return null;
 		}
-		for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-		{
-			foreach (MethodInfo m in t.GetMethods(AnyInstance | BindingFlags.DeclaredOnly))
-			{
-				if (m.Name == method && m.GetParameters().Length == argCount)
-				{
-					return m;
-				}
-			}
-		}
-		return null;
+		return mb.GetType().GetMethod(method, AnyInstance, null, Type.EmptyTypes, null);
 	}
 
 	//

@@ -44,8 +44,8 @@ public static class GameScenes
 		return texture;
 	}
 
-	// The loading scene a build may open with (the example opens Menu_Traditional): LoadLevelWithTrunc loads a
-	// menu scene picked at random, its bar truncated to the load's progress.
+	// The scene a build opens with: LoadLevelWithTrunc loads a menu scene picked at random, its bar truncated to the
+	// load's progress.
 	static void BuildLoading()
 	{
 		GameObject bar = Build.Obj("LoadBar", null);

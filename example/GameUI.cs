@@ -249,7 +249,7 @@ public static class GameUI
 		global::Build.Text(credits.gameObject, "CreditsTitle", "CREDITS");
 		SpriteText balance = global::Build.Text(credits.gameObject, "Balance", "");
 		global::Build.Add<EnableHelper>(balance.gameObject, "type", EnableHelper.Type.MONEY);
-		credits.gameObject.SetActive(false);
+		credits.Dismiss();
 
 		global::Build.Add<Controller_GameOver>(go,
 			"go_score", StampScore.gameObject,

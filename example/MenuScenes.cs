@@ -221,8 +221,6 @@ public static class MenuScenes
 		UIPanel leftLogo = Build.Panel(landingParts, "Landing_LeftLogo");
 		UIPanel rightLogo = Build.Panel(landingParts, "Landing_RightLogo");
 		UIPanel startPanel = Build.Panel(landingParts, "Landing_Start");
-		Build.Text(leftLogo.gameObject, "LogoLeft", "TRAFFIC PANIC");
-		Build.Text(rightLogo.gameObject, "LogoRight", "LONDON");
 		Build.Text(startPanel.gameObject, "StartText", "START");
 		// Brought in by MenuNav (the logos and START at once, the tyres 1.5 s later), so saved hidden.
 		tyreTop.gameObject.SetActive(false);

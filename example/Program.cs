@@ -1,5 +1,5 @@
-// The example's start: what the phone does when the app is opened. Loads Menu_Traditional, then reads commands,
-// one a line, from standard input (typed, or a file of commands) until its end or "quit".
+// The example's start: what the phone does when the app is opened. Loads the Loading scene (which loads a menu
+// scene), then reads commands, one a line, from standard input (typed, or a file of commands) until its end or "quit".
 using System;
 
 public static class Program
@@ -12,7 +12,7 @@ public static class Program
 			prefs = "playerprefs.txt";
 		}
 		bool echo = Console.IsInputRedirected;
-		Commands.Start(prefs);
+		Commands.Start(prefs, "Loading");
 		string line;
 		while (!Commands.Quit && (line = Console.ReadLine()) != null)
 		{

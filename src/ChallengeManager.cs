@@ -9,8 +9,8 @@ public class ChallengeManager : MonoBehaviour
 	private const string PREF_BEST_SCORE = "BestScore";
 	private const string PREF_BEST_DAMAGE = "BestDamage";
 	
-	private const string BOARD_SCORE = "TrafficPanicLondon_HiScore";
-	private const string BOARD_DAMAGE = "TrafficPanicLondon_HiDamage";
+	private const string BOARD_SCORE = "HiScore";
+	private const string BOARD_DAMAGE = "HiDamage";
 	
 	//instancing
 	private static volatile ChallengeManager _instance;

@@ -294,7 +294,7 @@ public class PurchaseManager : MonoBehaviour {
 			IABAndroidManager.transactionRestoreFailedEvent += restoreTransactionsFailed;
 
 			IABAndroidManager.billingSupportedEvent += billingAvailable;
-            RetrieveProducts();
+			RetrieveProducts();
 		}
 		else if (AppController.Instance.GetMarket == AppController.Market.Amazon)
 		{

@@ -5,8 +5,8 @@ public class ShopPrices : MonoBehaviour {
     {
         int value = 0;
 
-        // Prices are stored negative and returned as the positive amount to pay; types not listed, such as Bike and Truck, fall through to
-        // 0.
+        // Prices are stored negative and returned as the positive amount to pay; types not listed,
+        // such as Bike and Truck, fall through to 0.
         switch (type)
         {//beginner item must end in multiple of $1,500.
             case ShopItemHandler.Vehicles.ThreeWheeler:

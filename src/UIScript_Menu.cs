@@ -64,9 +64,7 @@ public class UIScript_Menu : MonoBehaviour
 	
 	public void BringInBomb()
 	{
-		// 9999 is cast straight to ShopType; ChangeShop must accept a value outside the named
-		// members.
-		ShopListController.Instance.ChangeShop((ShopListController.ShopType)9999);
+		ShopListController.Instance.ChangeShop(ShopListController.ShopType.Bomb);
 	}
 	
 	public void BringInUnlock()

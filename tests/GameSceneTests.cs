@@ -308,7 +308,8 @@ public class GameSceneTests
 		Missions("HIT_BATTERSEA", "HIT_SUBWAY");
 		Jam();
 		Cameras.BatterseaSetOff();
-		World.Do("press BatterseaPowerStation Logic");
+		// What a car hitting it calls.
+		Commands.FindObject("BatterseaPowerStation").GetComponentInChildren<Building_Battersea>().Logic();
 		World.Do("wait 1");
 		Assert.True(MissionSystem.GetMissionProgress(0) == 1f && Showing(CameraController.CameraId.CamBattersea));
 		Assert.True(Eye.GetComponent<CameraShake>().Magnitude > 0f);

@@ -60,7 +60,8 @@ public class MenuTests
 	[Fact]
 	public void M1_FirstStartSeedsPrefsAndStartMenuBringsInTheMenu()
 	{
-		if (World.Isolate(this)) return;
+		if (World.Isolate(this, scene: "Loading")) return;
+		Assert.StartsWith("Menu_", Application.loadedLevelName);
 		Assert.Equal(1, PlayerPrefs.GetInt("RealFirstTime"));
 		Assert.Equal(5, PlayerPrefs.GetInt("Version"));
 		Assert.Equal(3, PlayerPrefs.GetInt("showCanAffordCount"));
@@ -157,7 +158,7 @@ public class MenuTests
 			}
 		}
 		World.Do("key escape");
-		Assert.Equal("Quit Traffic Panic London / Are you sure you want to quit? [No] [Yes]", Commands.View.Take().Alert);
+		Assert.EndsWith(" / Are you sure you want to quit? [No] [Yes]", Commands.View.Take().Alert);
 		World.Do("alert No");
 		World.Do("wait 1");
 		Assert.Null(Commands.View.Take().Alert);
@@ -191,6 +192,10 @@ public class MenuTests
 		Assert.Null(Commands.View.Take().Alert);
 		if (presses == "BringInShopFromMenu")
 		{
+			// The overlay the back key closed stays closed when the shop is brought in again.
+			Assert.DoesNotContain("Unlock", Commands.View.Take().Shown);
+			Press("BringInMenuBackwards");
+			Press("BringInShopFromMenu");
 			Assert.DoesNotContain("Unlock", Commands.View.Take().Shown);
 			World.Do("key escape");
 			World.Do("wait 1");

@@ -249,6 +249,8 @@ public class RoundTests
 		Assert.Contains("@" + damage.ToString("N0"), Popup());
 		World.Do("press ExitButton ExitButtonLogic");
 		Assert.Equal("GameOver", Panel());
+		// The balance comes in only after the stamps.
+		Assert.DoesNotContain("CreditsPanel", Commands.View.Take().Shown);
 		Assert.Equal(Game.Score.ToString("N0"), GameUI.StampScore.Text);
 		Assert.Equal(damage.ToString("N0"), GameUI.StampDamage.Text);
 		Assert.Equal(cash.ToString("N0"), GameUI.StampCash.Text);
@@ -256,6 +258,7 @@ public class RoundTests
 		Assert.False(tapHappy.Marked);
 		World.Do("wait 3");
 		Assert.True(tapHappy.Marked);
+		Assert.Contains("CreditsPanel", Commands.View.Take().Shown);
 		Assert.Equal(1f, GameUI.StampCash.transform.localScale.x);
 	}
 

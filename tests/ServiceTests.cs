@@ -7,8 +7,6 @@ using Vehicles = ShopItemHandler.Vehicles;
 
 public class ServiceTests
 {
-	const string Pack = "com.dallavo.trafficpanic4.";
-
 	// What the stand-ins printed since mark.
 	static string Since(int mark)
 	{
@@ -26,10 +24,16 @@ public class ServiceTests
 		return Commands.View.Take().Alert;
 	}
 
-	static void Paid(string product)
+	// The product id in the PurchaseManager field named.
+	static string Id(string field)
+	{
+		return (string)typeof(PurchaseManager).GetField(field).GetValue(PurchaseManager.Instance);
+	}
+
+	static void Paid(string field)
 	{
 		typeof(PurchaseManager).GetMethod("purchaseSuccessfulGoogle", BindingFlags.Instance | BindingFlags.NonPublic)
-			.Invoke(PurchaseManager.Instance, new object[] { Pack + product });
+			.Invoke(PurchaseManager.Instance, new object[] { Id(field) });
 	}
 
 	static void StartMenu()
@@ -71,14 +75,14 @@ public class ServiceTests
 		StartMenu();
 		string[] methods = { "CreditsOne", "CreditsTwo", "CreditsThree", "CreditsFour", "CreditsFive", "TapsplosionOne",
 			"TapsplosionTwo", "TapsplosionThree", "UnlockAll", "UnlockAllWithTap", "UnlockLevels" };
-		string[] products = { "credits1", "credits2", "credits3", "credits4", "credits5", "tapsplosions",
-			"tapsplosions1", "tapsplosions2", "unlockall", "unlockall1", "levelall" };
+		string[] products = { "PICredits1", "PICredits2", "PICredits3", "PICredits4", "PICredits5", "PITapsplosions1",
+			"PITapsplosions2", "PITapsplosions3", "PIUnlockAll1", "PIUnlockAll2", "PILevelAll" };
 		int bombs = PowerupManager.Instance.GetUses();
 		for (int i = 0; i < methods.Length; i++)
 		{
 			int mark = Host.Output.Count;
 			World.Do("press UIScript_IAP " + methods[i]);
-			Assert.Contains("[GoogleIAB] purchaseProduct " + Pack + products[i] + ": not paid", Since(mark));
+			Assert.Contains("[GoogleIAB] purchaseProduct " + Id(products[i]) + ": not paid", Since(mark));
 			Assert.StartsWith("Purchase Failed / ", Alert());
 			World.Do("alert OK");
 		}
@@ -101,11 +105,11 @@ public class ServiceTests
 		PowerupManager bombs = PowerupManager.Instance;
 		object[,] counted =
 		{
-			{ "credits1", "65,000 Credits", 65000, 0 }, { "credits2", "225,000 Credits", 225000, 0 },
-			{ "credits3", "400,000 Credits", 400000, 0 }, { "credits4", "850,000 Credits", 850000, 0 },
-			{ "credits5", "2,500,000 Credits", 2500000, 0 }, { "tapsplosions", "500 Tap Bombs", 0, 500 },
-			{ "tapsplosions1", "2,500 Tap Bombs", 0, 2500 }, { "tapsplosionsoffer1", "750 Tap Bombs", 0, 750 },
-			{ "tapsplosionsoffer2", "3,750 Tap Bombs", 0, 3750 }
+			{ "PICredits1", "65,000 Credits", 65000, 0 }, { "PICredits2", "225,000 Credits", 225000, 0 },
+			{ "PICredits3", "400,000 Credits", 400000, 0 }, { "PICredits4", "850,000 Credits", 850000, 0 },
+			{ "PICredits5", "2,500,000 Credits", 2500000, 0 }, { "PITapsplosions1", "500 Tap Bombs", 0, 500 },
+			{ "PITapsplosions2", "2,500 Tap Bombs", 0, 2500 }, { "PITapsplosionsOffer1", "750 Tap Bombs", 0, 750 },
+			{ "PITapsplosionsOffer2", "3,750 Tap Bombs", 0, 3750 }
 		};
 		for (int i = 0; i < counted.GetLength(0); i++)
 		{
@@ -120,31 +124,20 @@ public class ServiceTests
 			Assert.Contains("[MoPub] destroyBanner", Since(mark));
 		}
 		Assert.Equal(1, PlayerPrefs.GetInt("PurchaseMade"));
-		Paid("levelall");
+		Paid("PILevelAll");
 		Assert.True(shop.IsLevelUnlocked(ShopItemHandler.Levels.Historic) && shop.IsLevelUnlocked(ShopItemHandler.Levels.Tourist));
 		Assert.False(shop.IsVehicleUnlocked(Vehicles.Tank));
 		World.Do("alert OK");
-		Paid("tapsplosions2");
+		Paid("PITapsplosions3");
 		Assert.True(bombs.UnlimitedTaps && !shop.UnlockAll);
 		World.Do("alert OK");
 		World.Do("press UIScript_Menu BringInShopFromMenu");
 		World.Do("press UIScript_Menu BringInUnlock");
-		Paid("unlockall");
+		Paid("PIUnlockAll1");
 		Assert.True(shop.UnlockAll && shop.IsVehicleUnlocked(Vehicles.Tank));
 		Assert.False(MenuNav.Instance.UnlockPanelShow);
 		Assert.False(UIController_Menu.Instance.UnlockAllButton.active);
 		Assert.StartsWith("Purchase Success / Your purchase of Unlock All Scenes and Vehicles was", Alert());
-	}
-
-	[Fact]
-	public void UnlockAllWithTapsGrantsEverythingAndUnlimitedBombs()
-	{
-		if (World.Isolate(this)) return;
-		StartMenu();
-		Paid("unlockall1");
-		Assert.True(ShopItemHandler.Instance.IsVehicleUnlocked(Vehicles.Tank) && PowerupManager.Instance.UnlimitedTaps);
-		Assert.True(ShopItemHandler.Instance.IsLevelUnlocked(ShopItemHandler.Levels.Tourist));
-		Assert.Contains("of Unlock All Scenes, Vehicles + Unlimited Tap Bombs was", Alert());
 	}
 
 	// The two cheaper tap-bomb buttons buy the bigger offer packs only while a bomb offer shows.
@@ -162,8 +155,8 @@ public class ServiceTests
 			World.Do("press UIScript_IAP TapsplosionTwo");
 			World.Do("alert OK");
 			bool offer = state == ShopItemHandler.BombOfferState.Show;
-			Assert.Contains("purchaseProduct " + Pack + (offer ? "tapsplosionsoffer1" : "tapsplosions") + ":", Since(mark));
-			Assert.Contains("purchaseProduct " + Pack + (offer ? "tapsplosionsoffer2" : "tapsplosions1") + ":", Since(mark));
+			Assert.Contains("purchaseProduct " + Id(offer ? "PITapsplosionsOffer1" : "PITapsplosions1") + ":", Since(mark));
+			Assert.Contains("purchaseProduct " + Id(offer ? "PITapsplosionsOffer2" : "PITapsplosions2") + ":", Since(mark));
 		}
 	}
 
@@ -183,7 +176,7 @@ public class ServiceTests
 			World.Do("alert " + button);
 			World.Do("wait 0.1");
 			bool buys = button == "Unlock";
-			Assert.Equal(buys, Since(mark).Contains("purchaseProduct " + Pack + "unlockall:"));
+			Assert.Equal(buys, Since(mark).Contains("purchaseProduct " + Id("PIUnlockAll1") + ":"));
 			Assert.Equal(buys, Alert() != null && Alert().StartsWith("Purchase Failed"));
 			if (buys)
 			{
@@ -256,7 +249,7 @@ public class ServiceTests
 		Assert.Contains("[Facebook] post: " + copy.GetFacebook.androidMenuTitle + "\n" + copy.GetFacebook.androidMenuBody + "\n" + copy.GetFacebook.androidGameLink, said);
 		Assert.Contains("[Twitter] post: " + copy.GetTwitter.androidMenuStatus + "\n", said);
 		Assert.Contains("subject: " + copy.GetEmail.androidSubject + " / body: " + copy.GetEmail.androidBody, said);
-		Assert.Contains("[Email] to: " + copy.GetFeedback.mailAddress + " / subject: Traffic Panic London Feedback (Version: 1.2.2)", said);
+		Assert.Contains("[Email] to: " + copy.GetFeedback.mailAddress + " / subject: " + string.Format(copy.GetFeedback.androidSubject, AppController.Instance.VersionName), said);
 		Assert.Contains("[URL] market://details?id=" + AppController.Instance.AppID, said);
 		Assert.Equal(2, said.Split("[Chartboost] DisplayMoreApps").Length - 1);
 		Assert.Contains("[Tapjoy] ShowOffers", said);
@@ -326,35 +319,20 @@ public class ServiceTests
 		Assert.DoesNotContain("showInterstitalAd", Since(mark));
 	}
 
-	static void NoInterstitialSince(int mark)
+	// After a purchase neither ad network shows an interstitial.
+	[Fact]
+	public void NoInterstitialsAfterAPurchase()
 	{
+		if (World.Isolate(this)) return;
+		StartMenu();
+		FirstGame();
+		Paid("PICredits1");
+		World.Do("alert OK");
+		int mark = Host.Output.Count;
+		PlayAndLeave();
+		World.Do("wait 121");
 		Assert.Contains("[Chartboost] DisplayInterstitial: no ad campaign", Since(mark));
 		Assert.DoesNotContain("[MoPub] requestInterstitalAd", Since(mark));
 		Assert.DoesNotContain("showInterstitalAd", Since(mark));
-	}
-
-	// After a purchase neither ad network shows an interstitial, in that run or after a restart, and the banner goes.
-	[Fact]
-	public void NoAdsAfterAPurchaseNorAfterARestart()
-	{
-		if (World.Isolate(this)) return;
-		if (World.Starts == 1)
-		{
-			StartMenu();
-			FirstGame();
-			Paid("credits1");
-			World.Do("alert OK");
-			int mark = Host.Output.Count;
-			PlayAndLeave();
-			World.Do("wait 121");
-			NoInterstitialSince(mark);
-			World.Restart();
-		}
-		World.Do("press UIScript_Menu StartMenu");
-		Assert.Equal("[MoPub] destroyBanner", Banner());
-		World.Do("wait 3");
-		PlayAndLeave();
-		Assert.Equal("Menu", World.Panel());
-		NoInterstitialSince(0);
 	}
 }

@@ -142,6 +142,10 @@ public class ShopTests
 	{
 		if (World.Isolate(this)) return;
 		Shop(0);
+		// The bomb tab lists the three packs and is highlighted; the scene tab works after it.
+		World.Do("press UIScript_Menu BringInBomb");
+		Assert.True(Commands.View.Take().Panels["PanelManager"].Contains("[Bomb_Unlimited (3 of 3)]") &&
+			UIController_Menu.Instance.TabHighlight.transform.localPosition.x == 285f);
 		World.Do("press UIScript_Menu BringInCity");
 		Assert.True(ShopItemHandler.Instance.IsLevelSelected(ShopItemHandler.Levels.Traditional));
 		// An unlocked scene is selected, the others deselected.

@@ -29,10 +29,10 @@ public static class World
 	}
 
 	// Call first in a test (a [Theory] passes its arguments): outside a fresh load it runs the same test there and
-	// returns true (the caller returns); inside, it starts the app (menu scene, prefs from this test's file, empty at
+	// returns true (the caller returns); inside, it starts the app (from scene, prefs from this test's file, empty at
 	// the first start) and returns false, and the test goes on. After Restart the test runs again from its top in
 	// another fresh load, with Starts one higher.
-	public static bool Isolate(object test, object[] args = null, [CallerMemberName] string method = null)
+	public static bool Isolate(object test, object[] args = null, string scene = "Menu_Traditional", [CallerMemberName] string method = null)
 	{
 		if (AssemblyLoadContext.GetLoadContext(typeof(World).Assembly) == AssemblyLoadContext.Default)
 		{
@@ -71,7 +71,7 @@ public static class World
 			}
 		}
 		Host.Print = line => { };
-		Commands.Start(prefsFile);
+		Commands.Start(prefsFile, scene);
 		return false;
 	}
 

@@ -1,7 +1,5 @@
 // Stand-in for the game's thin wrapper over the Chartboost plugin: interstitials and the "more apps" page.
-// An interstitial is always at hand until the ad campaign is removed after a purchase (or the player has
-// paid before: pref "PurchaseMade"); then none is shown. The wrapper keeps the removal over a restart: the
-// game calls RemoveAdCampaign only at the purchase, and MenuNav asks for an interstitial unchecked.
+// An interstitial is always at hand until the ad campaign is removed after a purchase; then none is shown.
 using UnityEngine;
 
 public class CBManager
@@ -23,7 +21,7 @@ public class CBManager
 	public bool DisplayInterstitial()
 	{
 		PluginMessages native = PluginMessages.Existing;
-		if((native != null && native.adCampaignRemoved) || PlayerPrefs.GetInt("PurchaseMade") == 1)
+		if(native != null && native.adCampaignRemoved)
 		{
 			Host.Log("[Chartboost] DisplayInterstitial: no ad campaign");
 			return false;

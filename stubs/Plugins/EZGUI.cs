@@ -127,17 +127,40 @@ public class SpriteText : MonoBehaviour
 }
 
 /// <summary>
-/// A panel: BringIn shows its GameObject and everything under it, Dismiss hides them.
+/// A panel: BringIn shows its GameObject and everything under it but the panels inside it that were dismissed on
+/// their own; Dismiss hides them all.
 /// </summary>
 public class UIPanelBase : MonoBehaviour
 {
+	bool dismissed;
+
 	public void BringIn()
 	{
-		gameObject.SetActiveRecursively(true);
+		dismissed = false;
+		List<GameObject> shown = new List<GameObject>();
+		Collect(transform, shown);
+		foreach(GameObject go in shown)
+		{
+			go.active = true;
+		}
+	}
+
+	static void Collect(Transform t, List<GameObject> shown)
+	{
+		shown.Add(t.gameObject);
+		foreach(Transform child in t)
+		{
+			UIPanelBase panel = child.GetComponent<UIPanelBase>();
+			if(panel == null || !panel.dismissed)
+			{
+				Collect(child, shown);
+			}
+		}
 	}
 
 	public void Dismiss()
 	{
+		dismissed = true;
 		gameObject.SetActiveRecursively(false);
 	}
 }
