@@ -60,12 +60,6 @@ public static class Build
 		return info.GetValue(info.IsStatic ? null : target);
 	}
 
-	// Whether target has that field (public/private, inherited).
-	public static bool Has(object target, string field)
-	{
-		return Find(target.GetType(), field) != null;
-	}
-
 	// A BoxCollider of that size (centred on the object).
 	public static BoxCollider Box(GameObject go, Vector3 size, bool trigger)
 	{

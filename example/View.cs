@@ -116,15 +116,15 @@ public static class GameView
 		return score;
 	}
 
-	// Which player lane has the green light, while a game scene runs.
+	// Which player lane has the green light (the lane its traffic does not stop for), while a game scene runs.
 	public static string Lights()
 	{
 		GameManager game = (GameManager)Commands.Static(typeof(GameManager), "_instance");
-		if (game == null)
+		if (game == null || game.playerLanes.Length == 0)
 		{
 			return null;
 		}
-		return game.FirstDirectionGreen ? "lane 0 green, lane 1 red" : "lane 0 red, lane 1 green";
+		return game.ShouldStop(game.playerLanes[0]) ? "lane 0 red, lane 1 green" : "lane 0 green, lane 1 red";
 	}
 
 	// Text lines the game shows over the play: the game's message line, the menu's drop-down notice.
@@ -132,18 +132,17 @@ public static class GameView
 	{
 		List<string> messages = new List<string>();
 		TextManager text = (TextManager)Commands.Static(typeof(TextManager), "_instance");
-		if (text != null && text.Showing && !string.IsNullOrEmpty(text.CurrentText))
+		SpriteText message = text == null ? null : (SpriteText)Build.Get(text, "txt_message");
+		if (message != null && Commands.Shown(message.gameObject) && message.Text.Length > 0)
 		{
-			messages.Add(text.CurrentText);
+			messages.Add(message.Text);
 		}
-		foreach (GameObject go in Host.Objects)
+		UIController_Game game = (UIController_Game)Commands.Static(typeof(UIController_Game), "_instance");
+		// The mission-complete banner while it is below its place at the top edge (dropped in, or on its way).
+		GameObject banner = game == null ? null : game.GO_MissionPopup;
+		if (banner != null && banner.active && banner.transform.position.y < game.UICamera.orthographicSize - 1f)
 		{
-			// The mission-complete banner while it is dropped in (or on its way).
-			MissionPopup banner = go == null || !go.active ? null : go.GetComponent<MissionPopup>();
-			if (banner != null && banner.CurrentMission >= 0)
-			{
-				messages.Add("mission banner:" + PanelView.Texts(go));
-			}
+			messages.Add("mission banner:" + PanelView.Texts(banner));
 		}
 		foreach (GameObject go in Host.Objects)
 		{

@@ -29,11 +29,6 @@ public class CameraShake : MonoBehaviour
 	
 	#endregion
 	
-	public float Magnitude
-	{
-		get { return currentMagnitude; }
-	}
-	
 	#region MonoBehaviour Functions
 	
 	void Awake () {

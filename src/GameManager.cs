@@ -161,19 +161,6 @@ public class GameManager : MonoBehaviour
 		get { return (int)damageScore; }
 	}
 	
-	/// <summary>
-	/// True while the lanes parallel to playerLanes[0] have the green light.
-	/// </summary>
-	public bool FirstDirectionGreen
-	{
-		get { return firstDirectionGreen; }
-	}
-	
-	public int EmergencyVehiclesInTriggerZone
-	{
-		get { return emergencyVehiclesInZone; }
-	}
-	
 	#endregion
 	
 	void MyAwake()

@@ -16,28 +16,7 @@ public class LaneScore : MonoBehaviour
 	/// </summary>
 	public float showTime = 1.5f;
 	
-	private int lastPoints = 0;
-	private bool lastSkipped = false;
-	private string currentText = string.Empty;
 	private int shown = 0;
-	
-	public int LastPoints
-	{
-		get { return lastPoints; }
-	}
-	
-	public bool LastSkipped
-	{
-		get { return lastSkipped; }
-	}
-	
-	/// <summary>
-	/// The text on show, or empty.
-	/// </summary>
-	public string CurrentText
-	{
-		get { return currentText; }
-	}
 	
 	void Start()
 	{
@@ -49,9 +28,6 @@ public class LaneScore : MonoBehaviour
 	/// </summary>
 	public void Show(int points, bool skipped)
 	{
-		lastPoints = points;
-		lastSkipped = skipped;
-		
 		SetText((skipped ? "2X " : "") + "+" + points.ToString("N0"));
 		
 		shown++;
@@ -69,8 +45,6 @@ public class LaneScore : MonoBehaviour
 	
 	private void SetText(string text)
 	{
-		currentText = text;
-		
 		if(txt_points != null)
 			txt_points.Text = text;
 	}

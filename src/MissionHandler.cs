@@ -22,37 +22,6 @@ public class MissionHandler : MonoBehaviour
 	private bool complete = false;
 	private bool marked = false;
 	
-	public string MissionName
-	{
-		get { return missionName; }
-	}
-	
-	public string Description
-	{
-		get { return description; }
-	}
-	
-	/// <summary>
-	/// "done / needed" for counted missions, "COMPLETE" once complete, else empty.
-	/// </summary>
-	public string Progress
-	{
-		get { return progress; }
-	}
-	
-	public bool Complete
-	{
-		get { return complete; }
-	}
-	
-	/// <summary>
-	/// True once GameOverLogic has marked this slot's mission as completed.
-	/// </summary>
-	public bool Marked
-	{
-		get { return marked; }
-	}
-	
 	void Start()
 	{
 		Refresh();

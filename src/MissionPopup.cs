@@ -34,25 +34,6 @@ public class MissionPopup : MonoBehaviour
 	private Queue<int> waiting = new Queue<int>();
 	private bool running = false;
 	
-	private int currentMission = -1;
-	private string currentName = string.Empty;
-	
-	/// <summary>
-	/// The slot on show, or -1.
-	/// </summary>
-	public int CurrentMission
-	{
-		get { return currentMission; }
-	}
-	
-	/// <summary>
-	/// The name of the mission on show, or empty.
-	/// </summary>
-	public string CurrentName
-	{
-		get { return currentName; }
-	}
-	
 	/// <summary>
 	/// Announces the completed mission in this slot (0-2).
 	/// </summary>
@@ -78,13 +59,10 @@ public class MissionPopup : MonoBehaviour
 		{
 			int index = waiting.Dequeue();
 			
-			currentMission = index;
-			currentName = MissionSystem.GetMissionName(index);
-			
 			if(txt_title != null)
 				txt_title.Text = "MISSION COMPLETE!";
 			if(txt_name != null)
-				txt_name.Text = currentName;
+				txt_name.Text = MissionSystem.GetMissionName(index);
 			if(txt_description != null)
 				txt_description.Text = MissionSystem.GetMissionDescription(index);
 			if(ps_icon != null && MissionSystem.GetMissionImageID(index) >= 0)
@@ -109,9 +87,6 @@ public class MissionPopup : MonoBehaviour
 				transform.position = Vector3.Lerp(shownPosition, restPosition, t);
 				yield return null;
 			}
-			
-			currentMission = -1;
-			currentName = string.Empty;
 		}
 		
 		running = false;

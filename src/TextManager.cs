@@ -17,19 +17,6 @@ public class TextManager : MonoBehaviour
 	
 	private TextManager(){}
 	
-	/// <summary>
-	/// The text on show, or empty.
-	/// </summary>
-	public string CurrentText
-	{
-		get { return currentText; }
-	}
-	
-	public bool Showing
-	{
-		get { return showing; }
-	}
-	
 	void MyAwake()
 	{
 		Apply();

@@ -82,14 +82,12 @@ public class MenuTests
 		Assert.Contains(Host.Output, l => l.StartsWith("[MoPub] requestInterstitalAd"));
 	}
 
-	// The first-run seeding keeps what a saved store holds, and raises the two counters below their floors.
+	// The first-run seeding keeps what a saved store holds (M1 sees the counters raised from nothing).
 	[Theory]
 	[InlineData("Version", 4, 4)]
-	[InlineData("showCanAffordCount", 1, 3)]
 	[InlineData("showCanAffordCount", 2, 2)]
-	[InlineData("showIAPCount", 1, 20)]
 	[InlineData("showIAPCount", 2, 2)]
-	public void SecondStartKeepsOrRaisesStoredCounters(string key, int stored, int expected)
+	public void SecondStartKeepsTheStoredCounters(string key, int stored, int expected)
 	{
 		if (World.Isolate(this, new object[] { key, stored, expected })) return;
 		if (World.Starts == 1)

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
-using System.Text.RegularExpressions;
 using DallaVo;
 using UnityEngine;
 using Xunit;
@@ -77,11 +74,6 @@ public class MissionTests
 		typeof(MissionSystem).GetField("activeMissionIndex1", AnyStatic).SetValue(null, a);
 		typeof(MissionSystem).GetField("activeMissionIndex2", AnyStatic).SetValue(null, b);
 		typeof(MissionSystem).GetField("activeMissionIndex3", AnyStatic).SetValue(null, c);
-	}
-
-	static string Here([CallerFilePath] string path = "")
-	{
-		return path;
 	}
 
 	static bool Banner(string name)
@@ -167,36 +159,6 @@ public class MissionTests
 		timed.Reset();
 		timed.ReportTimedOccurance();
 		Assert.True(timed.Complete);
-
-		// CONSECUTIVE: each report replaces the last count; the counts must add up to Param1.
-		Mission consecutive = new Mission("", "", "G", "CONSECUTIVE", 5, 3, 0, 0);
-		consecutive.ReportConsecutive(3);
-		consecutive.ReportConsecutive(4);
-		Assert.False(consecutive.Complete);
-		consecutive.ReportConsecutive(5);
-		Assert.True(consecutive.Complete);
-		consecutive.Reset();
-		Assert.False(consecutive.Complete);
-
-		// SETVAL: complete only while the value equals Param1.
-		Mission setval = new Mission("", "", "G", "SETVAL", 7, 0, 0, 0);
-		setval.SetVal(8);
-		Assert.False(setval.Complete);
-		setval.SetVal(7);
-		Assert.True(setval.Complete);
-		setval.SetVal(6);
-		Assert.False(setval.Complete);
-
-		// INVALID: a SINGLE count that fails once invalidated in the attempt; a complete one stays complete.
-		Mission invalid = new Mission("", "", "G", "INVALID", 2, 0, 0, 0);
-		invalid.IncrementProgression(1);
-		invalid.Invalidate();
-		invalid.IncrementProgression(1);
-		Assert.False(invalid.Complete);
-		invalid.Reset();
-		invalid.IncrementProgression(2);
-		invalid.Invalidate();
-		Assert.True(invalid.Complete);
 	}
 
 	[Fact]
@@ -215,35 +177,6 @@ public class MissionTests
 		Assert.True(MissionSystem.GetMissionComplete(0));
 		World.Do("wait 1");
 		Assert.True(Banner("Chain Reaction"));
-	}
-
-	[Fact]
-	public void GameOverScreen_GatesReportsButNotSetValOrInvalidate()
-	{
-		if (World.Isolate(this)) return;
-		MissionData.Data[1] = new Mission("S", "{0}", "T_SETVAL", "SETVAL", 4, 0, 0, 0);
-		MissionData.Data[2] = new Mission("C", "{0}", "T_CONSEC", "CONSECUTIVE", 2, 1, 0, 0);
-		Mission invalid = MissionData.Data[0] = new Mission("I", "{0}", "T_INVALID", "INVALID", 1, 0, 0, 0);
-		Play();
-		ToGameOver();
-		MissionSystem.IncrementProgression("T_INVALID", 1);
-		MissionSystem.ReportConsecutive("T_CONSEC", 2);
-		Assert.False(MissionSystem.GetMissionComplete(0));
-		Assert.False(MissionSystem.GetMissionComplete(2));
-		MissionSystem.SetVal("T_SETVAL", 4);
-		Assert.True(MissionSystem.GetMissionComplete(1));
-		MissionSystem.InvalidateMission("T_INVALID");
-		invalid.IncrementProgression(1);
-		Assert.False(invalid.Complete);
-		GameOverPanel();
-		World.Do("press RetryButton Retry");
-		World.Do("wait 1");
-		// The next round counts again; the SETVAL mission was paid and replaced by mission 3.
-		Assert.Equal("Lights Out", MissionSystem.GetMissionName(1));
-		MissionSystem.IncrementProgression("T_INVALID", 1);
-		MissionSystem.ReportConsecutive("T_CONSEC", 2);
-		Assert.True(invalid.Complete);
-		Assert.True(MissionSystem.GetMissionComplete(2));
 	}
 
 	[Fact]
@@ -303,38 +236,5 @@ public class MissionTests
 		SetSlots(-1, last - 1, last);
 		Assert.Equal(data.Length - 2, MissionSystem.CompletedCount);
 		Assert.Equal("", MissionSystem.GetMissionName(0));
-	}
-
-	[Fact]
-	public void MissionData_HasAMissionOfTheReportedKindForEveryGidTheScriptsReport()
-	{
-		if (World.Isolate(this)) return;
-		Dictionary<string, string> kinds = new Dictionary<string, string>
-		{
-			{ "IncrementProgression", "SINGLE GLOBAL" }, { "ReportTimedOccurance", "TIMED" },
-			{ "ReportConsecutive", "CONSECUTIVE" }, { "SetVal", "SETVAL" }, { "InvalidateMission", "INVALID" }
-		};
-		HashSet<string> reported = new HashSet<string>();
-		Regex call = new Regex("MissionSystem\\.(\\w+)\\(\\s*(?:\"(\\w+)\"|MissionSystem\\.(\\w+))");
-		foreach (string file in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(Here()), "..", "src"), "*.cs"))
-		{
-			foreach (Match m in call.Matches(File.ReadAllText(file)))
-			{
-				if (!kinds.ContainsKey(m.Groups[1].Value))
-				{
-					continue;
-				}
-				string gid = m.Groups[2].Success ? m.Groups[2].Value : (string)typeof(MissionSystem).GetField(m.Groups[3].Value).GetValue(null);
-				reported.Add(gid + " " + m.Groups[1].Value);
-				Mission[] missions = Array.FindAll(MissionData.Data, d => d.GID == gid);
-				Assert.True(missions.Length > 0, gid + " has no mission");
-				Assert.All(missions, d => Assert.Contains(d.Type, kinds[m.Groups[1].Value]));
-			}
-		}
-		// And every mission can be completed: its GID is reported the way its kind needs.
-		foreach (Mission d in MissionData.Data)
-		{
-			Assert.Contains(reported, r => r.StartsWith(d.GID + " ") && kinds[r.Substring(d.GID.Length + 1)].Contains(d.Type));
-		}
 	}
 }

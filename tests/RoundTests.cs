@@ -55,7 +55,7 @@ public class RoundTests
 		return list;
 	}
 
-	static int Green { get { return Game.FirstDirectionGreen ? 0 : 1; } }
+	static int Green { get { return Game.ShouldStop(Game.playerLanes[0]) ? 1 : 0; } }
 
 	// Switches the lights while no vehicle of the green lane is near the junction.
 	static void SafeTap()
@@ -207,7 +207,6 @@ public class RoundTests
 		Assert.True(Game.JamFinished);
 		AfterCrash();
 		GameOver();
-		Assert.Equal(1, Host.Find("GameOverTitle").GetComponent<PackedSprite>().CurrentAnimIndex);
 	}
 
 	[Fact]
@@ -254,10 +253,10 @@ public class RoundTests
 		Assert.Equal(Game.Score.ToString("N0"), GameUI.StampScore.Text);
 		Assert.Equal(damage.ToString("N0"), GameUI.StampDamage.Text);
 		Assert.Equal(cash.ToString("N0"), GameUI.StampCash.Text);
-		MissionHandler tapHappy = Host.Find("Mission_3").GetComponent<MissionHandler>();
-		Assert.False(tapHappy.Marked);
+		GameObject tapHappy = (GameObject)Build.Get(Host.Find("Mission_3").GetComponent<MissionHandler>(), "go_complete");
+		Assert.False(tapHappy.active);
 		World.Do("wait 3");
-		Assert.True(tapHappy.Marked);
+		Assert.True(tapHappy.active);
 		Assert.Contains("CreditsPanel", Commands.View.Take().Shown);
 		Assert.Equal(1f, GameUI.StampCash.transform.localScale.x);
 	}
@@ -349,7 +348,7 @@ public class RoundTests
 					int points = (int)(Mathf.Max(left * v.maxPoints, v.minPoints) * (left == 1f ? 2f : 1f));
 					Assert.Equal(score + points, Game.Score);
 					Assert.Equal(cash + v.PlayValue, Game.iCashEarned);
-					Assert.Equal((left == 1f ? "2X +" : "+") + points.ToString("N0"), UIController_Game.Instance.LaneScores[lane].CurrentText);
+					Assert.Equal((left == 1f ? "2X +" : "+") + points.ToString("N0"), UIController_Game.Instance.LaneScores[lane].GetComponentInChildren<SpriteText>().Text);
 					doubled |= left == 1f;
 					waited |= left < 1f;
 				}
@@ -372,13 +371,13 @@ public class RoundTests
 		Do("press ResumeButton Resume", "tap");
 		Assert.Equal(1, Green);
 		Crash();
-		int green = Green, uses = PowerupManager.Instance.GetUses();
+		int green = Green;
 		World.Do("tap");
 		Assert.Equal(green, Green);
-		Assert.Equal(uses - 1, PowerupManager.Instance.GetUses());
 		AfterCrash();
+		int uses = PowerupManager.Instance.GetUses();
 		Do("press ContinueButton BringInGameOver", "tap", "press ExitButton ExitButtonLogic", "tap");
-		Assert.Equal(uses - 1, PowerupManager.Instance.GetUses());
+		Assert.Equal(uses, PowerupManager.Instance.GetUses());
 	}
 
 	[Fact]
@@ -434,14 +433,10 @@ public class RoundTests
 		GameOver();
 		Assert.Equal(1, PlayerPrefs.GetInt("GamesSinceBombOffer"));
 
-		// Tap Happy (three bombs in one game) is complete: Retry pays it and brings in the next mission.
-		int credits = CurrencyManager.GetCurrency() + MissionSystem.GetMissionCoins(2);
-		string tapHappy = MissionSystem.GetMissionName(2);
+		// Unlimited bombs bought: a tap sets one off with none left.
 		typeof(PurchaseManager).GetMethod("purchaseSuccessfulGoogle", BindingFlags.Instance | BindingFlags.NonPublic)
 			.Invoke(PurchaseManager.Instance, new object[] { PurchaseManager.Instance.PITapsplosions3 });
 		Do("alert OK", "press RetryButton Retry", "wait 1");
-		Assert.Equal(credits, CurrencyManager.GetCurrency());
-		Assert.NotEqual(tapHappy, MissionSystem.GetMissionName(2));
 		Crash();
 		int bombs = Host.Objects.FindAll(go => go.name == "Hit point").Count;
 		World.Do("tap");

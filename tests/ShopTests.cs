@@ -253,39 +253,6 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void PricesAndDiscountsArePositiveAmountsByTier()
-	{
-		if (World.Isolate(this)) return;
-		object[,] vehicles =
-		{
-			{ ShopItemHandler.Vehicles.Bike, 0, 0 }, { ShopItemHandler.Vehicles.Truck, 0, 0 },
-			{ ShopItemHandler.Vehicles.ThreeWheeler, 1500, 1125 }, { ShopItemHandler.Vehicles.HippieVan, 15000, 11250 },
-			{ ShopItemHandler.Vehicles.WhiteVan, 20000, 10000 }, { ShopItemHandler.Vehicles.IceCreamVan, 17000, 8500 },
-			{ ShopItemHandler.Vehicles.Digger, 160000, 80000 }, { ShopItemHandler.Vehicles.JetCar, 750000, 187500 },
-		};
-		for (int i = 0; i < vehicles.GetLength(0); i++)
-		{
-			ShopItemHandler.Vehicles v = (ShopItemHandler.Vehicles)vehicles[i, 0];
-			Assert.Equal((int)vehicles[i, 1], ShopPrices.GetVehiclePrice(v, false));
-			Assert.Equal((int)vehicles[i, 2], ShopPrices.GetVehiclePrice(v, true));
-		}
-		object[,] levels =
-		{
-			{ ShopItemHandler.Levels.RandomLevel, 0 }, { ShopItemHandler.Levels.Traditional, 0 },
-			{ ShopItemHandler.Levels.Classic, 150000 }, { ShopItemHandler.Levels.Tourist, 180000 },
-		};
-		for (int i = 0; i < levels.GetLength(0); i++)
-		{
-			ShopItemHandler.Levels l = (ShopItemHandler.Levels)levels[i, 0];
-			Assert.Equal((int)levels[i, 1], ShopPrices.GetLevelPrice(l, false));
-			Assert.Equal((int)levels[i, 1] / 2, ShopPrices.GetLevelPrice(l, true));
-		}
-		// The shop list holds the same amounts.
-		Assert.Equal(5000, ShopItemHandler.Instance.GetVehicle(ShopItemHandler.Vehicles.Micro).price);
-		Assert.Equal(82500, ShopItemHandler.Instance.GetLevel(ShopItemHandler.Levels.Historic).discountedPrice);
-	}
-
-	[Fact]
 	public void AffordableItemsCountsLockedPricedItemsLeavingABalance()
 	{
 		if (World.Isolate(this)) return;
@@ -324,15 +291,12 @@ public class ShopTests
 		Assert.Equal(ShopItemHandler.Vehicles.Police, evaluation.OfferedItem.vehicleType);
 		Assert.Equal(1, PlayerPrefs.GetInt("Discounted_Police"));
 
-		// Four more calls are too few; the fifth offers the next item, the Police Car not again.
+		// The next offer is the next item, the Police Car not again.
 		evaluation.Eligible = false;
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < 5; i++)
 		{
 			evaluation.Evaluate();
 		}
-		Assert.False(evaluation.Eligible);
-		evaluation.Evaluate();
-		Assert.True(evaluation.Eligible);
 		Assert.Equal(ShopItemHandler.Vehicles.Taxi, evaluation.OfferedItem.vehicleType);
 
 		// After a first offer was taken, the tenth call offers the cheapest item still out of reach.

@@ -5,42 +5,14 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Common part of Sprite and PackedSprite: size, tint, the animation last played and the right-hand
-/// truncation.
+/// Common part of Sprite and PackedSprite: size and tint. Nothing is drawn, so animations and the right-hand
+/// truncation change nothing.
 /// </summary>
 public abstract class SpriteRoot : MonoBehaviour
 {
 	public float width;
 	public float height;
 	public Color color = Color.white;
-
-	int curAnimIndex = -1;
-	string curAnimName;
-	float truncateRight = 1f;
-
-	/// <summary>
-	/// Index given to the last PlayAnim(int), or -1 when none was played or it was played by name.
-	/// </summary>
-	public int CurrentAnimIndex
-	{
-		get { return curAnimIndex; }
-	}
-
-	/// <summary>
-	/// Name given to the last PlayAnim(string), or null when none was played or it was played by index.
-	/// </summary>
-	public string CurrentAnimName
-	{
-		get { return curAnimName; }
-	}
-
-	/// <summary>
-	/// Share of the width left showing after TruncateRight (1 = whole sprite).
-	/// </summary>
-	public float TruncatedWidth
-	{
-		get { return truncateRight; }
-	}
 
 	public void SetColor(Color c)
 	{
@@ -60,19 +32,14 @@ public abstract class SpriteRoot : MonoBehaviour
 
 	public void PlayAnim(int index)
 	{
-		curAnimIndex = index;
-		curAnimName = null;
 	}
 
 	public void PlayAnim(string name)
 	{
-		curAnimIndex = -1;
-		curAnimName = name;
 	}
 
 	public void TruncateRight(float pct)
 	{
-		truncateRight = Mathf.Clamp01(pct);
 	}
 }
 
@@ -139,9 +106,10 @@ public class UIPanelBase : MonoBehaviour
 		dismissed = false;
 		List<GameObject> shown = new List<GameObject>();
 		Collect(transform, shown);
-		foreach(GameObject go in shown)
+		// Children first: the panel's own activation then enables them all at once, as SetActiveRecursively does.
+		for(int i = shown.Count - 1; i >= 0; i--)
 		{
-			go.active = true;
+			shown[i].active = true;
 		}
 	}
 

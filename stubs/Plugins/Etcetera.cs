@@ -18,8 +18,6 @@ public static class EtceteraAndroid
 	static void Open(string title, string message, string[] buttons)
 	{
 		PluginMessages native = PluginMessages.Current;
-		native.alertTitle = title;
-		native.alertMessage = message;
 		native.alertButtons = buttons;
 		string line = "[Alert] " + title + " / " + message;
 		foreach(string button in buttons)
@@ -86,8 +84,6 @@ public static class EtceteraAndroidManager
 			return;
 		}
 		// Closed before the game hears of it, so an alert the handler opens stays open.
-		native.alertTitle = null;
-		native.alertMessage = null;
 		native.alertButtons = null;
 		Host.Log("[Alert] pressed [" + pressed + "]");
 		PluginMessages.Raise(alertButtonClickedEvent, pressed);

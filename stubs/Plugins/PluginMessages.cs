@@ -13,8 +13,6 @@ internal sealed class PluginMessages : MonoBehaviour
 	readonly List<Action> pending = new List<Action>();
 
 	// The alert the player sees, or null.
-	internal string alertTitle;
-	internal string alertMessage;
 	internal string[] alertButtons;
 
 	// Set once the Chartboost ad campaign has been removed (after a purchase).

@@ -9,7 +9,6 @@ namespace UnityEngine
 
 		public float fov = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 
 		// Orthographic once orthographicSize is set, or when set here.
 		public bool orthographic;

@@ -51,11 +51,6 @@ namespace UnityEngine
 			set { m_Layer = value; }
 		}
 
-		public bool activeSelf
-		{
-			get { return m_ActiveSelf; }
-		}
-
 		// Active itself and every parent active.
 		public bool activeInHierarchy
 		{

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public sealed class Physics
 	{
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 
 		static readonly Vector3 Gravity = new Vector3(0f, -9.81f, 0f);
 		// Contacts: boxes are pushed apart to this overlap, so touching pairs stay touching; Coulomb friction.

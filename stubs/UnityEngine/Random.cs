@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Random, a seedable source of random numbers (fixed default seed, so runs repeat).
+// Stand-in for the Unity engine: Random, a source of random numbers (a fixed seed, so runs repeat).
 using System;
 
 namespace UnityEngine
@@ -6,18 +6,7 @@ namespace UnityEngine
 	public sealed class Random
 	{
 		private const int DefaultSeed = 12345;
-		private static int s_Seed = DefaultSeed;
 		private static System.Random s_Rng = new System.Random(DefaultSeed);
-
-		public static int seed
-		{
-			get { return s_Seed; }
-			set
-			{
-				s_Seed = value;
-				s_Rng = new System.Random(value);
-			}
-		}
 
 		// 0..1, both ends included.
 		public static float value
@@ -47,22 +36,6 @@ namespace UnityEngine
 				float a = Mathf.Sqrt(1f - u1), b = Mathf.Sqrt(u1);
 				return new Quaternion(a * Mathf.Sin(u2), a * Mathf.Cos(u2), b * Mathf.Sin(u3), b * Mathf.Cos(u3));
 			}
-		}
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				float z = Range(-1f, 1f);
-				float phi = value * 2f * Mathf.PI;
-				float r = Mathf.Sqrt(Mathf.Max(0f, 1f - z * z));
-				return new Vector3(r * Mathf.Cos(phi), r * Mathf.Sin(phi), z);
-			}
-		}
-
-		public static Vector3 insideUnitSphere
-		{
-			get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); }
 		}
 	}
 }
