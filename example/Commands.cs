@@ -274,8 +274,8 @@ public static class Commands
 		return false;
 	}
 
-	// The method on the object's scripts, else on its parents' (a button under the panel whose script it calls),
-	// else on its children's.
+	// The button handler on the object's scripts, else on its parents' (a button under the panel whose script it
+	// calls), else on its children's.
 	static MethodInfo FindMethod(GameObject go, string method, out MonoBehaviour target)
 	{
 		for (Transform t = go.transform; t != null; t = t.parent)
