@@ -17,8 +17,6 @@ public class MissionHandler : MonoBehaviour
 	[SerializeField] private AudioSource AS_complete;
 	
 	private string missionName = string.Empty;
-	private string description = string.Empty;
-	private string progress = string.Empty;
 	private bool complete = false;
 	private bool marked = false;
 	
@@ -53,12 +51,13 @@ public class MissionHandler : MonoBehaviour
 	
 	public void Refresh()
 	{
+		string description = string.Empty;
+		string progress = string.Empty;
+		
 		if(!MissionSystem.GetMissionActive(missionIndex))
 		{
 			// Every mission done: the slot stays empty.
 			missionName = string.Empty;
-			description = string.Empty;
-			progress = string.Empty;
 			complete = false;
 		}
 		else
@@ -71,8 +70,6 @@ public class MissionHandler : MonoBehaviour
 				progress = "COMPLETE";
 			else if(IsCounted())
 				progress = MissionSystem.GetMissionProgress(missionIndex).ToString("N0") + " / " + MissionSystem.GetMissionParam1(missionIndex).ToString("N0");
-			else
-				progress = string.Empty;
 		}
 		
 		if(txt_name != null)
