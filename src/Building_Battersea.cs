@@ -9,6 +9,8 @@ public class Building_Battersea : MonoBehaviour {
 	private List<Rigidbody> chimneys = new List<Rigidbody>();
 	[SerializeField]
 	private List<GameObject> particleZones = new List<GameObject>();
+	// Chimneys already blown, which FixedUpdate pushes down as they fall.
+	private List<Rigidbody> blownChimneys = new List<Rigidbody>();
 	[SerializeField]
 	private float buildUpTime = 2.5f;
 	
@@ -96,9 +98,9 @@ public class Building_Battersea : MonoBehaviour {
 		// Pushes the chimneys down every physics step until enough landings have been counted.
 		if(hit && !allChimneysDown)
 		{
-			for(int i=0; i< chimneys.Count; i++)
+			for(int i=0; i< blownChimneys.Count; i++)
 			{
-				chimneys[i].AddForce(Vector3.down * 3);
+				blownChimneys[i].AddForce(Vector3.down * 3);
 			}
 		}//	End hit
 	}
@@ -141,6 +143,7 @@ public class Building_Battersea : MonoBehaviour {
 		direction.y = Mathf.Abs(direction.y) * 3.5f;
 		chimneys[index].AddForceAtPosition(direction * chimneys[index].mass * 1000, chimneys[index].gameObject.transform.position + direction);
 		
+		blownChimneys.Add(chimneys[index]);
 		// particleZones and chimneys share indices, so both lose the same entry together.
 		particleZones.RemoveAt(index);
 		chimneys.RemoveAt(index);

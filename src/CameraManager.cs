@@ -201,8 +201,9 @@ public sealed class CameraManager : DallaVo.SingletonBase<CameraManager>
 						if(tna.target){
 							// The target joins with weight 150, matched by the 150 added to temp.
 							// E.g. an undamaged targeting vehicle weighs 0.25 + 200 + 150 =
-							// 350.25, of which 150 sits on the target position.
-							averageTakings += tna.target.position * 150f;
+							// 350.25, of which 150 sits on the target position and the rest on the
+							// vehicle's.
+							averageTakings += (tna.target.position - pos) * 150f;
 							temp += 150f;
 						}
 						

@@ -26,7 +26,7 @@ public class CameraShakeUI : MonoBehaviour
 		
 		this.cachedTrans = transform;
 		
-		originalPosition = cachedTrans.position;
+		originalPosition = cachedTrans.localPosition;
 		
 	}
 	
@@ -41,6 +41,9 @@ public class CameraShakeUI : MonoBehaviour
 			// Offsets on x and y are non-negative, up to 20 times the current magnitude.
 			cachedTrans.localPosition = new Vector3(Random.Range(0,baseStrength * currentMagnitude),Random.Range(0,baseStrength * currentMagnitude),originalPosition.z);
 			
+			// Back in place once the shake has died away.
+			if(currentMagnitude <= 0)
+				cachedTrans.localPosition = originalPosition;
 		}
 	
 	}

@@ -11,6 +11,11 @@ public class CollisionInvoke : MonoBehaviour {
 	{
 		if(collision.gameObject.tag == Tag_To_Invoke || Tag_To_Invoke == string.Empty)
 		{
+			if(invokeOnce && invoked)
+				return;
+			
+			invoked = true;
+			
 			Invoking_Script.Invoke(Method_To_Invoke, 0);
 		}
 	}

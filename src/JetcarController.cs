@@ -143,12 +143,12 @@ public class JetcarController : MonoBehaviour {
                 AS_loop.pitch = pitch;
 
                 // Fades over 60 units on the positive-z side and 125 on the negative side; at z =
-                // 30, volume = |1 - 30/60| / 3 ≈ 0.167.
+                // 30, volume = (1 - 30/60) / 3 ≈ 0.167, and silent from the fade distance on.
                 int z = (cachedTrans.position.z > 0) ? 60 : 125;
 
                 float newVol = 3.0f;
 
-                AS_loop.volume = Mathf.Abs(1.0f - Mathf.Abs(cachedTrans.position.z) / z) / newVol;
+                AS_loop.volume = Mathf.Max(0.0f, 1.0f - Mathf.Abs(cachedTrans.position.z) / z) / newVol;
             }
         }
     }

@@ -98,7 +98,10 @@ public class Mission
   {
     if(Complete == true) return;
     
-    // Only the last element is written. Complete sums the whole array against Param1.
+    // The earlier shots move one place down and the oldest drops out, so the array holds the last
+    // Param2 shots. Complete sums the whole array against Param1.
+    for(int i=0; i<consecutiveKills.Length - 1; i++)
+      consecutiveKills[i] = consecutiveKills[i + 1];
     consecutiveKills[consecutiveKills.Length - 1] = killsFromShot;
   }
 

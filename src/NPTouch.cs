@@ -58,6 +58,7 @@ public class NPTouch
         _moved = false;
         _parent = null;
         _fingerId = 0;
+        _usingMouseEvents = true;
 		
 		_touchedObjectsOnMove = new List<GameObject>();
     }

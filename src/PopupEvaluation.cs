@@ -161,10 +161,9 @@ public class PopupEvaluation : MonoBehaviour {
 
 
     /// <summary>
-    /// Looks at the three current mission slots. A level mission returns at once, even when the
-    /// level is already unlocked; in that case the discount flag is still used up and OfferedItem
-    /// keeps its previous value. Vehicle matches keep scanning, so the last matching slot decides
-    /// the item.
+    /// Looks at the three current mission slots. A mission for a locked level returns at once with
+    /// that level; for an unlocked one the discount flag is still used up and the scan goes on.
+    /// Vehicle matches keep scanning, and the first matching slot decides the item.
     /// </summary>
     bool NeededShopItem() {
         bool needed = false;
@@ -177,8 +176,8 @@ public class PopupEvaluation : MonoBehaviour {
                         // is used up the first time one of its missions appears.
                         if( PlayerPrefs.GetInt( "Discounted_" + ShopItemHandler.Levels.Classic.ToString() ) == 0 ) {
                             PlayerPrefs.SetInt( "Discounted_" + ShopItemHandler.Levels.Classic.ToString(), 1 );
-                            discount = true;
                             if( !ShopItemHandler.Instance.IsLevelUnlocked( ShopItemHandler.Levels.Classic ) ) {
+                                discount = true;
                                 offeredItem = ShopItemHandler.Instance.GetLevel( ShopItemHandler.Levels.Classic );
                             }
                         }
@@ -188,8 +187,8 @@ public class PopupEvaluation : MonoBehaviour {
                     {
                         if( PlayerPrefs.GetInt( "Discounted_" + ShopItemHandler.Levels.Historic.ToString() ) == 0 ) {
                             PlayerPrefs.SetInt( "Discounted_" + ShopItemHandler.Levels.Historic.ToString(), 1 );
-                            discount = true;
                             if( !ShopItemHandler.Instance.IsLevelUnlocked( ShopItemHandler.Levels.Historic ) ) {
+                                discount = true;
                                 offeredItem = ShopItemHandler.Instance.GetLevel( ShopItemHandler.Levels.Historic );
                             }
                         }
@@ -199,8 +198,8 @@ public class PopupEvaluation : MonoBehaviour {
                     {
                         if( PlayerPrefs.GetInt( "Discounted_" + ShopItemHandler.Levels.Tourist.ToString() ) == 0 ) {
                             PlayerPrefs.SetInt( "Discounted_" + ShopItemHandler.Levels.Tourist.ToString(), 1 );
-                            discount = true;
                             if( !ShopItemHandler.Instance.IsLevelUnlocked( ShopItemHandler.Levels.Tourist ) ) {
+                                discount = true;
                                 offeredItem = ShopItemHandler.Instance.GetLevel( ShopItemHandler.Levels.Tourist );
                             }
                         }
@@ -303,9 +302,9 @@ public class PopupEvaluation : MonoBehaviour {
     }
 
     void CheckAndAwardVehicle( ShopItemHandler.Vehicles type, ref bool needed ) {
-        // Only locked vehicles whose discount hasn't been used yet; offering one uses it up for
-        // good.
-        if( !ShopItemHandler.Instance.IsVehicleUnlocked( type ) && PlayerPrefs.GetInt( "Discounted_" + type.ToString() ) == 0 ) {
+        // Only locked vehicles whose discount hasn't been used yet, while no vehicle is chosen;
+        // offering one uses it up for good.
+        if( !needed && !ShopItemHandler.Instance.IsVehicleUnlocked( type ) && PlayerPrefs.GetInt( "Discounted_" + type.ToString() ) == 0 ) {
             PlayerPrefs.SetInt( "Discounted_" + type.ToString(), 1 );
             needed = true;
             offeredItem = ShopItemHandler.Instance.GetVehicle( type );

@@ -155,11 +155,12 @@ public class RandomExplosion : MonoBehaviour {
 					{
 						float distToObj = Vector3.Distance(rc.transform.position, reposition);
 						
-						// The threshold is fixed at destructionRadius and not updated, so the last
-						// rigidbody closer than 5 units wins, not the closest.
-						if(distToObj < distToDestroyableObj)
+						// The threshold starts at destructionRadius and shrinks to each vehicle
+						// taken, so the closest vehicle within 5 units wins.
+						if(cc != null && distToObj < distToDestroyableObj)
 						{
 							vc2 = cc;
+							distToDestroyableObj = distToObj;
 						}
 					}
 					

@@ -545,11 +545,10 @@ public sealed class ShopItemHandler : SingletonBase<ShopItemHandler>
                 {
                     if (item.state == Item.State.Selected)
                     {
-                        // The event carries the newly chosen type, not the level being deselected.
                         NPFlurryController.ReportPieChartEvent(
                             "Store Scenes",
                             "Deselected",
-                            type.ToString()
+                            item.levelType.ToString()
                             );
                     }
 

@@ -349,6 +349,9 @@ public class ShopListController : MonoBehaviour
 					if(component.LevelType.ToString() == PopupEvaluation.Instance.OfferedItem.name)
 					{
 						citySnappedItem = i;
+						// The city tab may already show: Last as the old tab keeps ChangeShop from
+						// saving the shown item over the offered one.
+						currentType = ShopType.Last;
 						ChangeShop(ShopType.City);
 						break;
 					}
@@ -426,6 +429,9 @@ public class ShopListController : MonoBehaviour
 				unlockAllLevelsIncluded = false;
 				// remove from prefab list
 				cityItemPrefabs.RemoveAt(cityItemPrefabs.Count-1);
+				// A stored index on the removed entry moves to the new last one.
+				if(citySnappedItem >= cityItemPrefabs.Count)
+					citySnappedItem = cityItemPrefabs.Count-1;
 			}			
 		}
 	}

@@ -60,8 +60,8 @@ public class TankVengence : MonoBehaviour {
 
 		upright = true;
 		
-		// Uses the absolute value, so pointing directly away also counts as aligned.
-		if (Mathf.Abs (Vector3.Dot (turret.transform.forward, VectorToTarget.normalized)) > 0.99f && shootTimesUp) {
+		// Only a turret pointing at the target counts as aligned.
+		if (Vector3.Dot (turret.transform.forward, VectorToTarget.normalized) > 0.99f && shootTimesUp) {
 			
 			StartCoroutine(Shoot());
 			

@@ -198,9 +198,8 @@ public class TouchManager : MonoBehaviour {
 			
 			npTouch.parent = TouchHandler.Instance;
 
-			// Hashtable.Add throws if the key is already there, which happens if a finger id is
-			// reused before its Ended phase is processed.
-			currentTouches.Add(string.Format("{0}", npTouch.fingerId), npTouch);
+			// A finger id reused before its Ended phase was seen replaces the stale touch.
+			currentTouches[string.Format("{0}", npTouch.fingerId)] = npTouch;
 			
 			virginTouch = false;
 			

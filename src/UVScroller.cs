@@ -126,11 +126,21 @@ public class UVScroller : MonoBehaviour
 										 }
 
 										 if (doubleSided) {
+												 // Down runs the offset positive and Up negative, as on the
+												 // horizontal axis.
 												 if (yOffset > 0.49f) {
 														 if (yOffset < 0.5f) {
 																 stop = true;
 																 yOffset = 0.5f;
 														 } else if (yOffset >= 1.0f) {
+																 stop = true;
+																 yOffset = 0.0f;
+														 }
+												 } else if (yOffset < -0.49f) {
+														 if (yOffset > -0.5f) {
+																 stop = true;
+																 yOffset = -0.5f;
+														 } else if (yOffset <= -1.0f) {
 																 stop = true;
 																 yOffset = 0.0f;
 														 }

@@ -173,8 +173,15 @@ public class GameSceneTests
 				World.Do("wait 0.5");
 				Assert.True(transporter.transporterBeams.All(b => b.active) && transporter.transportedCars.All(c => !c.isKinematic));
 				break;
-			case "Tank": // it shoots the vehicle that hit it
-				VehicleController target = vehicle.GetComponent<TankVengence>().target.GetComponent<VehicleController>();
+			case "Tank": // it shoots the vehicle that hit it; while it aims, the camera's aim lies between the two
+				TankVengence gun = vehicle.GetComponent<TankVengence>();
+				VehicleController target = gun.target.GetComponent<VehicleController>();
+				Assert.True(WaitFor(gun.IsTargetting, 4f));
+				Cameras.CollisionObjects.RemoveAll(go => go != vehicle.gameObject);
+				Cameras.UpdateAverageCollisionLocation();
+				Vector3 aim = Cameras.Controller.collisionCube.transform.position, from = vehicle.transform.position, to = gun.target.position;
+				aim.y = from.y = to.y = 0f;
+				Assert.True(Vector3.Distance(from, aim) + Vector3.Distance(aim, to) - Vector3.Distance(from, to) < 0.01f);
 				Assert.True(target != vehicle && WaitFor(() => target.hasExploded, 4f) && Sounded(SOUND.CANNON));
 				break;
 		}
@@ -273,6 +280,12 @@ public class GameSceneTests
 		Assert.True(Time.timeScale == 1f && Time.fixedDeltaTime == 0.02f && !Cameras.IsMatrixMode());
 		Cameras.MatrixModeOn(car);
 		Assert.False(Cameras.IsMatrixMode());
+
+		// A texture scrolling up on a two-sided board pauses half-way.
+		GameObject board = GameScenes.Art("Board", null, Vector3.zero);
+		Build.Add<UVScroller>(board, "verticalDirection", UVScroller.VerticalDirection.Up, "doubleSided", true, "ySpeed", 0.2f);
+		World.Do("wait 3");
+		Assert.Equal(-0.5f, board.renderer.material.mainTextureOffset.y);
 	}
 
 	// Piccadilly's boards, hit: each counts towards HIT_PICCADILY, stops scrolling and flickers darker.

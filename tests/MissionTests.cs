@@ -159,6 +159,15 @@ public class MissionTests
 		timed.Reset();
 		timed.ReportTimedOccurance();
 		Assert.True(timed.Complete);
+
+		// CONSECUTIVE: the kills of the last Param2 shots add up to Param1; older shots drop out.
+		Mission consecutive = new Mission("", "", "G", "CONSECUTIVE", 3, 2, 0, 0);
+		consecutive.ReportConsecutive(2);
+		consecutive.ReportConsecutive(0);
+		consecutive.ReportConsecutive(1);
+		Assert.False(consecutive.Complete);
+		consecutive.ReportConsecutive(2);
+		Assert.True(consecutive.Complete);
 	}
 
 	[Fact]

@@ -370,6 +370,13 @@ public class RoundTests
 		Assert.Equal(0, Green);
 		Do("press ResumeButton Resume", "tap");
 		Assert.Equal(1, Green);
+		// A touch whose end never comes in (its frame's input lost), then the same finger again: each switches.
+		Host.Touch(new Vector2(Screen.width / 2, Screen.height / 2));
+		Host.Frame();
+		((System.Collections.IList)typeof(Input).GetField("s_Queue", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+		Assert.Equal(0, Green);
+		Do("tap");
+		Assert.Equal(1, Green);
 		Crash();
 		int green = Green;
 		World.Do("tap");

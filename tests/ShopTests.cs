@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Reflection;
 using DallaVo;
 using UnityEngine;
 using Xunit;
@@ -195,6 +196,17 @@ public class ShopTests
 		Assert.Equal(credits - offered.discountedPrice, CurrencyManager.GetCurrency());
 		Assert.True(ShopItemHandler.Instance.IsVehicleSelected(offered.vehicleType));
 		Assert.False(PopupEvaluation.Instance.Eligible);
+
+		// A mission in a scene not bought: the next offer is that scene, shown on the city tab that was open.
+		Mission(MissionSystem.GID_DESTROY_HISTORIC);
+		for (int i = 0; i < 4; i++)
+		{
+			PopupEvaluation.Instance.Evaluate();
+		}
+		RoundToShop();
+		Assert.StartsWith("Shop_Offer:", Popup());
+		UIScrollList list = ShopListController.Instance.GetComponent<UIScrollList>();
+		Assert.Equal(ShopItemHandler.Levels.Historic, list.SnappedItem.gameObject.GetComponentInChildren<UIScript_ShopItem>().LevelType);
 	}
 
 	// An offer for the Micro Car (discounted 3,750) opened as the shop opens it on a later return from a
@@ -310,5 +322,22 @@ public class ShopTests
 		evaluation.Evaluate();
 		Assert.True(evaluation.Eligible);
 		Assert.Equal(ShopItemHandler.Vehicles.HippieVan, evaluation.OfferedItem.vehicleType);
+
+		// A mission in a scene already owned asks for nothing: no offer before the random one is due.
+		ShopItemHandler.Instance.UnlockLevel(ShopItemHandler.Levels.Historic);
+		Mission(MissionSystem.GID_DESTROY_HISTORIC);
+		evaluation.Eligible = false;
+		for (int i = 0; i < 5; i++)
+		{
+			evaluation.Evaluate();
+		}
+		Assert.False(evaluation.Eligible);
+	}
+
+	// Puts the mission with this GID in the first slot.
+	static void Mission(string gid)
+	{
+		typeof(MissionSystem).GetField("activeMissionIndex1", BindingFlags.Static | BindingFlags.NonPublic)
+			.SetValue(null, System.Array.FindIndex(MissionData.Data, m => m.GID == gid));
 	}
 }

@@ -29,8 +29,11 @@ public class NPFileManager : MonoBehaviour
 		path = path.Substring(0, path.LastIndexOf('/'));
 		
 		//Appending the relative path			
-		#if UNITY_IPHONE || UNITY_ANDROID
+		#if UNITY_IPHONE
 		return path + "/Documents";
+		#elif UNITY_ANDROID
+		//Android's data path is the package itself; its writable folder is the persistent one
+		return Application.persistentDataPath;
 		#else
 		return Application.dataPath;
 		#endif
