@@ -102,7 +102,7 @@ public class GameSceneTests
 	static void BombAt(float x, float z) => World.Do(FormattableString.Invariant($"tap {OnScreen(x, z).Value.x} {OnScreen(x, z).Value.y}"));
 
 	// Puts the missions with these GIDs in the slots.
-	static void Missions(params string[] gids)
+	internal static void Missions(params string[] gids)
 	{
 		for (int i = 0; i < gids.Length; i++)
 		{

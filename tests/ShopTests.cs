@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Reflection;
 using DallaVo;
 using UnityEngine;
 using Xunit;
@@ -198,7 +197,7 @@ public class ShopTests
 		Assert.False(PopupEvaluation.Instance.Eligible);
 
 		// A mission in a scene not bought: the next offer is that scene, shown on the city tab that was open.
-		Mission(MissionSystem.GID_DESTROY_HISTORIC);
+		GameSceneTests.Missions(MissionSystem.GID_DESTROY_HISTORIC);
 		for (int i = 0; i < 4; i++)
 		{
 			PopupEvaluation.Instance.Evaluate();
@@ -325,19 +324,12 @@ public class ShopTests
 
 		// A mission in a scene already owned asks for nothing: no offer before the random one is due.
 		ShopItemHandler.Instance.UnlockLevel(ShopItemHandler.Levels.Historic);
-		Mission(MissionSystem.GID_DESTROY_HISTORIC);
+		GameSceneTests.Missions(MissionSystem.GID_DESTROY_HISTORIC);
 		evaluation.Eligible = false;
 		for (int i = 0; i < 5; i++)
 		{
 			evaluation.Evaluate();
 		}
 		Assert.False(evaluation.Eligible);
-	}
-
-	// Puts the mission with this GID in the first slot.
-	static void Mission(string gid)
-	{
-		typeof(MissionSystem).GetField("activeMissionIndex1", BindingFlags.Static | BindingFlags.NonPublic)
-			.SetValue(null, System.Array.FindIndex(MissionData.Data, m => m.GID == gid));
 	}
 }
