@@ -45,7 +45,7 @@ public class ADManager : MonoBehaviour
                 {
                     GameObject singleton = new GameObject();
                     singleton.AddComponent("ADManager");
-                     _instance = (ADManager)singleton.GetComponent<ADManager>();
+                     _instance = singleton.GetComponent<ADManager>();
                     singleton.name = _instance.GetType().ToString();
                 }
             }

@@ -39,7 +39,7 @@ public class Building_NelsonsColumn : MonoBehaviour {
 			
 			AS_firstCrack.Play();
 			fallingColumn.isKinematic = false;
-			float ranX = (float)Random.Range(-500,500);
+			float ranX = Random.Range(-500,500);
 			float ranZ = 1000;	
 			// Pushes the column toward minus z with a random x part, applied 20 units up so it
 			// tips over instead of sliding.

@@ -21,7 +21,7 @@ public class FireworksTruckController : MonoBehaviour {
 
         // Detached first so the new Rigidbody flies free instead of moving with the truck.
         firework.transform.parent = null;
-        Rigidbody rigid = firework.AddComponent<Rigidbody>() as Rigidbody;
+        Rigidbody rigid = firework.AddComponent<Rigidbody>();
         rigid.AddForce(firework.transform.up * 3000); //Fire into the air
 
         firework.GetComponentInChildren<ParticleSystem>().enableEmission = true; //Enable particles!
@@ -32,7 +32,7 @@ public class FireworksTruckController : MonoBehaviour {
 
         yield return new WaitForSeconds(Random.Range(minExplodeTime, maxExplodeTime));
 
-        RandomExplosion explosion = firework.AddComponent<RandomExplosion>() as RandomExplosion;
+        RandomExplosion explosion = firework.AddComponent<RandomExplosion>();
         explosion.Detonate(RandomExplosion.ExplosionType.None, firework.transform.position, 0.0f, 0.0f, 100, force, 30, false, false);
         // Waits one frame so the explosion's Detonate can act before the firework is destroyed.
         yield return null;

@@ -400,7 +400,7 @@ public class LaneController : MonoBehaviour
 			{
 				MissionSystem.IncrementProgression("PASS_CARS", 1f);
 				
-				EmergencyVehicleController.EMERGENCY_SERVICE service = ((EmergencyVehicleController)vehicle.GetComponent<EmergencyVehicleController>()).service;
+				EmergencyVehicleController.EMERGENCY_SERVICE service = vehicle.GetComponent<EmergencyVehicleController>().service;
 				
 				if(service == EmergencyVehicleController.EMERGENCY_SERVICE.AMBULANCE)
 				{
@@ -433,7 +433,7 @@ public class LaneController : MonoBehaviour
 			
 			if(vehicle.type == VehicleController.Type.JetCar)
 			{
-				JetcarController jc = (JetcarController)vehicle.GetComponent<JetcarController>();
+				JetcarController jc = vehicle.GetComponent<JetcarController>();
 				
 				if(jc.playingLoop)
 				{

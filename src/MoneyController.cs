@@ -28,7 +28,7 @@ public class MoneyController : MonoBehaviour
                 {
                     GameObject singleton = new GameObject();
                     singleton.AddComponent("MoneyController");
-                     _instance = (MoneyController)singleton.GetComponent<MoneyController>();
+                     _instance = singleton.GetComponent<MoneyController>();
                     singleton.name = _instance.GetType().ToString();
                 }
             }

@@ -100,7 +100,7 @@ public class PopupManager : MonoBehaviour
 			{
 				return;
 			}else{
-				currentPopup = (GameObject)UILoad.LoadGO(UILoad.Type.Popup);
+				currentPopup = UILoad.LoadGO(UILoad.Type.Popup);
 				currentPopup.GetComponent<UIPanel>().BringIn();
 			}
 		}

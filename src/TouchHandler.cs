@@ -199,7 +199,7 @@ public class TouchHandler : NPTouchComponent
                     GameObject container = new GameObject();
 
                     container.AddComponent("TouchHandler");
-                    _instance = (TouchHandler)container.GetComponent<TouchHandler>();
+                    _instance = container.GetComponent<TouchHandler>();
                     container.name = _instance.GetType().ToString();
                 }
             }

@@ -134,7 +134,7 @@ public class UIController_Menu : MonoBehaviour
 	
 	void ToggleSound()
 	{
-		AudioListener.volume = (float)(soundOn ? 1 : 0);
+		AudioListener.volume = soundOn ? 1 : 0;
 		
 		// Saved inverted: 0 for on, 1 for off, matching the read in MyAwake.
 		int soundFX = soundOn ? 0 : 1;

@@ -114,7 +114,7 @@ public class UIScript_Menu : MonoBehaviour
 			// throws.
 			int i2 = Random.Range(0,unlockedLevels.Count);
 
-			curLevel = unlockedLevels[i2].ToString();
+			curLevel = unlockedLevels[i2];
 		}
 		
 		NPFlurryManager.Instance.StartTimer(NPFlurryManager.TimerType.MenuToGame);

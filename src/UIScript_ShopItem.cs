@@ -74,7 +74,7 @@ public class UIScript_ShopItem : MonoBehaviour {
 		// The price label is filled only for locked, priced items; unlocked cards keep whatever
 		// text the prefab has.
 		if((!unlocked) && priceText != null && LevelType != ShopItemHandler.Levels.Classic) {
-			priceText.Text = "" + price.ToString("N0");
+			priceText.Text = price.ToString("N0");
 		}
 	
 	} // Awake

@@ -245,11 +245,11 @@ public class VehicleController : MonoBehaviour
 
         isGoingForGreen = false;
 
-        indicatorFlasher = gameObject.GetComponent<IndicatorFlasher>() as IndicatorFlasher;
+        indicatorFlasher = gameObject.GetComponent<IndicatorFlasher>();
 
         alarmSound = GameManager.Instance.GetAlarm();
 
-        audioSource = GetComponent<AudioSource>() as AudioSource;
+        audioSource = GetComponent<AudioSource>();
         if (audioSource != null)
         {
             audioSource.clip = GameManager.Instance.GetAudioClip(alarmSound);
@@ -554,7 +554,7 @@ public class VehicleController : MonoBehaviour
                     // later crashes only add effects and damage.
                     if (!GameManager.Instance.GameOver)
                     {
-                        NPFlurryController.ReportPieChartEvent("Gameplay Gameover", "Crashed", type.ToString() ?? string.Empty);
+                        NPFlurryController.ReportPieChartEvent("Gameplay Gameover", "Crashed", type.ToString());
 
                         if (GameManager.Instance != null)
                         {
