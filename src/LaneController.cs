@@ -212,7 +212,6 @@ public class LaneController : MonoBehaviour
 		}
 
 		VehicleController nextCar = null;
-		float lastPosition = 0f;
 	
 		// Iterate backwards to remove vehicles easier
 		for (int i = vehicles.Count - 1;
@@ -234,8 +233,6 @@ public class LaneController : MonoBehaviour
 			// removed here.
 			if (vehicle.isUnderLaneControl && !GameManager.Instance.GameOver)
 			{
-				lastPosition = vehicle.lastPosition;
-				
 				if (vehicle.position > laneLength && !GameManager.Instance.GameOver)
 				{
 					vehicles.RemoveAt(i);
@@ -596,9 +593,7 @@ public class LaneController : MonoBehaviour
 		}	
 		
 		VehicleController vehicle;
-		int index = 0;
-
-		index = UnityEngine.Random.Range(0, vehiclesToUse.Count);
+		int index = UnityEngine.Random.Range(0, vehiclesToUse.Count);
 		vehicle = (VehicleController)vehiclesToUse[index];
 		
 		// Handle truck spawns differently to give a lane some breathing

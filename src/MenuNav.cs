@@ -148,8 +148,7 @@ public class MenuNav : MonoBehaviour
 			
 			if(pm.CurrentPanel == menuPanel)
 			{
-				Vector3 newTyrePosition = Vector3.zero;
-				landing_tyreTopPanel.transform.position = landing_tyreBottomPanel.transform.position = newTyrePosition;
+				landing_tyreTopPanel.transform.position = landing_tyreBottomPanel.transform.position = Vector3.zero;
 			}
 		}
 		else

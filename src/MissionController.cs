@@ -99,8 +99,6 @@ public class MissionController : MonoBehaviour
 	/// </param>
 	public void CarPass(VehicleController.Type type)
 	{
-		int counter = 1;
-		
 		MissionSystem.IncrementProgression("PASS_CARS", 1f);
 		
 		switch(type)
@@ -167,8 +165,6 @@ public class MissionController : MonoBehaviour
 	/// </param>
 	public void CarCrash(VehicleController.Type type)
 	{
-		int counter = 1;
-		
 		MissionSystem.IncrementProgression("CRASH_CARS", 1f);
 	
 		switch(type)

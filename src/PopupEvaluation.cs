@@ -35,8 +35,6 @@ public class PopupEvaluation : MonoBehaviour {
     private int maxEvaluationsUntilShow = 10;
     private int evaluationsSinceLast    = 0;
 
-    static Dictionary<string, int> hc;
-
 
     PopupEvaluation(){
     }

@@ -267,9 +267,7 @@ public class PurchaseManager : MonoBehaviour {
 	
 	void purchaseFailed(string error)
 	{
-		string alertText = "Unsuccessful purchase";
-
-		alertText = "Unsuccessful purchase : " + error;
+		string alertText = "Unsuccessful purchase : " + error;
 		AlertManager.ShowAlert("Purchase Failed", alertText, "OK");
 	}
 	

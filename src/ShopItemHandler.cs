@@ -419,8 +419,6 @@ public sealed class ShopItemHandler : SingletonBase<ShopItemHandler>
             }
         } while (!sorted);
 
-        int currency = CurrencyManager.GetCurrency();
-
         int numAffordableItems = 0;
 
         for (int i = 0; i < shopItems.Count; i++)

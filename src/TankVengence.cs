@@ -38,7 +38,6 @@ public class TankVengence : MonoBehaviour {
 		}
 
 		Vector3 VectorToTarget = target.position - turret.transform.position;
-		float y = VectorToTarget.y;
 		VectorToTarget.y = 0;
 
 		float distToTarget = VectorToTarget.magnitude;

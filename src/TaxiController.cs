@@ -17,9 +17,7 @@ public class TaxiController : VehicleController {
 
 		Initialise ();
 
-		GameObject obj = gameObject;
-		
-		headlightFlasher = obj.GetComponent<HeadlightFlasher>();
+		headlightFlasher = GetComponent<HeadlightFlasher>();
 		
 		int rand = Random.Range(0, 2);
 		
