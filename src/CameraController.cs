@@ -283,11 +283,11 @@ public class CameraController : MonoBehaviour {
                 GameObject car = CameraManager.Instance.MatrixModeObject();
 
                 //Move 500 degrees a second around vehicle
-                matrixAngle += Time.deltaTime * 500;
+                matrixAngle += Time.deltaTime * CameraManager.matrixCamAngleSpeed;
 
                 // The camera circles at radius 20 and height 7. At angle 0 it sits 20 units along
                 // +z from the car.
-                Vector3 offset = new Vector3(Mathf.Sin(matrixAngle * Mathf.Deg2Rad) * 20, 7.0f, Mathf.Cos(matrixAngle * Mathf.Deg2Rad) * 20);
+                Vector3 offset = new Vector3(Mathf.Sin(matrixAngle * Mathf.Deg2Rad) * CameraManager.matrixCamRadius, CameraManager.matrixCamHeight, Mathf.Cos(matrixAngle * Mathf.Deg2Rad) * CameraManager.matrixCamRadius);
 
                 Camera cam = cameraList[(int)CameraId.CamMatrix];
                 // A scene without a matrix camera skips the orbit. The car returned by the manager
@@ -319,7 +319,7 @@ public class CameraController : MonoBehaviour {
             if (CameraManager.Instance.IsWideAngle()) {
                 // Eases camera 0's fov toward 85 by a deltaTime fraction each frame. For example,
                 // from 60 at 0.02 s it goes to 60.5.
-                cameraList[0].fov = Mathf.Lerp(cameraList[(int)CameraId.CamDefault].fov, 85, Time.deltaTime);
+                cameraList[(int)CameraId.CamDefault].fov = Mathf.Lerp(cameraList[(int)CameraId.CamDefault].fov, 85, Time.deltaTime);
             }
         }
     }

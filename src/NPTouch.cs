@@ -232,7 +232,7 @@ public class NPTouch
     {
         // Converts to degrees with 0 pointing up, increasing clockwise, and kept in 0 to 360. For
         // example, direction (1,0) gives 90, which is right, and (0,-1) gives 180, which is down.
-        float angle = 57.29578f * Mathf.Atan2(_direction.y, _direction.x) - 90f;
+        float angle = Mathf.Rad2Deg * Mathf.Atan2(_direction.y, _direction.x) - 90f;
 		angle = -angle;
         if (angle < 0) angle += 360;
         return angle;

@@ -101,8 +101,8 @@ public class UIScript_Menu : MonoBehaviour
 		{
 			System.Collections.Generic.List<string> unlockedLevels = new System.Collections.Generic.List<string>();
 			
-			// Only the first five Levels values are considered, and RandomLevel itself is skipped.
-			for(int i = 0; i < 5; i++)
+			// Every Levels value but RandomLevel itself is considered.
+			for(int i = 0; i < (int)ShopItemHandler.Levels.MAX; i++)
 			{
 				ShopItemHandler.Levels curItem = (ShopItemHandler.Levels)i;
 				if( curItem != ShopItemHandler.Levels.RandomLevel &&
