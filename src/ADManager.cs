@@ -8,7 +8,7 @@ public class ADManager : MonoBehaviour
     private static object _lock = new object();
 
     private bool hasInitialized;
-	private bool hasLoaded;
+	private bool interstitialLoaded;
 	private bool adSwitchedOn;
 	
 	public bool GetInit()
@@ -23,7 +23,7 @@ public class ADManager : MonoBehaviour
 	
 	public bool InterstitialReady
 	{
-		get { return hasLoaded; }
+		get { return interstitialLoaded; }
 	}
 	
 	private string bannerID = "YOUR_BANNER_AD_UNIT_ID";
@@ -85,7 +85,7 @@ public class ADManager : MonoBehaviour
 	
 	void interstitialDidLoadAdEvent()
 	{
-		hasLoaded = true;
+		interstitialLoaded = true;
 	}
 	
 	void adViewDidLoadAdEvent()
@@ -147,9 +147,9 @@ public class ADManager : MonoBehaviour
 	
 	public void ShowInterstitial()
 	{
-        if (!PurchaseManager.Instance.PurchaseMade && hasLoaded)
+        if (!PurchaseManager.Instance.PurchaseMade && interstitialLoaded)
         {
-            hasLoaded = false;
+            interstitialLoaded = false;
 			MoPubAndroid.showInterstitalAd();
         }
 	}

@@ -110,17 +110,17 @@ public class Building_LondonEye : MonoBehaviour {
 		z = Random.Range(0,2) == 0 ? zLeft : zRight;
 		
 		Vector3 forceVector = Vector3.zero;
-		float temp = 1000;
+		float forcePerMass = 1000;
 		
 		if(initial)
 		{
 			// The first drops are pushed straight down with half the force used for later pods.
-			forceVector = new Vector3(0,-temp/2 * rigid.mass,0);
+			forceVector = new Vector3(0,-forcePerMass/2 * rigid.mass,0);
 		}
 		else{
 				// Later pods are thrown up and out. Example: x=0.7, mass 30 gives a sideways force
 				// of 0.7*1000*30 = 21000.
-				forceVector = new Vector3(x * temp * rigid.mass, temp * rigid.mass,z * temp * rigid.mass);			
+				forceVector = new Vector3(x * forcePerMass * rigid.mass, forcePerMass * rigid.mass,z * forcePerMass * rigid.mass);			
 		}
 
 		rigid.AddForce(forceVector);

@@ -39,11 +39,11 @@ public class Building_NelsonsColumn : MonoBehaviour {
 			
 			AS_firstCrack.Play();
 			fallingColumn.isKinematic = false;
-			float ranX = Random.Range(-500,500);
-			float ranZ = 1000;	
+			float pushX = Random.Range(-500,500);
+			float pushZ = 1000;	
 			// Pushes the column toward minus z with a random x part, applied 20 units up so it
 			// tips over instead of sliding.
-			fallingColumn.AddForceAtPosition(new Vector3( fallingColumn.mass * -ranX, 0, fallingColumn.mass * - ranZ), fallingColumn.transform.position + Vector3.up * 20);			
+			fallingColumn.AddForceAtPosition(new Vector3( fallingColumn.mass * -pushX, 0, fallingColumn.mass * - pushZ), fallingColumn.transform.position + Vector3.up * 20);			
 			
 			
 		}
@@ -72,9 +72,9 @@ public class Building_NelsonsColumn : MonoBehaviour {
 			{
 				if(child.GetComponent<Collider>())
 				{
-					Rigidbody temp = child.gameObject.AddComponent<Rigidbody>();
-					temp.mass = 500;
-					explodeRigidbodies.Add(temp);
+					Rigidbody pieceBody = child.gameObject.AddComponent<Rigidbody>();
+					pieceBody.mass = 500;
+					explodeRigidbodies.Add(pieceBody);
 				}
 			}
 			

@@ -22,21 +22,21 @@ public class CameraFollow : MonoBehaviour {
             camera.transform.LookAt(pos);
 
 
-            float startZ = 58;
+            float nearDistance = 58;
             float dist = (camera.transform.position - target.transform.position).magnitude;
 
             // at 58 distance to car, fov is at 54
             // at 128 distance to car, fov is at 27
 
-            float newFov = 54 - 27 * (dist - startZ) / (70);
+            float newFov = 54 - 27 * (dist - nearDistance) / (70);
 
             //y position is 55
             //at 128 position (X - 23)
-            float newZ = (55.38206f) - 23 * (dist - startZ) / (70);
+            float newY = (55.38206f) - 23 * (dist - nearDistance) / (70);
 
             camera.fov = newFov;
             pos = camera.transform.position;
-            pos.y = newZ;
+            pos.y = newY;
 
 
             camera.transform.position = pos;

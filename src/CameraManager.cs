@@ -24,7 +24,7 @@ public sealed class CameraManager : DallaVo.SingletonBase<CameraManager>
 	
 	List<GameObject> collisionObjects = new List<GameObject>();
 	
-	float interestVolume = 0f;
+	float interestArea = 0f;
 	
 	bool useWide = false;
 	bool useReallyWide = false;
@@ -137,15 +137,15 @@ public sealed class CameraManager : DallaVo.SingletonBase<CameraManager>
 		return true;
 	}
 	
-	// Update the Average Takings
+	// Update the average position
 	public void UpdateAverageCollisionLocation() {
 		// Moves the collision cube to a weighted average of the tracked objects and sets the
 		// wide-angle flags from the area they span.
-		Vector3 averageTakings = Vector3.zero;
+		Vector3 averagePosition = Vector3.zero;
 		// Extremes start at the origin, so the measured area always includes (0,0).
-		Vector3 minMod = Vector3.zero;
-		Vector3 maxMod = Vector3.zero;
-		maxMod.y = 1f;
+		Vector3 minExtent = Vector3.zero;
+		Vector3 maxExtent = Vector3.zero;
+		maxExtent.y = 1f;
 		
 		somethingToSee = false;
 		
@@ -168,43 +168,43 @@ public sealed class CameraManager : DallaVo.SingletonBase<CameraManager>
 				Vector3 pos = collisionObjects[i].transform.position;
 				// Base weight. Every object adds at least 0.25, so the divisor below is never zero
 				// when the list has entries.
-				float temp = 0.25f;
+				float weight = 0.25f;
 				
 				VehicleController control = collisionObjects[i].GetComponent<VehicleController>();
 				
 				// If the vehicle is damaged, add more weight to it
 				if (control) {
 					if (control.damage > 0f) {
-						temp += 0.75f;
+						weight += 0.75f;
 					}
 					
 					// If it's going to explode, play it
 					RandomExplosion explode = control.gameObject.GetComponent<RandomExplosion>();
 					
 					if(explode!=null && explode.SetToExplode()){
-						temp += 100f;
+						weight += 100f;
 						
 						somethingToSee = true;
 					}
 					
 					if (control.isOnFire) {
-						temp += 5f;
+						weight += 5f;
 					}
 					
 					// if it's a target, put cam on that
-					TankVengence tna = control.gameObject.GetComponent<TankVengence>();
+					TankVengence tank = control.gameObject.GetComponent<TankVengence>();
 					
-					if(tna!=null && tna.IsTargetting()){
+					if(tank!=null && tank.IsTargetting()){
 						
-						temp += 200f;
+						weight += 200f;
 						
-						if(tna.target){
-							// The target joins with weight 150, matched by the 150 added to temp.
+						if(tank.target){
+							// The target joins with weight 150, matched by the 150 added to weight.
 							// E.g. an undamaged targeting vehicle weighs 0.25 + 200 + 150 =
 							// 350.25, of which 150 sits on the target position and the rest on the
 							// vehicle's.
-							averageTakings += (tna.target.position - pos) * 150f;
-							temp += 150f;
+							averagePosition += (tank.target.position - pos) * 150f;
+							weight += 150f;
 						}
 						
 						somethingToSee = true;
@@ -212,52 +212,52 @@ public sealed class CameraManager : DallaVo.SingletonBase<CameraManager>
 				}
 				
 				// Add it up
-				averageTakings += pos * temp;
+				averagePosition += pos * weight;
 				
 				// Check the extremes
-				if (pos.x < minMod.x) {
-					minMod.x = pos.x;
+				if (pos.x < minExtent.x) {
+					minExtent.x = pos.x;
 				}
-				if (pos.z < minMod.z) {
-					minMod.z = pos.z;
+				if (pos.z < minExtent.z) {
+					minExtent.z = pos.z;
 				}
-				if (pos.x > maxMod.x) {
-					maxMod.x = pos.x;
+				if (pos.x > maxExtent.x) {
+					maxExtent.x = pos.x;
 				}
-				if (pos.z > maxMod.z) {
-					maxMod.z = pos.z;
+				if (pos.z > maxExtent.z) {
+					maxExtent.z = pos.z;
 				}
 
 				// Increase the weighting
-				weighting += temp;
+				weighting += weight;
 			}
 			
-			// Calculate the averageTakings
-			averageTakings /= weighting;
+			// Calculate the averagePosition
+			averagePosition /= weighting;
 			
-			// Calculate the interest volume
-			interestVolume = (maxMod.x - minMod.x) * (maxMod.z - minMod.z);
+			// Calculate the interest area
+			interestArea = (maxExtent.x - minExtent.x) * (maxExtent.z - minExtent.z);
 			
 			// Example: a spread of 120 x 100 = 12000 exceeds both 11000 and 5000, so both flags
 			// are set; 60 x 90 = 5400 sets only useWide.
-			useReallyWide = (interestVolume > (110 * 100));
+			useReallyWide = (interestArea > (110 * 100));
 
 			// Determine wide angle
-			if (interestVolume > (50 * 100)) {
+			if (interestArea > (50 * 100)) {
 				// useWide is only raised here; only Reset clears it.
 				useWide = true;	
 			}
 		}
 		else {
 			// With nothing tracked the cube goes to z = -50, and the clamp below lifts y to 1.
-			averageTakings = new Vector3(0f, 0f, -50f);
-			interestVolume = 0f;
+			averagePosition = new Vector3(0f, 0f, -50f);
+			interestArea = 0f;
 		}
 
 		// Clamp the y value
-		averageTakings.y = Mathf.Clamp(averageTakings.y, 1f, 15f);
+		averagePosition.y = Mathf.Clamp(averagePosition.y, 1f, 15f);
 		
-		controller.collisionCube.transform.position = averageTakings;
+		controller.collisionCube.transform.position = averagePosition;
 	}
 	
 	// Check if we're in matrix mode

@@ -12,7 +12,7 @@ public class CameraShakeUI : MonoBehaviour
 	
 	#region settings
 	
-	private float maximumMagnitude = 1.0f;
+	private float magnitudePerShake = 1.0f;
 	
 	private float decreaseRate = 2;
 	
@@ -50,7 +50,7 @@ public class CameraShakeUI : MonoBehaviour
 	
 	public void Shake () {
 		
-		currentMagnitude+=maximumMagnitude;
+		currentMagnitude+=magnitudePerShake;
 		
 	}
 	#endregion

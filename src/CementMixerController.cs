@@ -69,9 +69,9 @@ public class CementMixerController : MonoBehaviour
 		crashed = true;
 		transMixer.rigidbody.isKinematic = false;
 		// Force size is random; the sideways direction is either left or right, never near zero.
-		int count = Random.Range(20000,40000);
+		int forceMagnitude = Random.Range(20000,40000);
 		Vector3 direction = new Vector3(Random.Range(0,2) == 0 ? Random.Range(-1f,-0.5f) : Random.Range(0.5f,1f), Random.Range(0.5f,1f),Random.Range(-0.5f,-1f));
 		Vector3 position = transMixer.position + transMixer.forward * Random.Range(2f,5f) + transMixer.up*Random.Range(0,-4f);
-		transMixer.rigidbody.AddForceAtPosition(direction*count, position);
+		transMixer.rigidbody.AddForceAtPosition(direction*forceMagnitude, position);
 	}
 }

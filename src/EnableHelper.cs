@@ -58,9 +58,9 @@ public class EnableHelper : MonoBehaviour {
 			break;
 			
 			case Type.SoundOn:
-				int on = PlayerPrefs.GetInt("Sound");
+				int soundSetting = PlayerPrefs.GetInt("Sound");
 						
-				if(on != 0)
+				if(soundSetting != 0)
 					gameObject.active = false;
 			break;
 			

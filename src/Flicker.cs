@@ -6,8 +6,8 @@ public class Flicker : MonoBehaviour
     private CurrentDirection currentDir;
     private bool flicker;
     private float currentColour;
-    private float upReduction;
-    private float downReduction;
+    private float upRate;
+    private float downRate;
 
     public float speed= 10;
 
@@ -33,7 +33,7 @@ public class Flicker : MonoBehaviour
         currentColour = renderer.material.GetColor("_Color").r;
         // With speed 10, each half-cycle starts at 0.1 s and both rates are 0.5 per second.
         switchTime = speed / 100;
-        downReduction = upReduction = speed / 20;
+        downRate = upRate = speed / 20;
      }
 
     public void StartFlicker(Direction direction)
@@ -46,12 +46,12 @@ public class Flicker : MonoBehaviour
             currentDir = CurrentDirection.Down;
             // The opposite direction runs at half rate, so the value drifts toward the chosen end.
             // A second call halves that rate again.
-            upReduction = downReduction / 2;
+            upRate = downRate / 2;
         }
         else
         {
             currentDir = CurrentDirection.Up;
-            downReduction = upReduction / 2;
+            downRate = upRate / 2;
         }
     }
     void Update()
@@ -62,7 +62,7 @@ public class Flicker : MonoBehaviour
             switch (currentDir)
             {
                 case CurrentDirection.Down:
-                    currentColour -= Time.deltaTime*downReduction;
+                    currentColour -= Time.deltaTime*downRate;
                     if (currentSwitchTime >= switchTime)
                     {
                         currentSwitchTime = 0;
@@ -78,7 +78,7 @@ public class Flicker : MonoBehaviour
                     }
                     break;
                 case CurrentDirection.Up:
-                    currentColour += Time.deltaTime*upReduction;
+                    currentColour += Time.deltaTime*upRate;
                     if (currentSwitchTime >= switchTime)
                     {
                         currentSwitchTime = 0;

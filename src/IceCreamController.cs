@@ -19,15 +19,15 @@ public class IceCreamController : MonoBehaviour {
         float power = Random.Range(1000, 4000);
 
         // Sideways push is at least 0.5 either way, never straight ahead.
-        Vector3 random = new Vector3(Random.Range(0, 2) == 0 ? Random.Range(-1.0f, -0.5f) : Random.Range(0.5f, 1.0f),
+        Vector3 forceDirection = new Vector3(Random.Range(0, 2) == 0 ? Random.Range(-1.0f, -0.5f) : Random.Range(0.5f, 1.0f),
             Random.Range(0.5f, 1.0f), 
             Random.Range(0.5f, 1.0f)
         );
 
-        Vector3 centreOfBall = rigidBall.transform.position + (rigidBall.transform.forward * Random.Range(-1.0f, -2.5f)) + (rigidBall.transform.up * Random.Range(0.0f, 2.0f));
+        Vector3 forcePoint = rigidBall.transform.position + (rigidBall.transform.forward * Random.Range(-1.0f, -2.5f)) + (rigidBall.transform.up * Random.Range(0.0f, 2.0f));
 
         rigidBall.isKinematic = false;
-        rigidBall.AddForceAtPosition(random * power, centreOfBall);
+        rigidBall.AddForceAtPosition(forceDirection * power, forcePoint);
 
         // The ball's collider stays off until the ball is more than 7 units from the van, so it
         // can't collide with the van on the way out.

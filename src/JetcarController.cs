@@ -29,11 +29,11 @@ public class JetcarController : MonoBehaviour {
 	}
 
 	void Start() {
-        int randomJetcar = Random.Range(0, 20);
+        int tuneRoll = Random.Range(0, 20);
 
         // Roughly a 40% chance (8 of 20) to play the looping tune, only when no other vehicle
         // holds the customTune flag and the car isn't in lane 0.
-        if (randomJetcar < 8 && !GameManager.Instance.customTune && vc.laneIndex != 0) {
+        if (tuneRoll < 8 && !GameManager.Instance.customTune && vc.laneIndex != 0) {
             GameManager.Instance.customTune = true;
 
             AS_loop.Play();
@@ -144,11 +144,11 @@ public class JetcarController : MonoBehaviour {
 
                 // Fades over 60 units on the positive-z side and 125 on the negative side; at z =
                 // 30, volume = (1 - 30/60) / 3 ≈ 0.167, and silent from the fade distance on.
-                int z = (cachedTrans.position.z > 0) ? 60 : 125;
+                int fadeDistance = (cachedTrans.position.z > 0) ? 60 : 125;
 
-                float newVol = 3.0f;
+                float volumeDivisor = 3.0f;
 
-                AS_loop.volume = Mathf.Max(0.0f, 1.0f - Mathf.Abs(cachedTrans.position.z) / z) / newVol;
+                AS_loop.volume = Mathf.Max(0.0f, 1.0f - Mathf.Abs(cachedTrans.position.z) / fadeDistance) / volumeDivisor;
             }
         }
     }

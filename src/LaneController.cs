@@ -440,8 +440,8 @@ public class LaneController : MonoBehaviour
 			
 			// Fraction of the wait allowance left, clamped to 0..1; e.g. maxWaitTime 10 and waited
 			// 4 gives 0.6 of maxPoints.
-			float percentWaited = 1f - (Mathf.Min(GameManager.Instance.maxWaitTime, vehicle.waited) / GameManager.Instance.maxWaitTime);
-			float awarded = percentWaited * vehicle.maxPoints;
+			float waitAllowanceLeft = 1f - (Mathf.Min(GameManager.Instance.maxWaitTime, vehicle.waited) / GameManager.Instance.maxWaitTime);
+			float awarded = waitAllowanceLeft * vehicle.maxPoints;
 			
 			if(awarded < vehicle.minPoints)
 			{
@@ -449,7 +449,7 @@ public class LaneController : MonoBehaviour
 			}
 			bool skipped = false;
 			// A vehicle that never waited at all scores double and is flagged as skipped.
-			if(percentWaited == 1f)
+			if(waitAllowanceLeft == 1f)
 			{
 				awarded *= 2f;
 				skipped = true;
@@ -559,7 +559,7 @@ public class LaneController : MonoBehaviour
 		spawnTrucks = true;
 	}
 	
-	private bool IsEmergencyVehicle(ref VehicleController vehicle)
+	private bool IsPoliceCar(ref VehicleController vehicle)
 	{
 		return vehicle.Equals(GameManager.Instance.policeCar);
 	}
@@ -694,8 +694,8 @@ public class LaneController : MonoBehaviour
 	/// <summary>
 	/// Adds the vehicle.
 	/// </summary>
-	/// <param name='controllerType'>
-	/// Controller type.
+	/// <param name='vehicle'>
+	/// Vehicle prefab.
 	/// </param>
 	/// <param name='itemType'>
 	/// Item type.
@@ -706,15 +706,15 @@ public class LaneController : MonoBehaviour
 	/// <param name='emergency'>
 	/// Emergency.
 	/// </param>
-	private void AddVehicle(VehicleController controllerType, ShopItemHandler.Vehicles itemType, int count, bool emergency = false)
+	private void AddVehicle(VehicleController vehicle, ShopItemHandler.Vehicles itemType, int count, bool emergency = false)
 	{
-		if (controllerType != null && !IsVehicleExcluded(ref controllerType) && ShopItemHandler.Instance.IsVehicleSelected(itemType))
+		if (vehicle != null && !IsVehicleExcluded(ref vehicle) && ShopItemHandler.Instance.IsVehicleSelected(itemType))
 		{
 			// The rate at which they spawn is set by the counts each have in
 			// their array; more instances makes it more likely to be spawned.
 			for(int i = 0; i < count; i++)
 			{
-				allowedVehicles.Add(controllerType);
+				allowedVehicles.Add(vehicle);
 			}
 			
 			if(emergency)
@@ -725,7 +725,7 @@ public class LaneController : MonoBehaviour
 			{
 				for(int i = 0; i < count; i++)
 				{
-					allowedVehiclesNoEmergency.Add(controllerType);
+					allowedVehiclesNoEmergency.Add(vehicle);
 				}
 			}
 		}
@@ -755,13 +755,13 @@ public class LaneController : MonoBehaviour
 		
 		// The new vehicle needs its own rear half-length plus stopping distance clear at the lane
 		// start.
-		float proposedVehicleHalfLength = proposedVehicle.GetHalfLength(true) + GameManager.Instance.stoppingDistance;
+		float requiredClearance = proposedVehicle.GetHalfLength(true) + GameManager.Instance.stoppingDistance;
 
 		// The last entry is the most recently spawned vehicle, the one nearest the spawn point.
 		VehicleController existingVehicle = (VehicleController)vehicles[vehicles.Count - 1];
 		float distToExistingVehicle = existingVehicle.position - existingVehicle.GetHalfLength(false);
 		
-		if (proposedVehicleHalfLength < distToExistingVehicle)
+		if (requiredClearance < distToExistingVehicle)
 		{
 			return true;
 		}

@@ -358,9 +358,9 @@ public class MenuNav : MonoBehaviour
 	/// From a game the background is cleared at once; otherwise alpha drops 0.02 every 0.02
 	/// seconds, about 50 steps from 1 to 0, then the menu camera animates.
 	/// </summary>
-	IEnumerator FadeBackground(float waitTime, bool autoFade)
+	IEnumerator FadeBackground(float waitTime, bool instant)
 	{
-		if(autoFade)
+		if(instant)
 		{
 			backgroundSprite.SetColor(new Color(1,1,1,0));
 			yield return new WaitForSeconds(0.1f);
@@ -387,9 +387,9 @@ public class MenuNav : MonoBehaviour
 	/// <summary>
 	/// The first sprite's alpha drives all of them, dropping 0.05 per step, 20 steps from full.
 	/// </summary>
-	IEnumerator FadeLoadingAssets(float waitTime, bool autoFade)
+	IEnumerator FadeLoadingAssets(float waitTime, bool instant)
 	{
-		if(autoFade)
+		if(instant)
 		{
 			foreach(PackedSprite ps in Landing_LoadSprites)
 			{

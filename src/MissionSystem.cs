@@ -569,15 +569,15 @@ public static class MissionSystem
 			// slots empty it gives 60.
 			if(activeMissionIndex1 == -1 || activeMissionIndex2 == -1 || activeMissionIndex3 == -1)
 			{			
-				int badMissions = 0;
+				int emptySlots = 0;
 				if(activeMissionIndex1 == -1)
-					badMissions++;
+					emptySlots++;
 				if(activeMissionIndex2 == -1)
-					badMissions++;
+					emptySlots++;
 				if(activeMissionIndex3 == -1)
-					badMissions++;
+					emptySlots++;
 				
-				return MissionData.Data.Length + (badMissions - 3);
+				return MissionData.Data.Length + (emptySlots - 3);
 			}
 			
 			// Missions are handed out in order, so the highest active index minus 2 gives how many

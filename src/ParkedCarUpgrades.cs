@@ -11,40 +11,40 @@ public class ParkedCarUpgrades : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		foreach(GameObject temp in UpgradeListOne)
+		foreach(GameObject parkedCar in UpgradeListOne)
 		{
 			if(ShopItemHandler.Instance.IsVehicleSelected(ShopItemHandler.Vehicles.Sports) == true)
 			{
 				// Deactivated first so the old car doesn't show or collide in the frame before
 				// Destroy takes effect.
-				temp.SetActiveRecursively(false);
+				parkedCar.SetActiveRecursively(false);
 				// Only the position is copied; the rotation is fixed below, so the original car's
 				// facing is ignored.
 				GameObject newUpgrade = (GameObject) Instantiate(Resources.Load("Vehicles/Sports")
-				                                                 , temp.transform.position, Quaternion.identity);
+				                                                 , parkedCar.transform.position, Quaternion.identity);
 				
 				//Rotate car to face correct direction.
 				newUpgrade.transform.Rotate(0,270,0);
 				
 				
-				Destroy(temp);
+				Destroy(parkedCar);
 			}
 		}
 		
-		foreach(GameObject temp in UpgradeListTwo)
+		foreach(GameObject parkedCar in UpgradeListTwo)
 		{
 			if(ShopItemHandler.Instance.IsVehicleSelected(ShopItemHandler.Vehicles.Luxury) == true)
 			{
 				
-				temp.SetActiveRecursively(false);
+				parkedCar.SetActiveRecursively(false);
 				GameObject newUpgrade = (GameObject) Instantiate(Resources.Load("Vehicles/Luxury")
-				                                                 , temp.transform.position, Quaternion.identity);
+				                                                 , parkedCar.transform.position, Quaternion.identity);
 				
 				//Rotate car to face correct direction.
 				newUpgrade.transform.Rotate(0,270,0);
 				
 				
-				Destroy(temp);
+				Destroy(parkedCar);
 			}
 		}
 	}

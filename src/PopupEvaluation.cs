@@ -299,13 +299,13 @@ public class PopupEvaluation : MonoBehaviour {
         return needed;
     }
 
-    void CheckAndAwardVehicle( ShopItemHandler.Vehicles type, ref bool needed ) {
+    void CheckAndAwardVehicle( ShopItemHandler.Vehicles vehicle, ref bool needed ) {
         // Only locked vehicles whose discount hasn't been used yet, while no vehicle is chosen;
         // offering one uses it up for good.
-        if( !needed && !ShopItemHandler.Instance.IsVehicleUnlocked( type ) && PlayerPrefs.GetInt( "Discounted_" + type.ToString() ) == 0 ) {
-            PlayerPrefs.SetInt( "Discounted_" + type.ToString(), 1 );
+        if( !needed && !ShopItemHandler.Instance.IsVehicleUnlocked( vehicle ) && PlayerPrefs.GetInt( "Discounted_" + vehicle.ToString() ) == 0 ) {
+            PlayerPrefs.SetInt( "Discounted_" + vehicle.ToString(), 1 );
             needed = true;
-            offeredItem = ShopItemHandler.Instance.GetVehicle( type );
+            offeredItem = ShopItemHandler.Instance.GetVehicle( vehicle );
         }
     }
 
@@ -425,8 +425,8 @@ public class PopupEvaluation : MonoBehaviour {
                 }
             }
             if( allCheap ) {
-                int item = UnityEngine.Random.Range( 0, choicesList.Count );
-                offeredItem = choicesList[item];
+                int index = UnityEngine.Random.Range( 0, choicesList.Count );
+                offeredItem = choicesList[index];
             }
             if( offeredItem.category == ShopItemHandler.Item.Category.Vehicle ) {
                 PlayerPrefs.SetInt( "Discounted_" + offeredItem.vehicleType.ToString(), 1 );

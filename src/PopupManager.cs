@@ -219,21 +219,21 @@ public class PopupManager : MonoBehaviour
 			break;
 		case PopupType.Twitter:
 			controller.PS_MainImage.transform.parent.gameObject.SetActiveRecursively(false);
-			string mess = string.Empty;
-			// If the scene is neither the menu nor a game-over screen, mess stays empty and the
+			string statusText = string.Empty;
+			// If the scene is neither the menu nor a game-over screen, statusText stays empty and the
 			// icon keeps frame 0 from above.
 			if(Application.loadedLevelName.Contains("Menu"))
 			{
-				mess = CopyScript.Instance.GetTwitter.androidMenuStatus;
+				statusText = CopyScript.Instance.GetTwitter.androidMenuStatus;
 				controller.PS_IconImage.PlayAnim(1);
 			}else if(Application.loadedLevelName.Contains("Game") && GameManager.Instance.GameOverScreen){
-				mess = string.Format(CopyScript.Instance.GetTwitter.androidMissionStatus, MissionSystem.GetMissionDescription(SocialNetworkingManager.Instance.PostingMissionIndex));
+				statusText = string.Format(CopyScript.Instance.GetTwitter.androidMissionStatus, MissionSystem.GetMissionDescription(SocialNetworkingManager.Instance.PostingMissionIndex));
 				// Frame 0 is the default icon and frame 1 the menu icon, so mission image IDs are
 				// shifted by one.
 				controller.PS_IconImage.PlayAnim(MissionSystem.GetMissionImageID(SocialNetworkingManager.Instance.PostingMissionIndex) + 1);
 			}
 			controller.Txt_QuaterDescription.SetCharacterSize(30.0f);
-			controller.Txt_QuaterDescription.Text = mess;
+			controller.Txt_QuaterDescription.Text = statusText;
 			controller.Txt_Title.Text = "SHARE ON TWITTER";
 			controller.Txt_RightButton.Text = "TWEET";
 			break;
@@ -255,24 +255,24 @@ public class PopupManager : MonoBehaviour
 			controller.Offers_GO_HiscoreTextParent.SetActiveRecursively(false);
 			controller.Offers_GO_RandomTextParent.SetActiveRecursively(false);
 			
-			string name = PopupEvaluation.Instance.OfferedItem.name;
+			string offeredItemName = PopupEvaluation.Instance.OfferedItem.name;
 			
 			// Levels, vehicles, and all other items each use their own image slot; the two unused
 			// slots are hidden.
-			if(name == "Classic" || name == "Historic" || name == "Tourist")
+			if(offeredItemName == "Classic" || offeredItemName == "Historic" || offeredItemName == "Tourist")
 			{
 				controller.PS_ShopImageOne.gameObject.SetActiveRecursively(false);
 				controller.PS_ShopImageTwo.gameObject.SetActiveRecursively(false);
-				controller.PS_ShopImageThree.PlayAnim(name);
-			}else if(name == "Tractor" || name == "Transporter" || name == "WhiteVan" || name == "Digger" || name == "FireworksTruck" || name == "JetCar" || name == "IceCreamVan" || name == "CementMixer")
+				controller.PS_ShopImageThree.PlayAnim(offeredItemName);
+			}else if(offeredItemName == "Tractor" || offeredItemName == "Transporter" || offeredItemName == "WhiteVan" || offeredItemName == "Digger" || offeredItemName == "FireworksTruck" || offeredItemName == "JetCar" || offeredItemName == "IceCreamVan" || offeredItemName == "CementMixer")
 			{
 				controller.PS_ShopImageOne.gameObject.SetActiveRecursively(false);
 				controller.PS_ShopImageThree.gameObject.SetActiveRecursively(false);
-				controller.PS_ShopImageTwo.PlayAnim(name);
+				controller.PS_ShopImageTwo.PlayAnim(offeredItemName);
 			}else{
 				controller.PS_ShopImageTwo.gameObject.SetActiveRecursively(false);
 				controller.PS_ShopImageThree.gameObject.SetActiveRecursively(false);
-				controller.PS_ShopImageOne.PlayAnim(name);
+				controller.PS_ShopImageOne.PlayAnim(offeredItemName);
 			}
 			switch(PopupEvaluation.Instance.PopupType)
 			{
@@ -317,23 +317,23 @@ public class PopupManager : MonoBehaviour
 			controller.Offers_GO_HiscoreTextParent.SetActiveRecursively(false);
 			controller.Offers_GO_RandomTextParent.SetActiveRecursively(false);
 			
-			string name1 = PopupEvaluation.Instance.OfferedItem.name;
+			string missedItemName = PopupEvaluation.Instance.OfferedItem.name;
 			
 			// Same slot choice as Shop_Offer; both lists must stay in step.
-			if(name1 == "Classic" || name1 == "Historic" || name1 == "Tourist")
+			if(missedItemName == "Classic" || missedItemName == "Historic" || missedItemName == "Tourist")
 			{
 				controller.PS_ShopImageOne.gameObject.SetActiveRecursively(false);
 				controller.PS_ShopImageTwo.gameObject.SetActiveRecursively(false);
-				controller.PS_ShopImageThree.PlayAnim(name1);
-			}else if(name1 == "Tractor" || name1 == "Transporter" || name1 == "WhiteVan" || name1 == "Digger" || name1 == "FireworksTruck" || name1 == "JetCar" || name1 == "IceCreamVan" || name1 == "CementMixer")
+				controller.PS_ShopImageThree.PlayAnim(missedItemName);
+			}else if(missedItemName == "Tractor" || missedItemName == "Transporter" || missedItemName == "WhiteVan" || missedItemName == "Digger" || missedItemName == "FireworksTruck" || missedItemName == "JetCar" || missedItemName == "IceCreamVan" || missedItemName == "CementMixer")
 			{
 				controller.PS_ShopImageOne.gameObject.SetActiveRecursively(false);
 				controller.PS_ShopImageThree.gameObject.SetActiveRecursively(false);
-				controller.PS_ShopImageTwo.PlayAnim(name1);
+				controller.PS_ShopImageTwo.PlayAnim(missedItemName);
 			}else{
 				controller.PS_ShopImageTwo.gameObject.SetActiveRecursively(false);
 				controller.PS_ShopImageThree.gameObject.SetActiveRecursively(false);
-				controller.PS_ShopImageOne.PlayAnim(name1);
+				controller.PS_ShopImageOne.PlayAnim(missedItemName);
 			}
 			
 			controller.Offers_GO_RandomTextParent.SetActiveRecursively(true);

@@ -52,20 +52,20 @@ public class PurchaseManager : MonoBehaviour {
 
     private void RetrieveProducts() {
 		
-		string[] array = new string[13];
-		array[0] = PICredits1;
-		array[1] = PICredits2;
-		array[2] = PICredits3;
-		array[3] = PICredits4;
-		array[4] = PICredits5;
-		array[5] = PITapsplosions1;
-		array[6] = PITapsplosions2;
-		array[7] = PITapsplosions3;
-		array[8] = PITapsplosionsOffer1;
-		array[9] = PITapsplosionsOffer2;
-		array[10] = PILevelAll;
-		array[11] = PIUnlockAll1;
-        array[12] = PIUnlockAll2;
+		string[] productIds = new string[13];
+		productIds[0] = PICredits1;
+		productIds[1] = PICredits2;
+		productIds[2] = PICredits3;
+		productIds[3] = PICredits4;
+		productIds[4] = PICredits5;
+		productIds[5] = PITapsplosions1;
+		productIds[6] = PITapsplosions2;
+		productIds[7] = PITapsplosions3;
+		productIds[8] = PITapsplosionsOffer1;
+		productIds[9] = PITapsplosionsOffer2;
+		productIds[10] = PILevelAll;
+		productIds[11] = PIUnlockAll1;
+        productIds[12] = PIUnlockAll2;
 
         presentableNames.Add(PICredits1, "65,000 Credits");
         presentableNames.Add(PICredits2, "225,000 Credits");
@@ -83,7 +83,7 @@ public class PurchaseManager : MonoBehaviour {
 
 		if (AppController.Instance.GetMarket == AppController.Market.Amazon)
 		{
-            AmazonIAP.initiateItemDataRequest(array);
+            AmazonIAP.initiateItemDataRequest(productIds);
 		}
 	}
 	

@@ -117,75 +117,75 @@ public class RandomExplosion : MonoBehaviour {
 			
 			// The blast centre is jittered below and around the given point, up to 10 down, 5
 			// sideways and 10 forward, so repeated blasts push differently.
-			Vector3 reposition = explosionPosition + Vector3.down * Random.Range(0f,10f) + Vector3.left * Random.Range(-5f,5f) + Vector3.forward * Random.Range(-10f,10f);
+			Vector3 blastCentre = explosionPosition + Vector3.down * Random.Range(0f,10f) + Vector3.left * Random.Range(-5f,5f) + Vector3.forward * Random.Range(-10f,10f);
 			
-			Collider[] rcs = Physics.OverlapSphere(reposition, radius);
+			Collider[] hitColliders = Physics.OverlapSphere(blastCentre, radius);
 			
-			float distToDestroyableObj = destructionRadius;
+			float nearestDistance = destructionRadius;
 			
-			VehicleController vc2 = null;
+			VehicleController nearestVehicle = null;
 			
-			foreach (Collider rc in rcs)
+			foreach (Collider hitCollider in hitColliders)
 			{
 				
-				VehicleController cc = rc.gameObject.GetComponent<VehicleController>();
+				VehicleController hitVehicle = hitCollider.gameObject.GetComponent<VehicleController>();
 					
-				if(cc != null)
+				if(hitVehicle != null)
 				{	
-						cc.isUnderLaneControl = false;
+						hitVehicle.isUnderLaneControl = false;
 				
-						if(cc.damage < cc.explosionDamageThreshold)
+						if(hitVehicle.damage < hitVehicle.explosionDamageThreshold)
 						{
 							// This damage is computed but not applied here; only ForceBehaviour
 							// acts on the vehicle.
-							float damageToApply = Mathf.Abs(Vector3.Distance(rc.transform.position, reposition) - radius) * 10f;
+							float damageToApply = Mathf.Abs(Vector3.Distance(hitCollider.transform.position, blastCentre) - radius) * 10f;
 					
 							if(PowerupManager.Instance.tapsplosionInEffect == 0)
 							{
 								damageToApply = damageToApply / 10f;
 							}
 					
-							cc.ForceBehaviour();
+							hitVehicle.ForceBehaviour();
 						}
 				}
 				
-				if(rc.rigidbody)
+				if(hitCollider.rigidbody)
 				{
 					if(destroyNearest)
 					{
-						float distToObj = Vector3.Distance(rc.transform.position, reposition);
+						float distToObj = Vector3.Distance(hitCollider.transform.position, blastCentre);
 						
 						// The threshold starts at destructionRadius and shrinks to each vehicle
 						// taken, so the closest vehicle within 5 units wins.
-						if(cc != null && distToObj < distToDestroyableObj)
+						if(hitVehicle != null && distToObj < nearestDistance)
 						{
-							vc2 = cc;
-							distToDestroyableObj = distToObj;
+							nearestVehicle = hitVehicle;
+							nearestDistance = distToObj;
 						}
 					}
 					
-					float twoShotMultiplier = 1f;
+					float upwardsMultiplier = 1f;
 					
 					// Force grows with the square root of mass, so heavier bodies move less per
 					// unit mass. Example: force 5000 and mass 4 gives 0.025 × 5000 × 2 = 250.
-					float fullForce = 0.025f * force * Mathf.Sqrt(rc.rigidbody.mass);
+					float fullForce = 0.025f * force * Mathf.Sqrt(hitCollider.rigidbody.mass);
 					
-					if(rc.gameObject == gameObject)
+					if(hitCollider.gameObject == gameObject)
 					{
 						// The exploding object itself gets double upward lift.
-						twoShotMultiplier = 2f;
+						upwardsMultiplier = 2f;
 					}
 					
-					rc.rigidbody.AddExplosionForce(fullForce, reposition, radius, radius/4000f * twoShotMultiplier, ForceMode.Impulse);
+					hitCollider.rigidbody.AddExplosionForce(fullForce, blastCentre, radius, radius/4000f * upwardsMultiplier, ForceMode.Impulse);
 
 					totalForceApplied += fullForce;
 
 				}
 			}
 			
-			if(destroyNearest && vc2 != null)
+			if(destroyNearest && nearestVehicle != null)
 			{
-				vc2.DestroyVehicle();
+				nearestVehicle.DestroyVehicle();
 			}
 			
 			// The chance reaches 1 at 7000 total force and is ignored below 0.1. Example: 3500

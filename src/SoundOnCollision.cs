@@ -49,29 +49,29 @@ public class SoundOnCollision : MonoBehaviour
 
         if (tagValid && soundEligible)
         {
-            float vel = 1;
-            // With forceToInvoke at 0 no velocity is read. vel stays 1, so any accepted hit plays.
+            float impact = 1;
+            // With forceToInvoke at 0 no velocity is read. impact stays 1, so any accepted hit plays.
             if (forceToInvoke != 0)
             {
                 Rigidbody otherBody = other.rigidbody;
                 
                 if(otherBody == null && cachedRigid != null) {
                     // Impact score is |vx+vy| times mass, and z is ignored. For example, velocity
-                    // (10,-4) with mass 200 gives 1200. If neither side has a body, vel stays 1.
-                    vel = Mathf.Abs(cachedRigid.velocity.x + cachedRigid.velocity.y) * cachedRigid.mass;
+                    // (10,-4) with mass 200 gives 1200. If neither side has a body, impact stays 1.
+                    impact = Mathf.Abs(cachedRigid.velocity.x + cachedRigid.velocity.y) * cachedRigid.mass;
                 } else if(otherBody != null && cachedRigid == null) {
-                    vel = Mathf.Abs(otherBody.velocity.x + otherBody.velocity.y) * otherBody.mass;
+                    impact = Mathf.Abs(otherBody.velocity.x + otherBody.velocity.y) * otherBody.mass;
                 } else if(otherBody != null && cachedRigid != null) {
-                     vel = Mathf.Abs(cachedRigid.velocity.x - otherBody.velocity.x + (cachedRigid.velocity.y - otherBody.velocity.y)) * cachedRigid.mass * otherBody.mass;
+                     impact = Mathf.Abs(cachedRigid.velocity.x - otherBody.velocity.x + (cachedRigid.velocity.y - otherBody.velocity.y)) * cachedRigid.mass * otherBody.mass;
                 }
             }
 
-            if (vel > forceToInvoke)
+            if (impact > forceToInvoke)
             {
                 // The integer Random.Range excludes its maximum, so the index stays inside sounds.
                 // sounds must not be empty.
-                int random = Random.Range(0, sounds.Length);
-                AS_hit.clip = sounds[random];
+                int clipIndex = Random.Range(0, sounds.Length);
+                AS_hit.clip = sounds[clipIndex];
                 AS_hit.Play();
                 // Each played sound blocks further sounds for one second.
                 StartCoroutine(Cooldown());		

@@ -9,7 +9,7 @@ public class TankVengence : MonoBehaviour {
 	private int shotsToTake;
 	public Transform turret;
 	public Renderer muzzleFlash;
-	private bool targetNear;
+	private bool targetFarEnough;
 	private bool upright;
 
 	// Use this for initialization
@@ -18,7 +18,7 @@ public class TankVengence : MonoBehaviour {
 		canShoot = true;
 		shootTimesUp = false;
 		muzzleFlash.enabled = false;
-		targetNear = false;
+		targetFarEnough = false;
 		// Integer overload, so 2 to 4 shots.
 		shotsToTake = Random.Range(2, 5);
 		upright = false;
@@ -27,7 +27,7 @@ public class TankVengence : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		targetNear = false;
+		targetFarEnough = false;
 		upright = false;
 
 		// Disables itself when idle; SetTarget turns it back on.
@@ -42,13 +42,13 @@ public class TankVengence : MonoBehaviour {
 
 		float distToTarget = VectorToTarget.magnitude;
 
-		// Won't aim or fire at targets closer than 10 units horizontally, so targetNear is true
-		// only for targets beyond that.
+		// Won't aim or fire at targets closer than 10 units horizontally, so targetFarEnough is
+		// true only for targets beyond that.
 		if (distToTarget < 10) {
 			return; 
 		}
 
-		targetNear = true;
+		targetFarEnough = true;
 
 		// Only fires while sitting within about 8 degrees of upright.
 		bool _upright = (Vector3.Dot (transform.up, Vector3.up) >= 0.99f);
@@ -93,7 +93,7 @@ public class TankVengence : MonoBehaviour {
 				{
 					if(canShoot == true || shotsToTake > 0)
 					{
-						if(targetNear == true && upright == true)
+						if(targetFarEnough == true && upright == true)
 						{
 							return true;
 						}

@@ -94,13 +94,13 @@ public class UIScript_Game : MonoBehaviour
 		
 		// Range(0,101) gives 0..100 inclusive: 11 values pick Traditional, 10 Classic, 40 Historic
 		// and 40 Tourist.
-		int element = Random.Range(0,101);
+		int roll = Random.Range(0,101);
 		string level = "Menu_Traditional";
-		if(element < 11)
+		if(roll < 11)
 			level = "Menu_Traditional";
-		else if(element < 21)
+		else if(roll < 21)
 			level = "Menu_Classic";
-		else if(element < 61)//40% chance to show the historic level
+		else if(roll < 61)//40% chance to show the historic level
 			level = "Menu_Historic";
 		else//40% chance to show the tourist level
 			level = "Menu_Tourist";

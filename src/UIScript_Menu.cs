@@ -112,9 +112,9 @@ public class UIScript_Menu : MonoBehaviour
 			
 			// If no level is unlocked the list is empty, Range(0,0) returns 0 and the index
 			// throws.
-			int i2 = Random.Range(0,unlockedLevels.Count);
+			int randomIndex = Random.Range(0,unlockedLevels.Count);
 
-			curLevel = unlockedLevels[i2];
+			curLevel = unlockedLevels[randomIndex];
 		}
 		
 		NPFlurryManager.Instance.StartTimer(NPFlurryManager.TimerType.MenuToGame);

@@ -405,10 +405,10 @@ public class UIScript_ShopItem : MonoBehaviour {
 	/// Alert button 0 is Cancel or Back and plays the fail sound; button 1 opens the credits shop.
 	/// </summary>
 	public void PopUp_BuyCoins(object sender, System.EventArgs e) {
-        AlertEventArgs g = (AlertEventArgs)e;
-        if(g.buttonIndex == 0) {
+        AlertEventArgs args = (AlertEventArgs)e;
+        if(args.buttonIndex == 0) {
 			PlayAudio(false);
-        } else if(g.buttonIndex == 1) {
+        } else if(args.buttonIndex == 1) {
 			MenuNav.Instance.BringInCredits();
 			NPFlurryController.ReportPieChartEvent("CoinShop From", "Location", "UnlockFailed");
         }

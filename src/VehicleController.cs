@@ -165,7 +165,7 @@ public class VehicleController : MonoBehaviour
 
     #region INVULNERABILITY
 
-    private bool forceBehaviour;
+    private bool behaviourForced;
 
     private GameObject steam;
 
@@ -442,9 +442,9 @@ public class VehicleController : MonoBehaviour
     public void ForceBehaviour()
     {
         // Special behaviours fire only on the first call.
-        if (forceBehaviour == false)
+        if (behaviourForced == false)
         {
-            forceBehaviour = true;
+            behaviourForced = true;
 
             switch (type)
             {
