@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// G9-G11: special vehicles, landmarks, camera and effects, in rounds played from the menu.
+// Special vehicles, landmarks, camera and effects, in rounds played from the menu.
 public class GameSceneTests
 {
 	// A returning player (tutorials seen) with these vehicles bought plays the level.
@@ -126,7 +126,7 @@ public class GameSceneTests
 
 	static T Part<T>(string name) where T : Component => Commands.FindObject(name).GetComponent<T>();
 
-	// G9: a special vehicle bought comes in the traffic; crashed, it runs its Hit (through ForceBehaviour; the
+	// A special vehicle bought comes in the traffic; crashed, it runs its Hit (through ForceBehaviour; the
 	// transporter's and the tank's from the collision itself).
 	[Theory]
 	[InlineData("Digger")]
@@ -136,7 +136,7 @@ public class GameSceneTests
 	[InlineData("CementMixer")]
 	[InlineData("Transporter")]
 	[InlineData("Tank")]
-	public void G9_ACrashedSpecialVehicleRunsItsHit(string name)
+	public void ACrashedSpecialVehicleRunsItsHit(string name)
 	{
 		if (World.Isolate(this, new object[] { name })) return;
 		Play("Traditional", name);
@@ -219,10 +219,10 @@ public class GameSceneTests
 		Assert.True(WaitFor(() => lights.headlights[0].renderer.enabled, 1f));
 	}
 
-	// G10: tap bombs throw a jammed lane's cars into a landmark: it runs its Logic, reports its HIT_* mission
+	// Tap bombs throw a jammed lane's cars into a landmark: it runs its Logic, reports its HIT_* mission
 	// and calls up its camera.
 	[Fact]
-	public void G10_AVehicleThrownIntoALandmarkSetsItOff()
+	public void AVehicleThrownIntoALandmarkSetsItOff()
 	{
 		if (World.Isolate(this)) return;
 		Play("Historic");
@@ -236,11 +236,11 @@ public class GameSceneTests
 		Assert.True(WaitFor(() => Showing(CameraController.CameraId.CamTOL), 3f));
 	}
 
-	// G11: the loading bar on a retry; the FPS counter; the UI camera sized for a phone; after a crash the aim
+	// The loading bar on a retry; the FPS counter; the UI camera sized for a phone; after a crash the aim
 	// cube follows the crashed vehicles, the camera of their quarter turns to it, a tap bomb shakes it, the
 	// crash sparks remove themselves; slow motion.
 	[Fact]
-	public void G11_TheCamerasFollowTheCrashAndTheEffectsRun()
+	public void TheCamerasFollowTheCrashAndTheEffectsRun()
 	{
 		if (World.Isolate(this)) return;
 		Play("Traditional");

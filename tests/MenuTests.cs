@@ -58,7 +58,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M1_FirstStartSeedsPrefsAndStartMenuBringsInTheMenu()
+	public void FirstStartSeedsPrefsAndStartMenuBringsInTheMenu()
 	{
 		if (World.Isolate(this, scene: "Loading")) return;
 		Assert.StartsWith("Menu_", Application.loadedLevelName);
@@ -82,7 +82,7 @@ public class MenuTests
 		Assert.Contains(Host.Output, l => l.StartsWith("[MoPub] requestInterstitalAd"));
 	}
 
-	// The first-run seeding keeps what a saved store holds (M1 sees the counters raised from nothing).
+	// The first-run seeding keeps what a saved store holds (a first start raises them from nothing).
 	[Theory]
 	[InlineData("Version", 4, 4)]
 	[InlineData("showCanAffordCount", 2, 2)]
@@ -135,7 +135,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M2_PanelButtonsNavigateAndTheBackKeyAsksToQuit()
+	public void PanelButtonsNavigateAndTheBackKeyAsksToQuit()
 	{
 		if (World.Isolate(this)) return;
 		StartMenu();
@@ -202,7 +202,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M3_SoundSwitchesVolumePrefAndIconsAndARestartKeepsIt()
+	public void SoundSwitchesVolumePrefAndIconsAndARestartKeepsIt()
 	{
 		if (World.Isolate(this)) return;
 		StartMenu();
@@ -263,7 +263,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M4_MissionsPanelShowsTheActiveMissions()
+	public void MissionsPanelShowsTheActiveMissions()
 	{
 		if (World.Isolate(this)) return;
 		StartMenu();

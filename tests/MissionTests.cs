@@ -82,7 +82,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void G8_PlayProgressBannerThenRetryPaysAndAdvances()
+	public void PlayProgressBannerThenRetryPaysAndAdvances()
 	{
 		if (World.Isolate(this)) return;
 		Play();
@@ -100,7 +100,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void G8_GlobalProgressSurvivesRestartPerGameProgressDoesNot()
+	public void GlobalProgressSurvivesRestartPerGameProgressDoesNot()
 	{
 		if (World.Isolate(this)) return;
 		if (World.Starts == 1)

@@ -1,4 +1,4 @@
-// The game round (jobs G1-G7): lights and scoring, crash, jam, tap bombs, game over, pause, tutorials.
+// The game round: lights and scoring, crash, jam, tap bombs, game over, pause, tutorials.
 using System.Collections.Generic;
 using System.Reflection;
 using DallaVo;
@@ -135,7 +135,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void G1_LightsStopOneLaneAtATimeAndVehiclesThroughScoreAndEarnCash()
+	public void LightsStopOneLaneAtATimeAndVehiclesThroughScoreAndEarnCash()
 	{
 		if (World.Isolate(this)) return;
 		CurrencyManager.AddCurrency(5000);
@@ -173,7 +173,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void G2_CrossingVehiclesCrashEndTheRoundPayTheirCashAndSteam()
+	public void CrossingVehiclesCrashEndTheRoundPayTheirCashAndSteam()
 	{
 		if (World.Isolate(this)) return;
 		Menu();
@@ -195,7 +195,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void G3_ABlockedSpawnEndsTheRoundAsAJam()
+	public void ABlockedSpawnEndsTheRoundAsAJam()
 	{
 		if (World.Isolate(this)) return;
 		Menu();
@@ -210,7 +210,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void G4_ATapAfterTheRoundSetsOffABombThatThrowsTheVehiclesNearIt()
+	public void ATapAfterTheRoundSetsOffABombThatThrowsTheVehiclesNearIt()
 	{
 		if (World.Isolate(this)) return;
 		Menu();
@@ -231,7 +231,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void G5_ContinueBringsInTheGameOverPanelPaysTheCashAndKeepsTheBest()
+	public void ContinueBringsInTheGameOverPanelPaysTheCashAndKeepsTheBest()
 	{
 		if (World.Isolate(this)) return;
 		Menu();
@@ -262,7 +262,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void G6_PauseStopsTimeAndSoundResumeRestoresThemRetryReloadsAndMenuLeaves()
+	public void PauseStopsTimeAndSoundResumeRestoresThemRetryReloadsAndMenuLeaves()
 	{
 		if (World.Isolate(this)) return;
 		Menu();
@@ -292,7 +292,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void G7_TutorialsOpenOnTheFirstGameCrashAndJamAndCloseForGood()
+	public void TutorialsOpenOnTheFirstGameCrashAndJamAndCloseForGood()
 	{
 		if (World.Isolate(this)) return;
 		Menu();

@@ -1,4 +1,4 @@
-// Store services (JOBS.md M7, M8, M9, M11): purchases, social unlocks, sharing and links, ads, each seen at its plugin
+// Store services: purchases, social unlocks, sharing and links, ads, each seen at its plugin
 // stand-in. Billing answers unpaid; a test's own purchase is paid by calling PurchaseManager's success handler.
 using System.Reflection;
 using UnityEngine;
@@ -69,7 +69,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void M7_EachStoreButtonReachesBillingWhichAnswersUnpaid()
+	public void EachStoreButtonReachesBillingWhichAnswersUnpaid()
 	{
 		if (World.Isolate(this)) return;
 		StartMenu();
@@ -186,7 +186,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void M8_BusAndThreeWheelerUnlockOnReturnFromTheirPages()
+	public void BusAndThreeWheelerUnlockOnReturnFromTheirPages()
 	{
 		if (World.Isolate(this)) return;
 		StartMenu();
@@ -229,7 +229,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void M9_MenuSharesAndLinksReachTheirServicesWithTheGamesText()
+	public void MenuSharesAndLinksReachTheirServicesWithTheGamesText()
 	{
 		if (World.Isolate(this)) return;
 		StartMenu();
@@ -259,7 +259,7 @@ public class ServiceTests
 
 	// A jammed first game with a new best score: the hiscore popup's posts, then the game-over mission tweet.
 	[Fact]
-	public void M9_GameOverSharesTheHiscoreAndTheMissionTweet()
+	public void GameOverSharesTheHiscoreAndTheMissionTweet()
 	{
 		if (World.Isolate(this)) return;
 		StartMenu();
@@ -292,7 +292,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void M11_BannerFollowsPanelsAndPopupsAndAnInterstitialShowsOnReturn()
+	public void BannerFollowsPanelsAndPopupsAndAnInterstitialShowsOnReturn()
 	{
 		if (World.Isolate(this)) return;
 		World.Do("press UIScript_Menu StartMenu");

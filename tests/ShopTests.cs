@@ -59,7 +59,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void M5_BuyingAVehicleTakesItsPriceSelectsItAndAddsItToTheNextGame()
+	public void BuyingAVehicleTakesItsPriceSelectsItAndAddsItToTheNextGame()
 	{
 		if (World.Isolate(this)) return;
 		Shop(6000);
@@ -93,7 +93,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void M5_TooFewCreditsAlertCancelsWithTheFailSoundOrOpensTheCreditsPanel()
+	public void TooFewCreditsAlertCancelsWithTheFailSoundOrOpensTheCreditsPanel()
 	{
 		if (World.Isolate(this)) return;
 		Shop(4999);
@@ -120,7 +120,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void M6_LockedSceneIsBoughtThroughItsPopupAndPlayLoadsIt()
+	public void LockedSceneIsBoughtThroughItsPopupAndPlayLoadsIt()
 	{
 		if (World.Isolate(this)) return;
 		Shop(200000);
@@ -138,7 +138,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void M6_SelectingScenesAndRandomLevelPlaysAnUnlockedOne()
+	public void SelectingScenesAndRandomLevelPlaysAnUnlockedOne()
 	{
 		if (World.Isolate(this)) return;
 		Shop(0);
@@ -159,7 +159,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void M10_ReturnsToTheShopPayTheTutorialThenShowTheDropDownThenAnOffer()
+	public void ReturnsToTheShopPayTheTutorialThenShowTheDropDownThenAnOffer()
 	{
 		if (World.Isolate(this)) return;
 		World.Do("press UIScript_Menu StartMenu");
@@ -225,7 +225,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void M10_OfferButtons_MissOutAsksAgain_GetItWithoutEnoughCreditsOffersCredits()
+	public void OfferButtons_MissOutAsksAgain_GetItWithoutEnoughCreditsOffersCredits()
 	{
 		if (World.Isolate(this)) return;
 		MicroOffer();
@@ -248,7 +248,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void M10_MissingTheOfferEndsItAndTheItemKeepsItsFullPrice()
+	public void MissingTheOfferEndsItAndTheItemKeepsItsFullPrice()
 	{
 		if (World.Isolate(this)) return;
 		MicroOffer();
