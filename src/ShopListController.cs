@@ -366,7 +366,7 @@ public class ShopListController : MonoBehaviour
 	/// </summary>
 	void FindRandomScroll()
 	{
-		// get a list of all unlocked vehicles
+		// get a list of all locked vehicles
 		List<int> indexes = new List<int>();
 		for(int i = 0; i < vehicleItemPrefabs.Count; i++)
 		{
@@ -392,7 +392,7 @@ public class ShopListController : MonoBehaviour
 			vehicleSnappedItem = UnityEngine.Random.Range(0, vehicleItemPrefabs.Count);	
 		}
 		
-		// get a list of all unlocked levels
+		// get a list of all locked levels
 		for(int i = 0; i < cityItemPrefabs.Count; i++)
 		{
 			UIScript_ShopItem component = cityItemPrefabs[i].GetComponentInChildren<UIScript_ShopItem>();
